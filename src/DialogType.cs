@@ -1,0 +1,41 @@
+/// <summary>
+/// MaxCount stays last, so its value equals the number of dialog kinds. New kinds must go above it.
+/// </summary>
+public enum DialogType
+{
+	Toast,
+	SettingsDialog,
+	PauseDialog,
+	QuitGameDialog,
+	RateUsDialog,
+	RateUsSubmitDialog,
+	ShopDialog,
+	HowToPlayDialog,
+	FreeCoinsDialog,
+	FreeCoinsClamDialog,
+	WrongWordAddDiamondsDialog,
+	PlotDialog,
+	WifeSayingDialog,
+	ProgressDialog,
+	LevelClearDialog,
+	LevelListDialog,
+	GiftRemindDialog,
+	SpinRewardDialog,
+	WordAnimDialog,
+	ChapterListDialog,
+	CollectDialog,
+	WifeAppearDialog,
+	PreferDialog,
+	FeedbackDialog,
+	NewIdeaDialog,
+	AddCoinsAnimate,
+	PoliceCarDialog,
+	GuideTutorialDialog,
+	GuideSayingDialog,
+	GiftCodeDialog,
+	NetWorkErrorDialog,
+	PromptDialog,
+	PaymentFailedDialog,
+	LoadingDialog,
+	MaxCount
+}

@@ -1,0 +1,26 @@
+/// <summary>
+/// Parameter keys for the Firebase events. PARAMS_ILLEGAL_COUNT and PARAMS_WRONG_COUNT send just
+/// "illegal" and "wrong".
+/// </summary>
+public static class FireBaseParamsName
+{
+	public const string PARAMS_LEVEL_NAME = "level_name";
+
+	public const string PARAMS_ILLEGAL_COUNT = "illegal";
+
+	public const string PARAMS_WRONG_COUNT = "wrong";
+
+	public const string PARAMS_USE_HINT_COUNT = "use_hint_count";
+
+	public const string PARAMS_USE_BOMB_COUNT = "use_bomb_count";
+
+	public const string PARAMS_PAGE = "page";
+
+	public const string PARAMS_CLICK_NAME = "click_name";
+
+	public const string PARAMS_LEVEL_INFO = "level_info";
+
+	public const string PARAMS_MODE = "mode";
+
+	public const string PARAMS_INFO = "info";
+}

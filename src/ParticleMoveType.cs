@@ -1,0 +1,10 @@
+public enum ParticleMoveType
+{
+	/// <summary>
+	/// LeftUp is 0, so an unset field reads as LeftUp.
+	/// </summary>
+	LeftUp,
+	LeftUpSmall,
+	RightUpSmall,
+	Circle
+}
