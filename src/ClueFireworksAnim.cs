@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ClueFireworksAnim : MonoBehaviour
 {
-    public static void Show(Vector3 from, Vector3 to, Action onComplete)
+    public static void Show(Vector3 from, Vector3 to, Action onComplete = null)
     {
         GameObject prefab = Resources.Load<GameObject>("Prefabs/ClueFireworks");
         prefab = Instantiate(prefab);

@@ -3,36 +3,6 @@ using System;
 using DG.Tweening;
 
 /// <summary>
-/// Each name is also the prefab file name under Resources/Dialogs, which DialogManager.ShowDialog
-/// loads by this name.
-/// </summary>
-public enum DialogType
-{
-    DialogReward,
-
-    Toast,
-
-    DialogSetting,
-
-    DialogLevelComplete,
-    DialogShop,
-
-    DialogLevelFailed,
-
-    DialogChallengeMode,
-    DialogForceSetting,
-    DialogVideoAd,
-    DialogChallengeResult,
-    DialogIndexToast,
-    DialogProfile,
-    DialogDailyMayae,
-    DialogTimeLimit,
-    DialogTimeLimitConfirm,
-    DialogDailyResult,
-
-}
-
-/// <summary>
 /// Base for every dialog: it owns the open and close animations and reports open, close and replace
 /// to DialogManager through the three callbacks.
 /// </summary>

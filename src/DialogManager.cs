@@ -52,7 +52,7 @@ public class DialogManager
     /// <param name="dialogType">Dialog type.</param>
     /// <param name="context">Context.</param>
     /// <param name="option">Option.</param>
-    static public void ShowDialog(DialogType dialogType, DialogContext context, DialogShowOption option = DialogShowOption.STACK)
+    static public void ShowDialog(DialogType dialogType, DialogContext context = null, DialogShowOption option = DialogShowOption.STACK)
     {
         // The prefab path is "Dialogs/" plus the enum name; if no prefab is found, nothing is
         // created and no error is raised.

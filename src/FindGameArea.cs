@@ -52,7 +52,7 @@ public class FindGameArea : MonoBehaviour
     /// Step 1 shows the pointing hands; any later step removes them. A step of zero or less only
     /// drops the matched answer.
     /// </summary>
-    public void ShowGuide(int step, PictureAnswer matchedAnswer)
+    public void ShowGuide(int step, PictureAnswer matchedAnswer = null)
     {
         if(matchedAnswer!=null){
             guideHandPos.Remove( matchedAnswer );

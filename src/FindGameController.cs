@@ -136,7 +136,7 @@ public class FindGameController : SceneBaseController<SceneContext>
         }
 
         TryShowRateUs();
-        Reg.PlatformAPI.ReportRealTimeEvent("level_enter", currentLevelName);
+        Reg.PlatformAPI.ReportRealTimeEvent("level_enter", currentLevelName, string.Empty);
         UserBehaviorUtil.TrackUserBehavior("find", "level_enter", currentLevelName);
     }
 

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Holds one level and builds an answer for each difference item from its anchored position.

@@ -9,5 +9,7 @@ public enum GiftType
 	SpinReward = 3,
 	SpinReward_Box,
 	EscapeObject,
-	NoAd
+	NoAd,
+	Hint_1,
+	Bomb_1
 }

@@ -5,11 +5,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-enum MatchResult
-{
-    Correct, AlreadyMatched, Wrong
-}
-
 /// <summary>
 /// Turns taps on the picture into matches against the level's answers, and handles one-finger drag
 /// and two-finger pinch zoom of the image.

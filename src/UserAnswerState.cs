@@ -10,6 +10,7 @@ public class UserAnswerState
     public string Word;
     public WordState WordState;
     public Dictionary<int, ColorState> CharStateDict;
+    public string uselessLetter;
 
     public UserAnswerState()
     {

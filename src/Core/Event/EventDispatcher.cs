@@ -272,6 +272,7 @@ namespace Core.Event
                     if (list[i] == listener)
                     {
                         list.RemoveAt(i);
+                        if (i < index) { index--; }
                         break;
                     }
                 }

@@ -1,0 +1,49 @@
+// Stand-in for Unity's ScriptableObject and TextAsset (UnityEngine): data assets loaded from Resources.
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return (T)CreateInstance(typeof(T));
+		}
+
+		public static ScriptableObject CreateInstance(System.Type type)
+		{
+			ScriptableObject so = (ScriptableObject)System.Activator.CreateInstance(type, true);
+			so.name = "";
+			Engine.Message(so, "Awake");
+			Engine.Message(so, "OnEnable");
+			return so;
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		readonly string content;
+
+		public TextAsset() : this("")
+		{
+		}
+
+		public TextAsset(string text)
+		{
+			content = text;
+		}
+
+		public string text
+		{
+			get { return content; }
+		}
+
+		public byte[] bytes
+		{
+			get { return System.Text.Encoding.UTF8.GetBytes(content); }
+		}
+
+		public override string ToString()
+		{
+			return content;
+		}
+	}
+}

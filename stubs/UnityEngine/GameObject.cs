@@ -1,0 +1,489 @@
+// Stand-in for Unity's GameObject (UnityEngine): components, active state, Find, SendMessage/BroadcastMessage by name.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions
+	{
+		RequireReceiver = 0,
+		DontRequireReceiver = 1
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal RectTransform rect;
+		internal bool activeSelf_ = true;
+		internal bool inScene;
+		internal bool dontDestroy;
+		internal bool wasActive;
+		internal bool dying;
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object")
+		{
+		}
+
+		public GameObject(string name) : this(name, false)
+		{
+			inScene = Engine.buildingDepth == 0;
+			if (inScene)
+			{
+				Engine.roots.Add(this);
+				NotifyActivation();
+			}
+		}
+
+		public GameObject(string name, params Type[] types) : this(name)
+		{
+			foreach (Type t in types)
+			{
+				AddComponent(t);
+			}
+		}
+
+		internal GameObject(string name, bool raw)
+		{
+			this.name = name;
+			rect = new RectTransform();
+			rect.gameObject = this;
+			components.Add(rect);
+		}
+
+		public Transform transform
+		{
+			get { return rect; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
+		}
+
+		public bool activeSelf
+		{
+			get { return activeSelf_; }
+		}
+
+		public bool activeInHierarchy
+		{
+			get { return !destroyed && !dying && activeSelf_ && (rect.parentT == null ? inScene : rect.parentT.gameObject.activeInHierarchy); }
+		}
+
+		public void SetActive(bool value)
+		{
+			if (destroyed || activeSelf_ == value)
+			{
+				return;
+			}
+			activeSelf_ = value;
+			NotifyActivation();
+		}
+
+		// Sends Awake/OnEnable/OnDisable through the subtree whose active-in-hierarchy state changed.
+		internal void NotifyActivation()
+		{
+			bool now = activeInHierarchy;
+			if (now == wasActive)
+			{
+				if (now)
+				{
+					foreach (Transform c in rect.children.ToArray())
+					{
+						c.gameObject.NotifyActivation();
+					}
+				}
+				return;
+			}
+			wasActive = now;
+			if (now)
+			{
+				foreach (Component c in components.ToArray())
+				{
+					if (c is MonoBehaviour mb && !mb.destroyed && c.gameObject == this)
+					{
+						mb.Activate();
+						if (!activeInHierarchy)
+						{
+							return;
+						}
+					}
+				}
+				foreach (Transform c in rect.children.ToArray())
+				{
+					c.gameObject.NotifyActivation();
+				}
+			}
+			else
+			{
+				foreach (Component c in components.ToArray())
+				{
+					if (c is MonoBehaviour mb)
+					{
+						mb.Deactivate();
+					}
+				}
+				foreach (Transform c in rect.children.ToArray())
+				{
+					c.gameObject.NotifyActivation();
+				}
+			}
+		}
+
+		// ---- components ----
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type type)
+		{
+			if (typeof(Transform).IsAssignableFrom(type))
+			{
+				return rect;
+			}
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.gameObject = this;
+			components.Add(c);
+			if (c is MonoBehaviour mb && activeInHierarchy)
+			{
+				mb.Activate();
+			}
+			return c;
+		}
+
+		public T GetComponent<T>()
+		{
+			return (T)(object)GetComponent(typeof(T));
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components)
+			{
+				if (type.IsInstanceOfType(c) && !c.destroyed)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in components)
+			{
+				if (c.GetType().Name == type && !c.destroyed)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+
+		public bool TryGetComponent<T>(out T component)
+		{
+			component = GetComponent<T>();
+			return component != null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			var list = new List<T>();
+			foreach (Component c in components)
+			{
+				if (c is T t && !c.destroyed)
+				{
+					list.Add(t);
+				}
+			}
+			return list.ToArray();
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			var list = new List<Component>();
+			foreach (Component c in components)
+			{
+				if (type.IsInstanceOfType(c) && !c.destroyed)
+				{
+					list.Add(c);
+				}
+			}
+			return list.ToArray();
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return (T)(object)GetComponentInChildren(typeof(T), false);
+		}
+
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return GetComponentInChildren(type, false);
+		}
+
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			var all = new List<Component>();
+			Collect(type, includeInactive, all, true);
+			return all.Count > 0 ? all[0] : null;
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			return GetComponentsInChildren<T>(false);
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			var all = new List<Component>();
+			Collect(typeof(T), includeInactive, all, false);
+			var res = new T[all.Count];
+			for (int i = 0; i < res.Length; i++)
+			{
+				res[i] = (T)(object)all[i];
+			}
+			return res;
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			var all = new List<Component>();
+			Collect(type, includeInactive, all, false);
+			return all.ToArray();
+		}
+
+		void Collect(Type type, bool includeInactive, List<Component> into, bool first)
+		{
+			if (!includeInactive && !activeInHierarchy && inSceneRoot())
+			{
+				return;
+			}
+			foreach (Component c in components)
+			{
+				if (type.IsInstanceOfType(c) && !c.destroyed)
+				{
+					into.Add(c);
+					if (first)
+					{
+						return;
+					}
+				}
+			}
+			foreach (Transform ch in rect.children)
+			{
+				ch.gameObject.Collect(type, includeInactive, into, first);
+				if (first && into.Count > 0)
+				{
+					return;
+				}
+			}
+		}
+
+		// Templates (prefab assets) are searched as if active, like Unity does on prefab assets.
+		bool inSceneRoot()
+		{
+			return rect.root.gameObject.inScene;
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return (T)(object)GetComponentInParent(typeof(T));
+		}
+
+		public Component GetComponentInParent(Type type)
+		{
+			for (Transform t = rect; t != null; t = t.parentT)
+			{
+				if (t.gameObject.activeInHierarchy || !inSceneRoot())
+				{
+					Component c = t.gameObject.GetComponent(type);
+					if (c != null)
+					{
+						return c;
+					}
+				}
+			}
+			return null;
+		}
+
+		public T[] GetComponentsInParent<T>(bool includeInactive = false)
+		{
+			var list = new List<T>();
+			for (Transform t = rect; t != null; t = t.parentT)
+			{
+				if (includeInactive || t.gameObject.activeInHierarchy)
+				{
+					list.AddRange(t.gameObject.GetComponents<T>());
+				}
+			}
+			return list.ToArray();
+		}
+
+		// ---- find ----
+		public static GameObject Find(string name)
+		{
+			if (string.IsNullOrEmpty(name))
+			{
+				return null;
+			}
+			string path = name.TrimStart('/');
+			foreach (GameObject root in Engine.roots.ToArray())
+			{
+				if (!root.activeInHierarchy)
+				{
+					continue;
+				}
+				if (path.Contains("/"))
+				{
+					int slash = path.IndexOf('/');
+					if (root.name == path.Substring(0, slash))
+					{
+						Transform t = root.transform.Find(path.Substring(slash + 1));
+						if (t != null && t.gameObject.activeInHierarchy)
+						{
+							return t.gameObject;
+						}
+					}
+					continue;
+				}
+				GameObject g = FindIn(root, path);
+				if (g != null)
+				{
+					return g;
+				}
+			}
+			return null;
+		}
+
+		static GameObject FindIn(GameObject g, string name)
+		{
+			if (!g.activeInHierarchy)
+			{
+				return null;
+			}
+			if (g.name == name)
+			{
+				return g;
+			}
+			foreach (Transform ch in g.rect.children)
+			{
+				GameObject r = FindIn(ch.gameObject, name);
+				if (r != null)
+				{
+					return r;
+				}
+			}
+			return null;
+		}
+
+		public static GameObject FindWithTag(string tag)
+		{
+			foreach (GameObject root in Engine.roots.ToArray())
+			{
+				foreach (Transform t in root.GetComponentsInChildren<Transform>())
+				{
+					if (t.gameObject.tag == tag)
+					{
+						return t.gameObject;
+					}
+				}
+			}
+			return null;
+		}
+
+		public bool CompareTag(string t)
+		{
+			return tag == t;
+		}
+
+		// ---- messages ----
+		public void SendMessage(string methodName)
+		{
+			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			SendMessage(methodName, null, options);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			if (!Deliver(methodName, value, true) && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		public void BroadcastMessage(string methodName)
+		{
+			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter)
+		{
+			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+		}
+
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
+		{
+			BroadcastMessage(methodName, null, options);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		bool Broadcast(string methodName, object parameter)
+		{
+			bool got = Deliver(methodName, parameter, false);
+			foreach (Transform ch in rect.children.ToArray())
+			{
+				if (ch.gameObject.activeInHierarchy)
+				{
+					got |= ch.gameObject.Broadcast(methodName, parameter);
+				}
+			}
+			return got;
+		}
+
+		internal bool Deliver(string methodName, object value, bool hasArgGiven)
+		{
+			bool got = false;
+			foreach (Component c in components.ToArray())
+			{
+				if (!(c is MonoBehaviour) || c.destroyed)
+				{
+					continue;
+				}
+				MethodInfo m = Messages.Find(c.GetType(), methodName, -1);
+				if (m != null)
+				{
+					got = true;
+					object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
+					Engine.Call(c, m, args);
+				}
+			}
+			return got;
+		}
+	}
+}

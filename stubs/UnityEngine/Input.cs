@@ -1,0 +1,92 @@
+// Stand-in for Unity's Input and KeyCode (UnityEngine): fed by the player (back = Escape for one frame); no mouse or touch unless the player gives one.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Escape = 27,
+		Space = 32,
+		Return = 13
+	}
+
+	public enum TouchPhase
+	{
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4
+	}
+
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position;
+		public Vector2 deltaPosition;
+		public TouchPhase phase;
+	}
+
+	public static class Input
+	{
+		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		internal static readonly List<Touch> touches = new List<Touch>();
+		internal static bool mouseDown, mouseUp, mouseHeld;
+		internal static Vector3 mouse;
+
+		public static bool multiTouchEnabled { get; set; } = true;
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return keysDown.Contains(key);
+		}
+
+		public static bool GetKey(KeyCode key)
+		{
+			return keysDown.Contains(key);
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return button == 0 && mouseDown;
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return button == 0 && mouseUp;
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return button == 0 && mouseHeld;
+		}
+
+		public static Vector3 mousePosition
+		{
+			get { return mouse; }
+		}
+
+		public static int touchCount
+		{
+			get { return touches.Count; }
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			return touches[index];
+		}
+
+		public static float GetAxis(string axisName)
+		{
+			return 0f;
+		}
+
+		internal static void EndFrame()
+		{
+			keysDown.Clear();
+			touches.Clear();
+			mouseDown = mouseUp = false;
+		}
+	}
+}

@@ -1,0 +1,42 @@
+// Stand-in for Unity's Time (UnityEngine): simulated frames of 1/60 s advanced by the engine loop.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public const float FrameSeconds = 1f / 60f;
+		static float scale = 1f;
+
+		public static float deltaTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float time { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+		public static int frameCount { get; internal set; }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		internal static float levelLoadTime;
+
+		public static float timeScale
+		{
+			get { return scale; }
+			set { scale = value < 0f ? 0f : value; }
+		}
+
+		internal static void Advance()
+		{
+			frameCount++;
+			unscaledDeltaTime = FrameSeconds;
+			deltaTime = FrameSeconds * scale;
+			unscaledTime += FrameSeconds;
+			realtimeSinceStartup += FrameSeconds;
+			time += deltaTime;
+		}
+
+		internal static void Clear()
+		{
+			scale = 1f;
+			deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = levelLoadTime = 0f;
+			frameCount = 0;
+		}
+	}
+}

@@ -1,0 +1,491 @@
+// Stand-in for Unity's Transform and RectTransform (UnityEngine): hierarchy, sibling order, local/world position, rotation, scale, and the rect maths of UI objects.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform parentT;
+		internal readonly List<Transform> children = new List<Transform>();
+		internal Vector3 localPos;
+		internal Quaternion localRot = Quaternion.identity;
+		internal Vector3 localEuler;
+		internal Vector3 localScale_ = Vector3.one;
+
+		internal Transform()
+		{
+		}
+
+		// ---- hierarchy ----
+		public Transform parent
+		{
+			get { return parentT; }
+			set { SetParent(value, true); }
+		}
+
+		public Transform root
+		{
+			get
+			{
+				Transform t = this;
+				while (t.parentT != null)
+				{
+					t = t.parentT;
+				}
+				return t;
+			}
+		}
+
+		public int childCount
+		{
+			get { return children.Count; }
+		}
+
+		public Transform GetChild(int index)
+		{
+			if (index < 0 || index >= children.Count)
+			{
+				throw new UnityException("Transform child out of bounds");
+			}
+			return children[index];
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return children.ToArray().GetEnumerator();
+		}
+
+		public void SetParent(Transform p)
+		{
+			SetParent(p, true);
+		}
+
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			SetParentNoNotify(p, worldPositionStays);
+			gameObject.NotifyActivation();
+		}
+
+		internal void SetParentNoNotify(Transform p, bool worldPositionStays)
+		{
+			if (p == parentT)
+			{
+				return;
+			}
+			Vector3 wp = position;
+			Quaternion wr = rotation;
+			Vector3 ws = lossyScale;
+			if (parentT != null)
+			{
+				parentT.children.Remove(this);
+			}
+			else
+			{
+				Engine.roots.Remove(gameObject);
+			}
+			parentT = p;
+			if (p != null)
+			{
+				p.children.Add(this);
+			}
+			else
+			{
+				gameObject.inScene = true;
+				Engine.roots.Add(gameObject);
+			}
+			if (worldPositionStays)
+			{
+				position = wp;
+				rotation = wr;
+				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+			}
+		}
+
+		static float Div(float a, float b)
+		{
+			return b == 0f ? a : a / b;
+		}
+
+		List<Transform> Siblings
+		{
+			get { return parentT != null ? parentT.children : null; }
+		}
+
+		public int GetSiblingIndex()
+		{
+			if (parentT == null)
+			{
+				int i = 0;
+				foreach (GameObject g in Engine.roots)
+				{
+					if (g == gameObject)
+					{
+						return i;
+					}
+					if (g.rect.gameObject.inScene)
+					{
+						i++;
+					}
+				}
+				return 0;
+			}
+			return parentT.children.IndexOf(this);
+		}
+
+		public void SetSiblingIndex(int index)
+		{
+			if (parentT == null)
+			{
+				Engine.roots.Remove(gameObject);
+				Engine.roots.Insert(System.Math.Clamp(index, 0, Engine.roots.Count), gameObject);
+				return;
+			}
+			List<Transform> s = Siblings;
+			s.Remove(this);
+			s.Insert(System.Math.Clamp(index, 0, s.Count), this);
+		}
+
+		public void SetAsLastSibling()
+		{
+			SetSiblingIndex(int.MaxValue);
+		}
+
+		public void SetAsFirstSibling()
+		{
+			SetSiblingIndex(0);
+		}
+
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				Transform next = null;
+				foreach (Transform c in t.children)
+				{
+					if (c.name == part)
+					{
+						next = c;
+						break;
+					}
+				}
+				if (next == null)
+				{
+					return null;
+				}
+				t = next;
+			}
+			return t;
+		}
+
+		public bool IsChildOf(Transform p)
+		{
+			for (Transform t = this; t != null; t = t.parentT)
+			{
+				if (t == p)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		// ---- position, rotation, scale ----
+		public virtual Vector3 localPosition
+		{
+			get { return localPos; }
+			set { localPos = value; }
+		}
+
+		public Vector3 position
+		{
+			get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
+			set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
+		}
+
+		public Quaternion localRotation
+		{
+			get { return localRot; }
+			set
+			{
+				localRot = value;
+				localEuler = value.eulerAngles;
+			}
+		}
+
+		public Quaternion rotation
+		{
+			get { return parentT == null ? localRot : parentT.rotation * localRot; }
+			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return localEuler; }
+			set
+			{
+				localEuler = value;
+				localRot = Quaternion.Euler(value);
+			}
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return parentT == null ? localEuler : rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
+		}
+
+		public Vector3 localScale
+		{
+			get { return localScale_; }
+			set { localScale_ = value; }
+		}
+
+		public Vector3 lossyScale
+		{
+			get { return parentT == null ? localScale_ : Vector3.Scale(parentT.lossyScale, localScale_); }
+		}
+
+		public Vector3 forward
+		{
+			get { return rotation * Vector3.forward; }
+		}
+
+		public Vector3 up
+		{
+			get { return rotation * Vector3.up; }
+		}
+
+		public Vector3 right
+		{
+			get { return rotation * Vector3.right; }
+		}
+
+		public Vector3 TransformPoint(Vector3 p)
+		{
+			return position + rotation * Vector3.Scale(lossyScale, p);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 v = Quaternion.Inverse(rotation) * (p - position);
+			Vector3 s = lossyScale;
+			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
+		}
+
+		public void Rotate(Vector3 eulers)
+		{
+			localEulerAngles = localEuler + eulers;
+		}
+
+		public void Rotate(float x, float y, float z)
+		{
+			Rotate(new Vector3(x, y, z));
+		}
+
+		public void Translate(Vector3 v)
+		{
+			localPosition = localPosition + v;
+		}
+
+		public void DetachChildren()
+		{
+			foreach (Transform c in children.ToArray())
+			{
+				c.SetParent(null);
+			}
+		}
+
+		internal virtual void CopyFrom(Transform o)
+		{
+			localPos = o.localPos;
+			localRot = o.localRot;
+			localEuler = o.localEuler;
+			localScale_ = o.localScale_;
+		}
+	}
+
+	// Every object's transform. localPosition follows anchoredPosition from the anchors in the parent's rect.
+	public sealed class RectTransform : Transform
+	{
+		Vector2 anchored;
+		Vector2 anchorMin_ = new Vector2(0.5f, 0.5f);
+		Vector2 anchorMax_ = new Vector2(0.5f, 0.5f);
+		Vector2 sizeDelta_ = new Vector2(100f, 100f);
+		Vector2 pivot_ = new Vector2(0.5f, 0.5f);
+
+		public enum Axis
+		{
+			Horizontal = 0,
+			Vertical = 1
+		}
+
+		Rect ParentRect
+		{
+			get
+			{
+				if (parentT is RectTransform pr)
+				{
+					return pr.rect;
+				}
+				return new Rect(-Screen.width / 2f, -Screen.height / 2f, Screen.width, Screen.height);
+			}
+		}
+
+		Vector2 AnchorRef
+		{
+			get
+			{
+				if (parentT == null)
+				{
+					return Vector2.zero;
+				}
+				Rect p = ParentRect;
+				Vector2 a = anchorMin_ + (anchorMax_ - anchorMin_) * pivot_;
+				return new Vector2(p.x + p.width * a.x, p.y + p.height * a.y);
+			}
+		}
+
+		public override Vector3 localPosition
+		{
+			get
+			{
+				Vector2 p = AnchorRef + anchored;
+				return new Vector3(p.x, p.y, localPos.z);
+			}
+			set
+			{
+				anchored = new Vector2(value.x, value.y) - AnchorRef;
+				localPos = new Vector3(0f, 0f, value.z);
+			}
+		}
+
+		public Vector2 anchoredPosition
+		{
+			get { return anchored; }
+			set { anchored = value; }
+		}
+
+		public Vector3 anchoredPosition3D
+		{
+			get { return new Vector3(anchored.x, anchored.y, localPos.z); }
+			set
+			{
+				anchored = value;
+				localPos = new Vector3(0f, 0f, value.z);
+			}
+		}
+
+		public Vector2 sizeDelta
+		{
+			get { return sizeDelta_; }
+			set { sizeDelta_ = value; }
+		}
+
+		public Vector2 pivot
+		{
+			get { return pivot_; }
+			set { pivot_ = value; }
+		}
+
+		public Vector2 anchorMin
+		{
+			get { return anchorMin_; }
+			set { anchorMin_ = value; }
+		}
+
+		public Vector2 anchorMax
+		{
+			get { return anchorMax_; }
+			set { anchorMax_ = value; }
+		}
+
+		public Rect rect
+		{
+			get
+			{
+				Vector2 size = sizeDelta_;
+				if (parentT != null || IsCanvasRoot)
+				{
+					Rect p = ParentRect;
+					size = new Vector2(p.width * (anchorMax_.x - anchorMin_.x), p.height * (anchorMax_.y - anchorMin_.y)) + (IsCanvasRoot ? Vector2.zero : sizeDelta_);
+					if (IsCanvasRoot)
+					{
+						size = new Vector2(p.width, p.height);
+					}
+				}
+				return new Rect(-pivot_.x * size.x, -pivot_.y * size.y, size.x, size.y);
+			}
+		}
+
+		// A root Canvas covers the screen.
+		bool IsCanvasRoot
+		{
+			get { return parentT == null && gameObject != null && gameObject.components.Exists(c => c.GetType().Name == "Canvas"); }
+		}
+
+		public Vector2 offsetMin
+		{
+			get { return anchored - (sizeDelta_ * (pivot_)); }
+			set
+			{
+				Vector2 d = value - offsetMin;
+				sizeDelta_ -= d;
+				anchored += (d * (Vector2.one - pivot_));
+			}
+		}
+
+		public Vector2 offsetMax
+		{
+			get { return anchored + (sizeDelta_ * (Vector2.one - pivot_)); }
+			set
+			{
+				Vector2 d = value - offsetMax;
+				sizeDelta_ += d;
+				anchored += (d * (pivot_));
+			}
+		}
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			Rect p = ParentRect;
+			if (axis == Axis.Horizontal)
+			{
+				sizeDelta_.x = size - p.width * (anchorMax_.x - anchorMin_.x);
+			}
+			else
+			{
+				sizeDelta_.y = size - p.height * (anchorMax_.y - anchorMin_.y);
+			}
+		}
+
+		public void GetWorldCorners(Vector3[] corners)
+		{
+			Rect r = rect;
+			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
+			corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
+			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
+			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
+		}
+
+		internal override void CopyFrom(Transform o)
+		{
+			base.CopyFrom(o);
+			RectTransform r = (RectTransform)o;
+			anchored = r.anchored;
+			anchorMin_ = r.anchorMin_;
+			anchorMax_ = r.anchorMax_;
+			sizeDelta_ = r.sizeDelta_;
+			pivot_ = r.pivot_;
+		}
+	}
+
+	public class UnityException : System.Exception
+	{
+		public UnityException(string message) : base(message)
+		{
+		}
+	}
+}
