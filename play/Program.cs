@@ -9,6 +9,8 @@ public static class Program
 {
 	public static void Main()
 	{
+		// A fresh engine: PlayerPrefs read from GAME_DATA_DIR (or the home folder), as a launch does.
+		Player.Reset();
 		Player.Start("Splash");
 		Player.RunLoop(Console.In);
 	}

@@ -98,7 +98,6 @@ namespace DG.Tweening
 		internal object target;
 		internal Sequence parent;
 		internal TweenCallback onComplete;
-		internal TweenCallback onStart;
 
 		internal float FullDuration
 		{
@@ -139,15 +138,7 @@ namespace DG.Tweening
 				started = true;
 				Startup();
 			}
-			if (!playedOnce)
-			{
-				playedOnce = true;
-				onStart?.Invoke();
-				if (!active)
-				{
-					return;
-				}
-			}
+			playedOnce = true;
 			bool done = duration <= 0f || t >= FullDuration - DOTween.Eps;
 			int toLoop = done ? (loops < 0 ? completedLoops + 1 : loops) : (int)(t / duration);
 			float toPos = done ? duration : t - toLoop * duration;
@@ -157,7 +148,7 @@ namespace DG.Tweening
 			}
 			while (completedLoops < toLoop)
 			{
-				Render(position, duration, fire);
+				Render(duration, fire);
 				if (!active)
 				{
 					return;
@@ -169,7 +160,7 @@ namespace DG.Tweening
 				}
 				NewLoop();
 				position = 0f;
-				Render(0f, 0f, fire);
+				Render(0f, fire);
 				if (!active)
 				{
 					return;
@@ -189,7 +180,7 @@ namespace DG.Tweening
 				}
 				return;
 			}
-			Render(position, toPos, fire);
+			Render(toPos, fire);
 			position = toPos;
 		}
 
@@ -209,8 +200,8 @@ namespace DG.Tweening
 		{
 		}
 
-		/// <summary>Shows position to (within the current loop), coming from position from.</summary>
-		internal abstract void Render(float from, float to, bool fire);
+		/// <summary>Shows position to within the current loop (time only moves forward within a loop).</summary>
+		internal abstract void Render(float to, bool fire);
 
 		internal void DoKill(bool complete)
 		{
@@ -279,7 +270,7 @@ namespace DG.Tweening
 			}
 		}
 
-		internal override void Render(float from, float to, bool fire)
+		internal override void Render(float to, bool fire)
 		{
 			if (TargetGone)
 			{
@@ -337,7 +328,7 @@ namespace DG.Tweening
 			duration = Math.Max(duration, at + (t != null ? t.FullDuration : 0f));
 		}
 
-		internal override void Render(float from, float to, bool fire)
+		internal override void Render(float to, bool fire)
 		{
 			foreach (Item it in items.ToArray())
 			{

@@ -64,11 +64,19 @@ namespace UnityEngine
 			Print("[exception] " + e.GetType().Name + ": " + e.Message + " " + FirstFrame(e));
 		}
 
+		// The first stack line in game code (else the first line).
 		static string FirstFrame(Exception e)
 		{
-			string st = e.StackTrace ?? "";
-			int nl = st.IndexOf('\n');
-			return (nl < 0 ? st : st.Substring(0, nl)).Trim();
+			string[] lines = (e.StackTrace ?? "").Split('\n');
+			foreach (string l in lines)
+			{
+				string t = l.Trim();
+				if (!t.StartsWith("at System.") && !t.StartsWith("at UnityEngine.") && !t.StartsWith("at DG.") && !t.StartsWith("at TinyFrameworks.") && t.Length > 0)
+				{
+					return t;
+				}
+			}
+			return lines[0].Trim();
 		}
 
 		internal static void Guard(Action a)

@@ -230,15 +230,17 @@ namespace UnityEngine
 			sb.Append("\ndialogs: ").Append(names.Count == 0 ? "-" : string.Join(", ", names));
 			foreach (GameObject root in Engine.roots.ToArray())
 			{
-				if (root.activeInHierarchy)
+				var part = new StringBuilder();
+				if (root.activeInHierarchy && (ShowTree(root, 0, true, part, new HashSet<Text>()) || IsDialog(root)))
 				{
-					ShowTree(root, 0, true, sb, new HashSet<Text>());
+					sb.Append(part);
 				}
 			}
 			return sb.ToString();
 		}
 
-		static void ShowTree(GameObject g, int depth, bool isRoot, StringBuilder sb, HashSet<Text> labels)
+		// Returns whether anything (a text or button) was shown.
+		static bool ShowTree(GameObject g, int depth, bool isRoot, StringBuilder sb, HashSet<Text> labels)
 		{
 			var lines = new List<string>();
 			foreach (Component c in g.components)
@@ -273,13 +275,15 @@ namespace UnityEngine
 			{
 				sb.Append('\n').Append(new string(' ', 2 * depth + 2)).Append(l);
 			}
+			bool any = lines.Count > 0;
 			foreach (Transform ch in g.rect.children)
 			{
 				if (ch.gameObject.activeSelf)
 				{
-					ShowTree(ch.gameObject, depth + (lines.Count > 0 ? 1 : 0), false, sb, labels);
+					any |= ShowTree(ch.gameObject, depth + (lines.Count > 0 ? 1 : 0), false, sb, labels);
 				}
 			}
+			return any;
 		}
 
 		static string OneLine(string s)
@@ -333,16 +337,28 @@ namespace UnityEngine
 			Button b = FindActive<Button>(name, x => x.IsInteractable());
 			if (b != null)
 			{
+				Press(b.transform);
 				Engine.Guard(() => b.onClick.Invoke());
 				return;
 			}
 			Toggle tg = FindActive<Toggle>(name, x => x.IsInteractable());
 			if (tg != null)
 			{
+				Press(tg.transform);
 				Engine.Guard(() => tg.isOn = !tg.isOn);
 				return;
 			}
 			Say(FindActive<Selectable>(name, x => true) != null ? "button " + name + " is not interactable" : "no active button " + name);
+		}
+
+		// The press also shows as a mouse button down and up on the next frame.
+		static void Press(Transform at)
+		{
+			Input.mouseDown = Input.mouseUp = true;
+			if (at != null)
+			{
+				Input.mouse = ToScreen(at.position);
+			}
 		}
 
 		static void TypeText(string[] parts)
@@ -363,6 +379,12 @@ namespace UnityEngine
 			Engine.Guard(() => f.onEndEdit.Invoke(text));
 		}
 
+		// World origin is the screen's centre; screen points start at the bottom left.
+		static Vector2 ToScreen(Vector3 world)
+		{
+			return new Vector2(world.x + Screen.width / 2f, world.y + Screen.height / 2f);
+		}
+
 		static PointerEventData Pointer(Vector2 pos)
 		{
 			return new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos };
@@ -376,8 +398,10 @@ namespace UnityEngine
 				Say(parts.Length < 4 ? "usage: click NAME X Y" : "no active object " + parts[1]);
 				return;
 			}
-			Vector2 pos = g.transform.TransformPoint(new Vector3(Num(parts[2]), Num(parts[3]), 0f));
+			Vector2 pos = ToScreen(g.transform.TransformPoint(new Vector3(Num(parts[2]), Num(parts[3]), 0f)));
 			PointerEventData e = Pointer(pos);
+			Press(null);
+			Input.mouse = pos;
 			bool any = false;
 			foreach (IPointerDownHandler h in g.GetComponents<IPointerDownHandler>())
 			{
@@ -408,7 +432,7 @@ namespace UnityEngine
 				Say(parts.Length < 4 ? "usage: drag NAME DX DY" : "no active object " + parts[1]);
 				return;
 			}
-			Vector2 start = g.transform.position;
+			Vector2 start = ToScreen(g.transform.position);
 			Vector2 delta = new Vector2(Num(parts[2]), Num(parts[3]));
 			PointerEventData e = Pointer(start);
 			e.dragging = true;
