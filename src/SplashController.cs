@@ -45,18 +45,12 @@ public class SplashController : SceneBaseController<SceneContext>
         logo.transform.localScale = Vector3.forward;
         Sequence sequence = DOTween.Sequence();
         sequence.Append((logo.transform.DOScale(new Vector3(1, 1, 0), 1.6f)).SetEase(Ease.OutBounce));
-        // Navigation fires mid-sequence, before the background fade; the OnComplete below
-        // navigates home again.
+        // Navigation fires mid-sequence, before the background fade.
         sequence.AppendCallback(() =>
         {
             OnStartUp();
         });
         sequence.Append(bg.DOFade(0, 0.6f));
-
-        sequence.OnComplete(() =>
-        {
-            SceneNavigator.GoHome();
-        });
     }
 
     void OnStartUp()

@@ -1,18 +1,33 @@
 // Stand-in for the game's Java notification class UserNotificationManager: the on/off switch is kept, the rest is printed.
+using System.IO;
+using UnityEngine;
+
 namespace Android
 {
 	public static class UserNotificationManager
 	{
-		private static bool notificationOn = true;
+		// The phone keeps the switch in its own storage: a file "notifications_off" in the data folder while off.
+		private static string OffFile
+		{
+			get { return Path.Combine(Application.persistentDataPath, "notifications_off"); }
+		}
 
 		public static bool isNotificationOn()
 		{
-			return notificationOn;
+			return !File.Exists(OffFile);
 		}
 
 		public static void setIsNotificationOn(int isOn)
 		{
-			notificationOn = isOn != 0;
+			bool notificationOn = isOn != 0;
+			if (notificationOn)
+			{
+				File.Delete(OffFile);
+			}
+			else
+			{
+				File.WriteAllText(OffFile, "off");
+			}
 			PhoneSide.Print("notifications " + (notificationOn ? "on" : "off"));
 		}
 

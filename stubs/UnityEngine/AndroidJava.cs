@@ -68,15 +68,6 @@ namespace UnityEngine
 			return r == null ? default(T) : (T)Convert.ChangeType(r, typeof(T));
 		}
 
-		public T GetStatic<T>(string fieldName)
-		{
-			PropertyInfo p = type.GetProperty(fieldName, BindingFlags.Public | BindingFlags.Static);
-			if (p != null)
-			{
-				return (T)p.GetValue(null);
-			}
-			return (T)type.GetField(fieldName, BindingFlags.Public | BindingFlags.Static).GetValue(null);
-		}
 	}
 
 	public static class UnityPlayer

@@ -32,11 +32,6 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
 		public static string persistentDataPath
 		{
 			get
@@ -56,9 +51,5 @@ namespace UnityEngine
 			Player.QuitNow();
 		}
 
-		public static void OpenURL(string url)
-		{
-			Engine.Print("[url] " + url);
-		}
 	}
 }

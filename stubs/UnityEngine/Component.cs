@@ -21,12 +21,6 @@ namespace UnityEngine
 			get { return ReferenceEquals(go, null) ? null : go.transform; }
 		}
 
-		public string tag
-		{
-			get { return go.tag; }
-			set { go.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return go.GetComponent<T>();
@@ -35,11 +29,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			return go.GetComponent(type);
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			return go.TryGetComponent(out component);
 		}
 
 		public T[] GetComponents<T>()
@@ -75,16 +64,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			return go.GetComponentInParent<T>();
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return go.GetComponentsInParent<T>(includeInactive);
-		}
-
-		public bool CompareTag(string t)
-		{
-			return go.tag == t;
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -147,8 +126,6 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public bool useGUILayout { get; set; }
-
 		// Awake once, then OnEnable, when the object becomes active in the hierarchy.
 		internal void Activate()
 		{
@@ -200,17 +177,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, -1);
-			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-		}
-
 		public void StopCoroutine(Coroutine routine)
 		{
 			if (routine != null && routine.owner == this)
@@ -224,17 +190,6 @@ namespace UnityEngine
 			foreach (Coroutine c in Engine.coroutines)
 			{
 				if (c.owner == this && c.stack.Count > 0 && c.stack[0] == routine)
-				{
-					c.done = true;
-				}
-			}
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in Engine.coroutines)
-			{
-				if (c.owner == this && c.stack.Count > 0 && c.stack[0].GetType().Name.Contains("<" + methodName + ">"))
 				{
 					c.done = true;
 				}
@@ -273,15 +228,6 @@ namespace UnityEngine
 			Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
 		}
 
-		public bool IsInvoking()
-		{
-			return Engine.invokes.Exists(i => i.owner == this);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
-		}
 	}
 
 	// Finds message methods by name, private and inherited ones included.
@@ -336,10 +282,6 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -389,21 +331,6 @@ namespace UnityEngine
 		public override bool keepWaiting
 		{
 			get { return !predicate(); }
-		}
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return predicate(); }
 		}
 	}
 

@@ -40,22 +40,5 @@ namespace UnityEngine
 			LogError(message);
 		}
 
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
-		}
-
-		public static void LogException(Exception exception)
-		{
-			Engine.Report(exception);
-		}
-
-		public static void Assert(bool condition, object message = null)
-		{
-			if (!condition)
-			{
-				LogError("Assertion failed " + message);
-			}
-		}
 	}
 }

@@ -20,9 +20,6 @@ namespace UnityEngine
 		internal bool dontDestroy;
 		internal bool wasActive;
 		internal bool dying;
-		public string tag = "Untagged";
-		public int layer;
-
 		public GameObject() : this("New Game Object")
 		{
 		}
@@ -172,24 +169,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (c.GetType().Name == type && !c.destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			var list = new List<T>();
@@ -316,19 +295,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			for (Transform t = rect; t != null; t = t.parentT)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
-				{
-					list.AddRange(t.gameObject.GetComponents<T>());
-				}
-			}
-			return list.ToArray();
-		}
-
 		// ---- find ----
 		public static GameObject Find(string name)
 		{
@@ -384,26 +350,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject root in Engine.roots.ToArray())
-			{
-				foreach (Transform t in root.GetComponentsInChildren<Transform>())
-				{
-					if (t.gameObject.tag == tag)
-					{
-						return t.gameObject;
-					}
-				}
-			}
-			return null;
-		}
-
-		public bool CompareTag(string t)
-		{
-			return tag == t;
 		}
 
 		// ---- messages ----

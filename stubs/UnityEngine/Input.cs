@@ -6,9 +6,7 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None = 0,
-		Escape = 27,
-		Space = 32,
-		Return = 13
+		Escape = 27
 	}
 
 	public enum TouchPhase
@@ -32,17 +30,11 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static readonly List<Touch> touches = new List<Touch>();
-		internal static bool mouseDown, mouseUp, mouseHeld;
-		internal static Vector3 mouse;
+		internal static bool mouseDown, mouseUp;
 
 		public static bool multiTouchEnabled { get; set; } = true;
 
 		public static bool GetKeyDown(KeyCode key)
-		{
-			return keysDown.Contains(key);
-		}
-
-		public static bool GetKey(KeyCode key)
 		{
 			return keysDown.Contains(key);
 		}
@@ -55,16 +47,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button)
 		{
 			return button == 0 && mouseUp;
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return button == 0 && mouseHeld;
-		}
-
-		public static Vector3 mousePosition
-		{
-			get { return mouse; }
 		}
 
 		public static int touchCount

@@ -231,8 +231,6 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name, true);
 			g.activeSelf_ = src.activeSelf_;
-			g.tag = src.tag;
-			g.layer = src.layer;
 			map[src] = g;
 			RectTransform st = src.rect, dt = g.rect;
 			dt.CopyFrom(st);

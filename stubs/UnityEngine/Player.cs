@@ -337,14 +337,14 @@ namespace UnityEngine
 			Button b = FindActive<Button>(name, x => x.IsInteractable());
 			if (b != null)
 			{
-				Press(b.transform);
+				Press();
 				Engine.Guard(() => b.onClick.Invoke());
 				return;
 			}
 			Toggle tg = FindActive<Toggle>(name, x => x.IsInteractable());
 			if (tg != null)
 			{
-				Press(tg.transform);
+				Press();
 				Engine.Guard(() => tg.isOn = !tg.isOn);
 				return;
 			}
@@ -352,13 +352,9 @@ namespace UnityEngine
 		}
 
 		// The press also shows as a mouse button down and up on the next frame.
-		static void Press(Transform at)
+		static void Press()
 		{
 			Input.mouseDown = Input.mouseUp = true;
-			if (at != null)
-			{
-				Input.mouse = ToScreen(at.position);
-			}
 		}
 
 		static void TypeText(string[] parts)
@@ -400,8 +396,7 @@ namespace UnityEngine
 			}
 			Vector2 pos = ToScreen(g.transform.TransformPoint(new Vector3(Num(parts[2]), Num(parts[3]), 0f)));
 			PointerEventData e = Pointer(pos);
-			Press(null);
-			Input.mouse = pos;
+			Press();
 			bool any = false;
 			foreach (IPointerDownHandler h in g.GetComponents<IPointerDownHandler>())
 			{

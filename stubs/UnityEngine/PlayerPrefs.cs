@@ -7,7 +7,20 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> values = new Dictionary<string, object>();
+		static Dictionary<string, object> loaded;
+
+		// Read from the file on first use (and again on Player.Reset).
+		static Dictionary<string, object> values
+		{
+			get
+			{
+				if (loaded == null)
+				{
+					Reload();
+				}
+				return loaded;
+			}
+		}
 
 		static string FilePath
 		{
@@ -17,7 +30,7 @@ namespace UnityEngine
 		// File: {"ints": {...}, "floats": {...}, "strings": {...}}.
 		internal static void Reload()
 		{
-			values = new Dictionary<string, object>();
+			loaded = new Dictionary<string, object>();
 			if (!File.Exists(FilePath))
 			{
 				return;
@@ -28,7 +41,7 @@ namespace UnityEngine
 				{
 					foreach (JsonProperty p in kind.Value.EnumerateObject())
 					{
-						values[p.Name] = kind.Name == "ints" ? p.Value.GetInt32() : kind.Name == "floats" ? (object)p.Value.GetSingle() : p.Value.GetString();
+						loaded[p.Name] = kind.Name == "ints" ? p.Value.GetInt32() : kind.Name == "floats" ? (object)p.Value.GetSingle() : p.Value.GetString();
 					}
 				}
 			}

@@ -86,8 +86,5 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static void UnloadUnusedAssets()
-		{
-		}
 	}
 }

@@ -108,7 +108,6 @@ namespace UnityEngine.SceneManagement
 				}
 			}
 			active = new Scene { name = sceneName, buildIndex = nextIndex++, isLoaded = true };
-			Time.levelLoadTime = Time.time;
 			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
 			{
 				Builder.BuildScene(doc.RootElement.GetProperty("roots"));

@@ -11,11 +11,7 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		internal static float levelLoadTime;
-
 		public static float timeScale
 		{
 			get { return scale; }
@@ -35,7 +31,7 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			scale = 1f;
-			deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = levelLoadTime = 0f;
+			deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
 		}
 	}

@@ -180,18 +180,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentT)
-			{
-				if (t == p)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		// ---- position, rotation, scale ----
 		public virtual Vector3 localPosition
 		{
@@ -253,16 +241,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.forward; }
 		}
 
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, p);
@@ -285,19 +263,6 @@ namespace UnityEngine
 			Rotate(new Vector3(x, y, z));
 		}
 
-		public void Translate(Vector3 v)
-		{
-			localPosition = localPosition + v;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray())
-			{
-				c.SetParent(null);
-			}
-		}
-
 		internal virtual void CopyFrom(Transform o)
 		{
 			localPos = o.localPos;
@@ -315,12 +280,6 @@ namespace UnityEngine
 		Vector2 anchorMax_ = new Vector2(0.5f, 0.5f);
 		Vector2 sizeDelta_ = new Vector2(100f, 100f);
 		Vector2 pivot_ = new Vector2(0.5f, 0.5f);
-
-		public enum Axis
-		{
-			Horizontal = 0,
-			Vertical = 1
-		}
 
 		Rect ParentRect
 		{
@@ -366,16 +325,6 @@ namespace UnityEngine
 		{
 			get { return anchored; }
 			set { anchored = value; }
-		}
-
-		public Vector3 anchoredPosition3D
-		{
-			get { return new Vector3(anchored.x, anchored.y, localPos.z); }
-			set
-			{
-				anchored = value;
-				localPos = new Vector3(0f, 0f, value.z);
-			}
 		}
 
 		public Vector2 sizeDelta
@@ -424,50 +373,6 @@ namespace UnityEngine
 		bool IsCanvasRoot
 		{
 			get { return parentT == null && gameObject != null && gameObject.components.Exists(c => c.GetType().Name == "Canvas"); }
-		}
-
-		public Vector2 offsetMin
-		{
-			get { return anchored - (sizeDelta_ * (pivot_)); }
-			set
-			{
-				Vector2 d = value - offsetMin;
-				sizeDelta_ -= d;
-				anchored += (d * (Vector2.one - pivot_));
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return anchored + (sizeDelta_ * (Vector2.one - pivot_)); }
-			set
-			{
-				Vector2 d = value - offsetMax;
-				sizeDelta_ += d;
-				anchored += (d * (pivot_));
-			}
-		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Rect p = ParentRect;
-			if (axis == Axis.Horizontal)
-			{
-				sizeDelta_.x = size - p.width * (anchorMax_.x - anchorMin_.x);
-			}
-			else
-			{
-				sizeDelta_.y = size - p.height * (anchorMax_.y - anchorMin_.y);
-			}
-		}
-
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-			corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
 		}
 
 		internal override void CopyFrom(Transform o)
