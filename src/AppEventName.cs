@@ -36,7 +36,7 @@ public static class AppEventName
 
 	public const string OnWrongEvent = "OnWrongEvent";
 
-	public const string OnMatchedPositionEvent = "OnWrongEvent";
+	public const string OnMatchedPositionEvent = "OnMatchedPositionEvent";
 
 	/// <summary>
 	/// This value uses camel case rather than snake case. Refer to it through the constant rather

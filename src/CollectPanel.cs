@@ -100,7 +100,7 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
             {
                 Debug.Log(GameData.CurrentLevelOrder + 1);
                 //VO找不到，專用key值接收會出問題，故用現在的levelOrder作實際資料帶入
-                string message = GameData.GetShowWord(GameData.CurrentLevelOrder + 1);
+                string message = GameData.GetShowWord(GameData.CurrentLevelOrder);
                 paper.SetData(singlePaperSize, string.Empty, message, null, false);
                 papers.Add(i, paper.BgImage);
             }
@@ -153,6 +153,8 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
             // with width 950 the target is -2375.
             content.DOLocalMoveX(index * singlePaperSize.x - singlePaperSize.x / 2, moveTime);
             _collectNum.ShowPaperNum(-index + 1);
+            lastBtn.gameObject.SetActive(index != 0);
+            nextBtn.gameObject.SetActive(index != -papers.Count + 1);
         }
         touchMoveX = 0;
     }

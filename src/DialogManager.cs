@@ -164,10 +164,7 @@ public class DialogManager
             {
                 if(lastDialog.Closable())
                 {
-                    // Removed from the queue before OnEscapeClose, so the closed callback later
-                    // finds no entry and does not decrement topIndex a second time.
-                    dialogQueue.RemoveAt(dialogQueue.Count - 1);
-                    --topIndex;
+                    // Left in the queue: the closed callback removes it and restores the one below.
                     lastDialog.OnEscapeClose();
                 }
                 // Returns true even when Closable refuses, so Escape is consumed and the scene's
@@ -244,6 +241,11 @@ public class DialogManager
     /// <param name="dialog">Dialog.</param>
     static private void OnOneDialogClosed(DialogBase dialog)
     {
+        if (dialog == toastObject)
+        {
+            // A closing toast takes no new message: the next ShowToast opens a new one.
+            toastObject = null;
+        }
         int index = dialogQueue.FindIndex((x) =>
         {
             return x == dialog;

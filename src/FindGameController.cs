@@ -69,8 +69,7 @@ public class FindGameController : SceneBaseController<SceneContext>
         Reg.EventBus.AddEventListener("game_over", OnWin);
         Reg.EventBus.AddEventListener("OnAnswerMatched", OnMatchedEvent);
         Reg.EventBus.AddEventListener("OnWrongEvent", OnWrongEvent);
-        // The same event feeds two handlers; RemoveEvents must remove both pairs.
-        Reg.EventBus.AddEventListener("OnWrongEvent", OnMatchedPositionEvent);
+        Reg.EventBus.AddEventListener("OnMatchedPositionEvent", OnMatchedPositionEvent);
         Reg.EventBus.AddEventListener("click_hint", OnHintClick);
         Reg.EventBus.AddEventListener("next_level_click", OnGotoNextLevel);
 
@@ -88,7 +87,7 @@ public class FindGameController : SceneBaseController<SceneContext>
         Reg.EventBus.RemoveEventListener("game_over", OnWin);
         Reg.EventBus.RemoveEventListener("OnAnswerMatched", OnMatchedEvent);
         Reg.EventBus.RemoveEventListener("OnWrongEvent", OnWrongEvent);
-        Reg.EventBus.RemoveEventListener("OnWrongEvent", OnMatchedPositionEvent);
+        Reg.EventBus.RemoveEventListener("OnMatchedPositionEvent", OnMatchedPositionEvent);
         Reg.EventBus.RemoveEventListener("click_hint", OnHintClick);
         Reg.EventBus.RemoveEventListener("next_level_click", OnGotoNextLevel);
 
@@ -113,13 +112,10 @@ public class FindGameController : SceneBaseController<SceneContext>
         GoShowStoryInEnd = false;
         if (isShowStoryInBegin)
         {
-            if (GameData.IsShownPlot(currentLevelOrder, true))
+            if (!GameData.IsShownPlot(currentLevelOrder, true))
             {
-                // Returning here skips the diary button, rate-us and level_enter tracking for
-                // levels whose begin story was already shown.
-                return;
+                TryShowPlotDialog(true);
             }
-            TryShowPlotDialog(true);
             // Recorded right after showing so the story plays only once per level.
             GameData.RecordPlotShown(currentLevelOrder, true);
         }

@@ -37,8 +37,8 @@ public class FreeCoinsClamDialog : DialogBase
         explainText.text = string.Format("+{0}",coins);
 
         clamButton.onClick.AddListener(OnClamClicked);
-        // The close button also grants the coins, so dismissing the dialog still claims the
-        // reward.
+        // The close button (and the back key) also grants the coins, so dismissing the dialog still
+        // claims the reward.
         closeButton.onClick.AddListener(OnClamClicked);
     }
 
@@ -53,6 +53,11 @@ public class FreeCoinsClamDialog : DialogBase
     {
         base.DoOpenAction();
         LightImageAnim();
+    }
+
+    public override void OnEscapeClose()
+    {
+        OnClamClicked();
     }
 
     private void OnClamClicked()

@@ -324,10 +324,7 @@ public class GameView : MonoBehaviour
                 HandleWrongAnswerWord(answerState);
                 break;
             case WordState.ILLEGAL_WORD:
-                // HandleIllegalWord also plays SoundHelper.Illegal, so the illegal sound is
-                // triggered twice on this path.
                 HandleIllegalWord();
-                SoundHelper.Illegal();
                 break;
             default:
                 break;
@@ -576,6 +573,7 @@ public class GameView : MonoBehaviour
             Timer.Schedule(0.6f, () =>
             {
                 operateZone.SetUselessLetters(result.uselessLetter, false);
+                GameData.SaveProgress(currentProgressInfo);
             }, this);
         }
     }
@@ -828,7 +826,7 @@ public class GameView : MonoBehaviour
         else if (CurrencyManager.CurrencyAmount >= 60 || hasFreeHint)
         {
             int costNum = ConfigManager.GetHintCoinCount();
-            if (CurrencyManager.CurrencyAmount >= costNum)
+            if (hasFreeHint || CurrencyManager.CurrencyAmount >= costNum)
             {
                 DisplayHint(isBomb, costNum);
                 UserStrategy.RecordUseHintOrBomb();

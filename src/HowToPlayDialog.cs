@@ -43,6 +43,10 @@ public class HowToPlayDialog : DialogBase<DialogContext>
 	protected override void WillClose()
 	{
         Reg.EventBus.RemoveEventListener("which_how_to_play_anim_to_play", WhichHowToPlayAnimToPlay);
+        // The endless page animations stop with the dialog.
+        tweenerOne.Kill();
+        tweenerTwo.Kill();
+        tweenerThree.Kill();
         base.WillClose();
 	}
 

@@ -21,6 +21,10 @@ public class LetterCell : MonoBehaviour
 	private Color normalColor = Color.white;
 	[SerializeField]
 	private Color grayColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+	[SerializeField]
+	private Sprite normalSprite;
+	[SerializeField]
+	private Sprite graySprite;
 
 	private bool enableState = true;
 	/// <summary>
@@ -89,12 +93,13 @@ public class LetterCell : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A useless (gray) letter is drawn grayed out; any other state has the normal look.
+	/// A useless (gray) letter is drawn grayed out, on its gray sprite; any other state has the normal look.
 	/// </summary>
 	public void UpdateAppearance()
 	{
 		bool isGray = Info != null && Info.State == ColorState.GRAY;
 		bgImage.color = isGray ? grayColor : normalColor;
+		bgImage.sprite = isGray ? graySprite : normalSprite;
 		Color color = letterText.color;
 		color.a = isGray ? 0.4f : 1f;
 		letterText.color = color;

@@ -97,7 +97,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 	private void SetPageAndLevel()
 	{
 		// Levels at or past the start of the last chapter build no lock items, and lastActiveLevel
-		// keeps its previous value.
+		// stays null, so the pulse at 2 s has nothing to pulse.
 		if (currentLevelOrder >= GameData.GetLastChapter().StartLevelOrder)
 		{
 			return;
@@ -198,6 +198,8 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 		RectTransform coinImgRectTransform = coinImageInVideoBtn.GetComponent<RectTransform>();
 		switch (mCurGiftType)
 		{
+			case GiftType.Hint_1:
+			case GiftType.Bomb_1:
 			case GiftType.SpinReward:
 				if (luckySpin)
 				{
@@ -462,6 +464,10 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 		// stored, so WillClose does not kill it.
 		levelRewardAnim.InsertCallback(2f, () =>
 		{
+			if (lastActiveLevel == null)
+			{
+				return;
+			}
 			Sequence backgroundSequence = DOTween.Sequence();
 			backgroundSequence.Append(lastActiveLevel.Unlock.GetComponent<Image>().DOFade(0, 0.6f).SetEase(Ease.OutQuad));
 			backgroundSequence.Append(lastActiveLevel.Unlock.GetComponent<Image>().DOFade(1, 0.6f).SetEase(Ease.OutQuad));
@@ -665,6 +671,8 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 		}
 		if (isChapterEnd)
 		{
+			// The ad bonus is paid on top of the base reward that the open animation already paid.
+			isCoinAdded = false;
 			PlayAddDiamondsAnim(diamondCount * 2);
 			// The delay before moving on grows with the reward. At a chapter end diamondCount is
 			// 16, so the next level opens after 16 * 0.35 = 5.6 s and the coin animation can play
@@ -680,6 +688,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 			}
 			else
 			{
+				isCoinAdded = false;
 				PlayAddDiamondsAnim(UserStrategy.GetLevelClearRewardCount());
 				// The delay is the reward count times 0.1 s, so a count of 20 waits 2 s before
 				// OnNextButtonClicked runs.
@@ -699,8 +708,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 
 	private void PlayAddDiamondsAnim(int diamonds, TweenCallback callback = null)
 	{
-		// Only the first call in the dialog's life adds coins. Later calls, such as the ad bonus
-		// after the base reward animation, return without granting anything.
+		// Only the first call adds coins; AdClosed clears the flag so the ad bonus is paid too.
 		if (isCoinAdded)
 		{
 			return;

@@ -26,6 +26,7 @@ public class PictureArea : MonoBehaviour, IPointerClickHandler
     private bool isPinching;
     private bool isDragging;
     private bool blocksClick;
+    private bool isClickBlocked;
     private Vector2 dragStartPos;
     private HintMagnifier hintMagnifier;
     private bool isSelfClicked;
@@ -86,7 +87,7 @@ public class PictureArea : MonoBehaviour, IPointerClickHandler
 
     public void BlockClick(bool isBlock)
     {
-        blocksClick = isBlock;
+        isClickBlocked = isBlock;
     }
 
     private void OnPinchStart()
@@ -246,12 +247,12 @@ public class PictureArea : MonoBehaviour, IPointerClickHandler
 
         var correctMark = Instantiate<Image>(correctMarkPrefab, rawImage.transform);
         correctMark.rectTransform.anchoredPosition = pos;
-        // Only the area whose tap made the match sends OnWrongEvent with the mark's transform. A
-        // match raised anywhere else just places the mark here.
+        // Only the area whose tap made the match sends OnMatchedPositionEvent with the mark's
+        // transform. A match raised anywhere else just places the mark here.
         if (isSelfClicked)
         {
             isSelfClicked = false;
-            Reg.EventBus.DispatchEvent("OnWrongEvent", new AnswerPosition(correctMark.transform, answerIndex));
+            Reg.EventBus.DispatchEvent("OnMatchedPositionEvent", new AnswerPosition(correctMark.transform, answerIndex));
         }
     }
 
@@ -307,9 +308,9 @@ public class PictureArea : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // && binds before ||. A tap is dropped after a blocking drag, during a pinch, or when the
-        // event system reports dragging.
-        if (isDragging && blocksClick || isPinching || eventData.dragging)
+        // && binds before ||. A tap is dropped while blocked (after the win), after a blocking drag,
+        // during a pinch, or when the event system reports dragging.
+        if (isClickBlocked || isDragging && blocksClick || isPinching || eventData.dragging)
         {
             return;
         }

@@ -365,12 +365,14 @@ public class PlotDialog : DialogBase<PlotDialogContext>
             if (talkCount < currentStoryVo.Contents.Count)
             {
                 PeopleInit(talkCount);
-                // Replays the entrance tweens for the new turn.
+                // Replays the entrance tweens for the new turn, which type its first sentence.
                 DoOpenAction();
+                return;
             }
             else
             {
                 CloseAndOpen();
+                return;
             }
         }
         SayingAnim();

@@ -94,6 +94,7 @@ public class SettingsDialog : DialogBase<DialogContext>
 		Close();
 		Reg.PlatformAPI.ReportEvent("settingDialog", "howplay", string.Empty);
 		SoundHelper.DialogAppear();
+		DialogManager.ShowDialog(DialogType.HowToPlayDialog, new DialogContext("settings"));
 	}
 
 	public void OnRatingUsClicked()

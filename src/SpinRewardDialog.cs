@@ -311,6 +311,7 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
         case SpinRewardItemType.Hint: {
                 CurrencyManager.AddFreeHint(itemValue.itemValue);
                 DialogManager.ShowDialog(DialogType.GiftRemindDialog, new GiftRemindDialogContext(){ ItemName = "hint", ItemCount = itemValue.itemValue }, DialogShowOption.STACK);
+                AfterGetReward(canSpinAgain, isDelayClose);
             }
             break;
         default:

@@ -101,15 +101,17 @@ public class WifeSayingDialog : DialogBase<WifeSayingDialogContext> {
     private void OnCloseClicked()
     {
         Close();
+        var levelClearContext = dialogContext.levelClearContext;
 
         // The level-clear dialog is shown only if no other dialog is still showing.
-        SceneNavigator.ShowTransation(null);
+        SceneNavigator.ShowTransation(() => {
 
         //切换完场景再弹对话框,防止转场动画遮罩挡在最上层
         if (!DialogManager.IsDialogShowing())
         {
-            DialogManager.ShowDialog(DialogType.LevelClearDialog, dialogContext.levelClearContext, DialogShowOption.STACK);
+            DialogManager.ShowDialog(DialogType.LevelClearDialog, levelClearContext, DialogShowOption.STACK);
 
         }
+        });
     }
 }

@@ -48,6 +48,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
     private int currentChapter;
     private int count;
     private Sequence frameTweener;
+    private int clearedLevelOrder, maxPassedBeforeWin;
 
     public override DialogType DialogType
     {
@@ -61,6 +62,9 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
     {
         base.Initialize(context);
         Init();
+        // Read while GameView shows the dialog, before GameData.Win moves on to the next level.
+        clearedLevelOrder = GameData.CurrentLevelOrder;
+        maxPassedBeforeWin = GameData.MaxPassedLevel;
         dateTime.text = GameData.GetDiaryDateTimeByLevel(GameData.CurrentLevelOrder);
         nextText.SetAlpha(0);
         for (int i=0; i < answer.Length; i++)
@@ -149,10 +153,10 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
 
     private void OnCloseButtonClicked()
     {
-        int currentLevelOrder = GameData.CurrentLevelOrder;
+        int currentLevelOrder = clearedLevelOrder;
         string name = GameData.GetLevelName(currentLevelOrder);
         // First pass means this level is exactly one beyond the highest level passed so far.
-        bool isFirstPass = (GameData.MaxPassedLevel + 1) == currentLevelOrder;
+        bool isFirstPass = (maxPassedBeforeWin + 1) == currentLevelOrder;
 
         LevelClearDialogContext context = new LevelClearDialogContext(currentLevelOrder, name, GameData.IsLastLevel(
             currentLevelOrder), isFirstPass, null);

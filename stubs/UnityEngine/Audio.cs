@@ -52,7 +52,7 @@ namespace UnityEngine
 		{
 			if (c != null && !mute)
 			{
-				Console.WriteLine("[sound] " + c.name);
+				Engine.Print("[sound] " + c.name);
 			}
 		}
 	}

@@ -59,9 +59,13 @@ namespace UnityEngine
 			return touches[index];
 		}
 
+		// The pointer's movement in this frame (set by the player's drag), for the mouse axes.
+		internal static Vector2 mouseDelta;
+
+		// "Mouse X" / "Mouse Y": the pointer's movement this frame times the default sensitivity 0.1.
 		public static float GetAxis(string axisName)
 		{
-			return 0f;
+			return axisName == "Mouse X" ? mouseDelta.x * 0.1f : axisName == "Mouse Y" ? mouseDelta.y * 0.1f : 0f;
 		}
 
 		internal static void EndFrame()
@@ -69,6 +73,7 @@ namespace UnityEngine
 			keysDown.Clear();
 			touches.Clear();
 			mouseDown = mouseUp = false;
+			mouseDelta = Vector2.zero;
 		}
 	}
 }

@@ -3,6 +3,8 @@ namespace UnityEngine
 {
 	public class Sprite : Object
 	{
+		// The Resources path of loaded art (null for auto-made placeholders); `show` prints it.
+		internal string loadedPath;
 	}
 
 	public class Texture : Object

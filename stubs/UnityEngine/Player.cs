@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -243,6 +244,7 @@ namespace UnityEngine
 		static bool ShowTree(GameObject g, int depth, bool isRoot, StringBuilder sb, HashSet<Text> labels)
 		{
 			var lines = new List<string>();
+			var art = new List<string>();
 			foreach (Component c in g.components)
 			{
 				if (c is Button b && b.enabled)
@@ -266,7 +268,12 @@ namespace UnityEngine
 				{
 					lines.Add("\"" + OneLine(t.text) + "\"");
 				}
+				else if (c is Image im && im.enabled && im.sprite != null && im.sprite.loadedPath != null)
+				{
+					art.Add("(" + im.sprite.loadedPath + ")");
+				}
 			}
+			lines.AddRange(art);
 			if (isRoot)
 			{
 				sb.Append('\n').Append(g.name).Append(IsDialog(g) ? " (dialog)" : "");
@@ -276,7 +283,8 @@ namespace UnityEngine
 				sb.Append('\n').Append(new string(' ', 2 * depth + 2)).Append(l);
 			}
 			bool any = lines.Count > 0;
-			foreach (Transform ch in g.rect.children)
+			// In screen reading order (top to bottom, then left to right); siblings at one spot keep their order.
+			foreach (Transform ch in g.rect.children.OrderBy(c => -Mathf.Round(c.localPosition.y)).ThenBy(c => Mathf.Round(c.localPosition.x)))
 			{
 				if (ch.gameObject.activeSelf)
 				{
@@ -391,7 +399,7 @@ namespace UnityEngine
 			GameObject g = parts.Length >= 4 ? FindObject(parts[1]) : null;
 			if (g == null)
 			{
-				Say(parts.Length < 4 ? "usage: click NAME X Y" : "no active object " + parts[1]);
+				Say(parts.Length < 4 ? "usage: click NAME X Y (X, Y: a point in NAME's own units from its centre, y up)" : "no active object " + parts[1]);
 				return;
 			}
 			Vector2 pos = ToScreen(g.transform.TransformPoint(new Vector3(Num(parts[2]), Num(parts[3]), 0f)));
@@ -439,6 +447,7 @@ namespace UnityEngine
 			}
 			e.delta = delta;
 			e.position = start + delta;
+			Input.mouseDelta = delta;
 			foreach (IDragHandler h in g.GetComponents<IDragHandler>())
 			{
 				any = true;

@@ -34,7 +34,12 @@ namespace UnityEngine
 		{
 			if (typeof(Sprite).IsAssignableFrom(type) || typeof(Texture).IsAssignableFrom(type))
 			{
-				return Placeholder(type, path.Substring(path.LastIndexOf('/') + 1));
+				Object art = Placeholder(type, path.Substring(path.LastIndexOf('/') + 1));
+				if (art is Sprite sprite)
+				{
+					sprite.loadedPath = path;
+				}
+				return art;
 			}
 			string json = Path.Combine(Root, path + ".json");
 			string txt = Path.Combine(Root, path + ".txt");

@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		public static void Vibrate()
 		{
-			Console.WriteLine("[vibrate]");
+			Engine.Print("[vibrate]");
 		}
 	}
 }

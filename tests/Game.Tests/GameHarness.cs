@@ -1,5 +1,10 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Core.Event;
 using System.Text;
 using UnityEngine;
 
@@ -22,6 +27,7 @@ public static class GameHarness
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Player.Reset();
+		FreshStatics();
 		Player.Start("Splash");
 		return Do("wait 3");
 	}
@@ -35,6 +41,47 @@ public static class GameHarness
 			sb.Append(Player.Run(c)).Append('\n');
 		}
 		return sb.ToString();
+	}
+
+	// The game's static state as a new process has it: each launch of play/ is a new process, the
+	// tests share one. Values are put back as they were first seen, lists emptied, the event bus
+	// made anew, and the wallet read again as CurrencyManager's static constructor does.
+	static Dictionary<FieldInfo, object> firstValues;
+
+	static void FreshStatics()
+	{
+		if (firstValues == null)
+		{
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(GameData).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters || !(t.Namespace == null || t.Namespace == "Core.Event" || t.Namespace == "IAP"))
+				{
+					continue;
+				}
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!f.IsLiteral)
+					{
+						firstValues[f] = f.GetValue(null);
+					}
+				}
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> kv in firstValues)
+		{
+			if (kv.Value is IList list)
+			{
+				list.Clear();
+			}
+			else if (!kv.Key.IsInitOnly && (kv.Value == null || kv.Value is string || kv.Key.FieldType.IsValueType))
+			{
+				kv.Key.SetValue(null, kv.Value);
+			}
+		}
+		Reg.EventBus = new EventDispatcher(null);
+		typeof(CurrencyManager).GetProperty("CurrencyAmount").SetValue(null, CPlayerPrefs.GetInt("usr_coins", 100));
 	}
 
 	public static string Show()
