@@ -720,6 +720,7 @@ public class GameView : MonoBehaviour
         {
             // Use Hint instead
             UseHint(true);
+            gameHud.UpdateFreeHintUsed();
             return;
         }
 

@@ -107,12 +107,13 @@ public class WordAnswerGuide : MonoBehaviour {
 			var cells = operatingZone.cells;
 			string anwser = currentLevelVo.Answer;
 			List<LetterCell> answerCells = new List<LetterCell>();
-			// Collects every cell matching each answer letter in order, so a repeated letter on
-			// the board adds extra cells and later indices can point to the wrong cell.
+			// Takes for each answer letter, in order, the first matching cell not taken yet, so
+			// index i is the cell of the answer's i-th letter even when a letter repeats.
 			foreach (char c in anwser) {
 				foreach (var cell in cells) {
-					if (cell.Info.Letter.Equals(c)) {
+					if (cell.Info.Letter.Equals(c) && !answerCells.Contains(cell)) {
 						answerCells.Add(cell);
+						break;
 					}
 				}
 			}

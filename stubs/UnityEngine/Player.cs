@@ -64,7 +64,7 @@ namespace UnityEngine
 			IsQuit = true;
 		}
 
-		// Reads commands line by line until the end of input or quit.
+		// Reads commands line by line until quit; the end of input closes the app as quit does.
 		public static void RunLoop(TextReader input)
 		{
 			string line;
@@ -75,6 +75,7 @@ namespace UnityEngine
 					Run(line);
 				}
 			}
+			QuitNow();
 		}
 
 		// Runs one command, then one frame; returns what was printed meanwhile.

@@ -45,7 +45,8 @@ public static class GameHarness
 
 	// The game's static state as a new process has it: each launch of play/ is a new process, the
 	// tests share one. Values are put back as they were first seen, lists emptied, the event bus
-	// made anew, and the wallet read again as CurrencyManager's static constructor does.
+	// made anew, and what the static constructors of CurrencyManager and UserStrategy read from
+	// the saved settings is read again (.NET runs a static constructor once a process).
 	static Dictionary<FieldInfo, object> firstValues;
 
 	static void FreshStatics()
@@ -82,6 +83,8 @@ public static class GameHarness
 		}
 		Reg.EventBus = new EventDispatcher(null);
 		typeof(CurrencyManager).GetProperty("CurrencyAmount").SetValue(null, CPlayerPrefs.GetInt("usr_coins", 100));
+		UserStrategy.Launch();
+		typeof(UserStrategy).GetField("spinnedCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, CPlayerPrefs.GetInt("us_lucky_spinned", 0));
 	}
 
 	public static string Show()

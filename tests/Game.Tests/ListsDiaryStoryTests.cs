@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,9 +10,7 @@ using Xunit;
 public class ListsDiaryStoryTests
 {
 	/// <summary>
-	/// A later launch on a new data folder, guides done, maxPassed levels passed, standing on
-	/// current. The game's statics (launch count, event bus, dialog stack) outlive Player.Reset in
-	/// this process; they start over here as in a new process.
+	/// A launch on a new data folder, guides done, maxPassed levels passed, standing on current.
 	/// </summary>
 	static void StartAt(int maxPassed, int current, params string[] flags)
 	{
@@ -30,12 +26,21 @@ public class ListsDiaryStoryTests
 			PlayerPrefs.SetInt(flag, 1);
 		}
 		PlayerPrefs.Save();
-		UserStrategy.Launch();
-		Reg.EventBus = new Core.Event.EventDispatcher(null);
-		var statics = BindingFlags.NonPublic | BindingFlags.Static;
-		((List<DialogBase>)typeof(DialogManager).GetField("dialogQueue", statics).GetValue(null)).Clear();
-		typeof(DialogManager).GetField("topIndex", statics).SetValue(null, 0);
 		GameHarness.Restart();
+	}
+
+	/// <summary>
+	/// On to Home (back from a level) or to the current level (Play), through the opening story
+	/// when this process counts the launch as a first one.
+	/// </summary>
+	static void To(string scene)
+	{
+		for (int i = 0; i < 10 && !GameHarness.Show().StartsWith("scene: " + scene); i++)
+		{
+			string show = GameHarness.Show();
+			GameHarness.Do(show.StartsWith("scene: StoryBg") ? "tap nextButton" : show.StartsWith("scene: Home") ? "tap Play" : "back", "wait 3");
+		}
+		Assert.StartsWith("scene: " + scene, GameHarness.Show());
 	}
 
 	static string Dialogs()
@@ -45,7 +50,8 @@ public class ListsDiaryStoryTests
 
 	static string OpenLevelList()
 	{
-		GameHarness.Do("tap Play", "wait 3", "tap pauseButton", "wait 1", "tap levelListButton", "wait 1");
+		To("Main");
+		GameHarness.Do("tap pauseButton", "wait 1", "tap levelListButton", "wait 1");
 		return GameHarness.Show();
 	}
 
@@ -117,6 +123,7 @@ public class ListsDiaryStoryTests
 	public void J11_TheDiaryShowsAPagePerFinishedDiaryTurnedByArrowsAndSwipes()
 	{
 		StartAt(24, 25);
+		To("Home");
 		GameHarness.Do("tap Diary", "wait 2");
 		string diary = GameHarness.Show();
 		Assert.Equal("dialogs: CollectDialog(Clone)", Dialogs());
@@ -145,11 +152,13 @@ public class ListsDiaryStoryTests
 	{
 		// On level 30 the diary in progress is chapter 3's, not chapter 4's "Tom lost his gold ring."
 		StartAt(29, 30);
+		To("Home");
 		GameHarness.Do("tap Diary", "wait 2");
 		Assert.Contains("\"The co_k hi_ a k_ife.\"\n  \"1\"", GameHarness.Show());
 
 		// On the last level the page in progress is the last diary's.
 		StartAt(219, 220);
+		To("Home");
 		string printed = GameHarness.Do("tap Diary", "wait 2");
 		Assert.DoesNotContain("[exception]", printed);
 		Assert.Contains("\"Now the t_uth _s out.\"\n  \"1\"\n  [nextButton]", GameHarness.Show());
@@ -159,7 +168,7 @@ public class ListsDiaryStoryTests
 	public void J12_AStoryIsToldSpeakerBySpeakerThenThePoliceCarDrivesOff()
 	{
 		StartAt(15, 16);
-		GameHarness.Do("tap Play", "wait 3");
+		To("FindGame");
 		string plot = GameHarness.Show();
 		Assert.Contains("dialogs: PlotDialog(Clone)", plot);
 		Assert.Contains("\"Detective\"\n  [skipButton]\n  [nextButton]\n  \"Chapter 2. Look closely.\"", plot);
@@ -181,7 +190,7 @@ public class ListsDiaryStoryTests
 	public void AStoryEndsWithoutTypingItsLastSentenceAgain()
 	{
 		StartAt(15, 16);
-		GameHarness.Do("tap Play", "wait 3");
+		To("FindGame");
 		// Next to the husband's turn, and at once the end: the closing story stays blank.
 		GameHarness.Do("tap nextButton", "wait 0.05", "tap nextButton", "wait 0.2");
 		string closing = GameHarness.Show();
@@ -193,7 +202,7 @@ public class ListsDiaryStoryTests
 	public void TheWifeAppearsOnceOnLevel201AndClosesOnlyAfterHerLine()
 	{
 		StartAt(200, 201);
-		GameHarness.Do("tap Play", "wait 1");
+		To("Main");
 		Assert.Equal("dialogs: WifeAppearDialog(Clone)", Dialogs());
 		// Before her line is out the button does nothing.
 		GameHarness.Do("tap closeButton", "wait 7");
@@ -205,7 +214,7 @@ public class ListsDiaryStoryTests
 
 		GameHarness.Do("quit");
 		GameHarness.Restart();
-		GameHarness.Do("tap Play", "wait 2");
+		To("Main");
 		Assert.Equal("dialogs: -", Dialogs());
 	}
 
@@ -214,7 +223,8 @@ public class ListsDiaryStoryTests
 	{
 		// Level 20 again (not a first clear): the wife says chapter 2's diary.
 		StartAt(29, 20);
-		GameHarness.Do("tap Play", "wait 3", "tap C", "tap L", "tap O", "tap U", "tap D", "wait 5");
+		To("Main");
+		GameHarness.Do("tap C", "tap L", "tap O", "tap U", "tap D", "wait 5");
 		Assert.Equal("dialogs: WifeSayingDialog(Clone)", Dialogs());
 		Assert.Contains("\"I saw a red car at night.\"", GameHarness.Show());
 

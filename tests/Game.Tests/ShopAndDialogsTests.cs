@@ -27,9 +27,9 @@ public class ShopAndDialogsTests : IDisposable
 	}
 
 	/// <summary>
-	/// A later launch on a new data folder, standing on level (guides done) with coins. A real
-	/// restart is a new process: the game's static caches (options, coins, launches, the event bus
-	/// and the dialog stack) start over.
+	/// A later launch on a new data folder, standing on level (guides done) with coins, started as
+	/// play/ starts it. A real restart is a new process: the game's static caches (options, coins,
+	/// launches, the event bus and the dialog stack) start over.
 	/// </summary>
 	static void StartAt(int level, int coins = 100)
 	{
@@ -45,15 +45,18 @@ public class ShopAndDialogsTests : IDisposable
 
 	static void RestartProcess()
 	{
-		typeof(CurrencyManager).GetProperty("CurrencyAmount").SetValue(null, CPlayerPrefs.GetInt("usr_coins", 100));
-		UserStrategy.Launch();
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameHarness.DataDir);
+		Player.Reset();
 		ForgetStatics();
-		GameHarness.Restart();
+		UserStrategy.Launch();
+		Player.Start("Splash");
+		GameHarness.Do("wait 3");
 	}
 
 	static void ForgetStatics()
 	{
 		var statics = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(CurrencyManager).GetProperty("CurrencyAmount").SetValue(null, CPlayerPrefs.GetInt("usr_coins", 100));
 		typeof(GameOptions).GetField("instance", statics).SetValue(null, null);
 		Reg.EventBus = new EventDispatcher(null);
 		((List<DialogBase>)typeof(DialogManager).GetField("dialogQueue", statics).GetValue(null)).Clear();

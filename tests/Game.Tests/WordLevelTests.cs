@@ -27,23 +27,30 @@ public class WordLevelTests
 			GameData.SaveProgress(info);
 			Restart();
 		}
-		Assert.True(Reg.EventBus != null, "bus null");
 		CurrencyManager.Add(coins - CurrencyManager.CurrencyAmount);
 		return Play();
 	}
 
-	// A new process would start with no listeners on the game's static event bus; the harness keeps
-	// one process, so the listeners of the objects it dropped are cleared here.
-	static void Launch()
+	// A new process would start with an empty event bus and dialog stack; the harness keeps one
+	// process, so the game's statics that held the dropped objects start over here.
+	static void NewProcess()
 	{
 		Reg.EventBus = new EventDispatcher(null);
+		BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+		((System.Collections.Generic.List<DialogBase>)typeof(DialogManager).GetField("dialogQueue", statics).GetValue(null)).Clear();
+		typeof(DialogManager).GetField("topIndex", statics).SetValue(null, 0);
+	}
+
+	static void Launch()
+	{
+		NewProcess();
 		GameHarness.Launch();
 	}
 
 	static void Restart()
 	{
-		Reg.EventBus = new EventDispatcher(null);
-		try { GameHarness.Restart(); } catch (System.Exception e) { throw new System.Exception(e.ToString()); }
+		NewProcess();
+		GameHarness.Restart();
 	}
 
 	// Home's Play, or the story where this process counted the launch as a first one.
@@ -299,6 +306,14 @@ public class WordLevelTests
 		screen = GameHarness.Do("tap bombButton", "wait 1", "show");
 		Assert.Contains("ShopDialog(Clone) (dialog)", screen);
 		Assert.Equal(2, GameData.LevelProgressInfo.NumberOfHints);
+
+		// A free hint pays before coins, and the hint button stops offering it.
+		OpenLevel(10, "MOUSEMOUSE", 100, freeHints: 1);
+		screen = GameHarness.Do("tap bombButton", "wait 2", "show");
+		Assert.Contains("[Slot1] (off)\n    (Alphabet/M)", screen);
+		Assert.Equal(0, CurrencyManager.GetFreeHintCount());
+		Assert.Equal(100, CurrencyManager.CurrencyAmount);
+		Assert.Contains("[hintButton \"60\"]", screen);
 	}
 
 	[Fact]
