@@ -12,7 +12,7 @@ public class ListsDiaryStoryTests
 	/// <summary>
 	/// A launch on a new data folder, guides done, maxPassed levels passed, standing on current.
 	/// </summary>
-	static void StartAt(int maxPassed, int current, params string[] flags)
+	static void StartAt(int maxPassed, int current)
 	{
 		GameHarness.Launch();
 		PlayerPrefs.SetInt("us_launch_count", 1);
@@ -21,10 +21,6 @@ public class ListsDiaryStoryTests
 		PlayerPrefs.SetInt("is_guide_rateus", 0);
 		PlayerPrefs.SetInt("usr_max_passed_level", maxPassed);
 		PlayerPrefs.SetInt("usr_cur_level", current);
-		foreach (string flag in flags)
-		{
-			PlayerPrefs.SetInt(flag, 1);
-		}
 		PlayerPrefs.Save();
 		GameHarness.Restart();
 	}

@@ -12,58 +12,28 @@ public class WordLevelTests
 	// opened from Home.
 	static string OpenLevel(int level, string letters, int coins, int freeBombs = 0, int freeHints = 0)
 	{
-		Launch();
+		GameHarness.Launch();
 		PlayerPrefs.SetInt("usr_max_passed_level", level - 1);
 		PlayerPrefs.SetInt("usr_cur_level", level);
+		PlayerPrefs.SetInt("usr_coins", coins);
 		PlayerPrefs.SetInt("done_bomb_guide", 1);
 		PlayerPrefs.SetInt("user_free_bomb_count", freeBombs);
 		PlayerPrefs.SetInt("user_free_hint_count", freeHints);
 		PlayerPrefs.Save();
-		Restart();
+		GameHarness.Restart();
 		if (letters != null)
 		{
 			LevelProgressInfo info = LevelProgressInfo.Generate(level);
 			info.Letters = letters;
 			GameData.SaveProgress(info);
-			Restart();
+			GameHarness.Restart();
 		}
-		CurrencyManager.Add(coins - CurrencyManager.CurrencyAmount);
 		return Play();
 	}
 
-	// A new process would start with an empty event bus and dialog stack; the harness keeps one
-	// process, so the game's statics that held the dropped objects start over here.
-	static void NewProcess()
-	{
-		Reg.EventBus = new EventDispatcher(null);
-		BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
-		((System.Collections.Generic.List<DialogBase>)typeof(DialogManager).GetField("dialogQueue", statics).GetValue(null)).Clear();
-		typeof(DialogManager).GetField("topIndex", statics).SetValue(null, 0);
-	}
-
-	static void Launch()
-	{
-		NewProcess();
-		GameHarness.Launch();
-	}
-
-	static void Restart()
-	{
-		NewProcess();
-		GameHarness.Restart();
-	}
-
-	// Home's Play, or the story where this process counted the launch as a first one.
 	static string Play()
 	{
-		if (GameHarness.Do("tap Play").Contains("no active button"))
-		{
-			for (int i = 0; i < 6 && !GameHarness.Show().Contains("scene: Main"); i++)
-			{
-				GameHarness.Do("wait 3", "tap nextButton");
-			}
-		}
-		return GameHarness.Do("wait 3", "show");
+		return GameHarness.Do("tap Play", "wait 3", "show");
 	}
 
 	static string Type(string word)
@@ -129,7 +99,7 @@ public class WordLevelTests
 		Assert.Contains("[H]\n  (Tiles/gray)", GameHarness.Show());
 
 		// After a restart the level comes back with its wrong word and without the useless letters.
-		Restart();
+		GameHarness.Restart();
 		screen = Play();
 		Assert.Contains("[R]", screen);
 		Assert.DoesNotContain("[H]", screen);
@@ -319,7 +289,7 @@ public class WordLevelTests
 	[Fact]
 	public void CurrencyManager_SavesCoinsAndFreeToolsAndTellsTheBus()
 	{
-		Launch();
+		GameHarness.Launch();
 		int told = -1;
 		EventListener listener = e => told = e.GetValue<int>();
 		Reg.EventBus.AddEventListener("currency_amount_changed", listener);
@@ -347,7 +317,7 @@ public class WordLevelTests
 		Assert.Equal(2, CurrencyManager.GetFreeHintCount());
 
 		// The coins are on disk for the next launch.
-		Restart();
-		Assert.Equal(190, PlayerPrefs.GetInt("usr_coins"));
+		GameHarness.Restart();
+		Assert.Equal(190, CurrencyManager.CurrencyAmount);
 	}
 }
