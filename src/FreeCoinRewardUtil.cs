@@ -24,6 +24,7 @@ public class FreeCoinRewardUtil : MonoSingleton<FreeCoinRewardUtil>
         loadedTime = DateTime.MaxValue;
         recoveryInterval = 60 ;
         isCountingDown = false;
+        Reg.EventBus.AddEventListener("freecoins_loaded", evt => OnFreeHintLoaded());
     }
 
     private void Update()
@@ -34,9 +35,11 @@ public class FreeCoinRewardUtil : MonoSingleton<FreeCoinRewardUtil>
 
             if (timeSpan.TotalSeconds >= recoveryInterval)
             {
-                // Subtracts the number of whole intervals elapsed since loadedTime.
+                // Subtracts the number of whole intervals elapsed since loadedTime, then moves
+                // loadedTime on by them, so each interval is taken once.
                 int val = Count - (int)(timeSpan.TotalSeconds / recoveryInterval);
                 UpdateCount(val);
+                loadedTime = loadedTime.AddSeconds((int)(timeSpan.TotalSeconds / recoveryInterval) * recoveryInterval);
 
                 if (Count <= 0)
                 {

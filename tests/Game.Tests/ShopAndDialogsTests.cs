@@ -120,6 +120,20 @@ public class ShopAndDialogsTests : IDisposable
 	}
 
 	[Fact]
+	public void FreeCoinRewardCountDecaysByWholeIntervalsOnceTheFreeVideoHasLoaded()
+	{
+		StartAt(12);
+		GameHarness.Do("tap Play", "wait 3");
+		FreeCoinRewardUtil util = FreeCoinRewardUtil.Instance;
+		var fields = BindingFlags.NonPublic | BindingFlags.Instance;
+		Assert.True((bool)typeof(FreeCoinRewardUtil).GetField("isCountingDown", fields).GetValue(util));
+		typeof(FreeCoinRewardUtil).GetProperty("Count").SetValue(util, 3);
+		typeof(FreeCoinRewardUtil).GetField("loadedTime", fields).SetValue(util, DateTime.Now.AddSeconds(-130));
+		GameHarness.Do("wait 1");
+		Assert.Equal(1, util.Count);
+	}
+
+	[Fact]
 	public void J15_AHintWinStillLeadsToTheSecondSpinAndOut()
 	{
 		StartAt(12);
