@@ -233,7 +233,7 @@ namespace UnityEngine
 			foreach (GameObject root in Engine.roots.ToArray())
 			{
 				var part = new StringBuilder();
-				if (root.activeInHierarchy && (ShowTree(root, 0, true, part, new HashSet<Text>()) || IsDialog(root)))
+				if (root.activeInHierarchy && (ShowTree(root, 0, true, part, new HashSet<Text>(), null) || IsDialog(root)))
 				{
 					sb.Append(part);
 				}
@@ -242,7 +242,8 @@ namespace UnityEngine
 		}
 
 		// Returns whether anything (a text or button) was shown.
-		static bool ShowTree(GameObject g, int depth, bool isRoot, StringBuilder sb, HashSet<Text> labels)
+		// Art inside a clickable picture (area) shows where it stands there, in click's units.
+		static bool ShowTree(GameObject g, int depth, bool isRoot, StringBuilder sb, HashSet<Text> labels, Transform area)
 		{
 			var lines = new List<string>();
 			var art = new List<string>();
@@ -269,9 +270,16 @@ namespace UnityEngine
 				{
 					lines.Add("\"" + OneLine(t.text) + "\"");
 				}
+				else if ((c is IPointerClickHandler || c is IDragHandler) && !(c is Selectable) && ((Behaviour)c).enabled)
+				{
+					// A picture or panel the player reaches with click or drag, with its size.
+					lines.Add("<" + g.name + ": " + (c is IPointerClickHandler ? "click" : "drag") + " " + Mathf.Round(g.rect.rect.width) + " x " + Mathf.Round(g.rect.rect.height) + ">");
+					area = c is IPointerClickHandler ? g.transform : area;
+				}
 				else if (c is Image im && im.enabled && im.sprite != null && im.sprite.loadedPath != null)
 				{
-					art.Add("(" + im.sprite.loadedPath + ")");
+					Vector3 at = area != null ? area.InverseTransformPoint(g.transform.position) : Vector3.zero;
+					art.Add("(" + im.sprite.loadedPath + ")" + (area != null ? " at " + Mathf.Round(at.x) + " " + Mathf.Round(at.y) : ""));
 				}
 			}
 			lines.AddRange(art);
@@ -289,7 +297,7 @@ namespace UnityEngine
 			{
 				if (ch.gameObject.activeSelf)
 				{
-					any |= ShowTree(ch.gameObject, depth + (lines.Count > 0 ? 1 : 0), false, sb, labels);
+					any |= ShowTree(ch.gameObject, depth + (lines.Count > 0 ? 1 : 0), false, sb, labels, area);
 				}
 			}
 			return any;
