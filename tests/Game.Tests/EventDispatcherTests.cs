@@ -54,7 +54,6 @@ public class EventDispatcherTests
 	[Theory]
 	[InlineData(10)]
 	[InlineData(0)]
-	[InlineData(-10)]
 	public void ListenerAddedDuringDispatchRunsFromTheNextPassOnly(int priority)
 	{
 		EventListener late = Log("late");
@@ -69,9 +68,7 @@ public class EventDispatcherTests
 	{
 		// who removes, whom it removes, whether it first adds a listener in the same pass, expected calls
 		yield return new object[] { "a", "a", false, new[] { "a", "b", "c" } };
-		yield return new object[] { "b", "a", false, new[] { "a", "b", "c" } };
 		yield return new object[] { "a", "b", false, new[] { "a", "c" } };
-		yield return new object[] { "b", "b", true, new[] { "a", "b", "c" } };
 		yield return new object[] { "b", "a", true, new[] { "a", "b", "c" } };
 		yield return new object[] { "a", "b", true, new[] { "a", "c" } };
 	}

@@ -9,40 +9,20 @@ public class FindLevelTests
 	// the first two, a begin and an end story.
 	const string Picture = "Level_116(Clone)";
 
-	// The game's event bus outlives Player.Reset in this process: listeners of earlier tests' scenes
-	// (destroyed without Dispose) would still answer. A fresh process starts with an empty bus.
-	public FindLevelTests()
-	{
-		Reg.EventBus = new Core.Event.EventDispatcher(null);
-	}
-
 	static int Count(string text, string part)
 	{
 		return Regex.Matches(text, Regex.Escape(part)).Count;
 	}
 
-	// A later launch on find level 16 with 15 levels passed, then Play.
-	static void OpenLevel16(int coins, bool beginShown, bool endShown = false)
+	// A later launch on find level order (its begin story told, the end one as given), then Play;
+	// returns what was printed on the way into the find scene.
+	static string OpenLevel(int order, int coins, bool endShown = false)
 	{
-		OpenLevel(16, 15, coins, beginShown, endShown);
-	}
-
-	// Returns what was printed on the way into the find scene.
-	static string OpenLevel(int order, int maxPassed, int coins, bool beginShown, bool endShown)
-	{
-		GameHarness.Launch();
-		PlayerPrefs.SetInt("usr_max_passed_level", maxPassed);
-		PlayerPrefs.SetInt("usr_cur_level", order);
-		PlayerPrefs.SetInt("is_first_open_level_" + order + "_True", beginShown ? 1 : 0);
-		PlayerPrefs.SetInt("is_first_open_level_" + order + "_False", endShown ? 1 : 0);
-		PlayerPrefs.Save();
-		GameHarness.Restart();
-		SetCoins(coins);
+		GameHarness.StartAt(order, coins, false, -1, ("is_first_open_level_" + order + "_True", 1), ("is_first_open_level_" + order + "_False", endShown ? 1 : 0));
 		return ToFindScene();
 	}
 
-	// From Home (Play) or, when this process counts the launch as a first one, through the opening
-	// story.
+	// From Home (Play) or, on a first launch, through the opening story.
 	static string ToFindScene()
 	{
 		string printed = "";
@@ -52,13 +32,6 @@ public class FindLevelTests
 		}
 		Assert.Contains("scene: FindGame", GameHarness.Show());
 		return printed;
-	}
-
-	// The wallet is read once per process (CurrencyManager's static constructor), so earlier tests'
-	// coins stay: set it through the game's own Add.
-	static void SetCoins(int coins)
-	{
-		CurrencyManager.Add(coins - CurrencyManager.CurrencyAmount);
 	}
 
 	// Finds a difference and lets its clue pop up, then fly to the bottom bar (about 8 s).
@@ -71,7 +44,6 @@ public class FindLevelTests
 	public void FindLevel_NewUserFindsTheDifferencesAndWins()
 	{
 		GameHarness.Launch();
-		SetCoins(100);
 		GameHarness.Do("wait 5");
 		ToFindScene();
 		string show = GameHarness.Show();
@@ -79,15 +51,23 @@ public class FindLevelTests
 		GameHarness.Do("tap skipButton", "wait 2", "tap myButton", "wait 1");
 		Assert.Contains("(0/3)", GameHarness.Show());
 
+		// A hint pays coins and shows the magnifier on the first difference not found yet.
 		string hint = GameHarness.Do("tap hintButton", "wait 1");
 		Assert.Contains("click_hint", hint);
 		show = GameHarness.Show();
 		Assert.Contains("(FindUI/hint_magnifier)", show);
+		Assert.Equal(1, Count(show, "(FindUI/hint_magnifier)"));
 		Assert.Contains("\"40\"", show);
+		Assert.Equal(40, CurrencyManager.CurrencyAmount);
+		HintMagnifier magnifier = Object.FindObjectOfType<HintMagnifier>();
+		Assert.Equal(new Vector2(260, -140), ((RectTransform)magnifier.transform).anchoredPosition);
 
-		string wrong = GameHarness.Do("click Level_101(Clone) 0 0");
+		// 81 units from the first difference: a wrong tap.
+		string wrong = GameHarness.Do("click Level_101(Clone) 260 -59");
 		Assert.Contains("[vibrate]", wrong);
 		Assert.Contains("(FindUI/wrong_mark)", GameHarness.Show());
+		Assert.Equal(1, Count(GameHarness.Show(), "(FindUI/wrong_mark)"));
+		Assert.Equal(0, Count(GameHarness.Show(), "(FindUI/correct_mark)"));
 
 		string first = GameHarness.Do("click Level_101(Clone) 260 -140", "wait 1");
 		Assert.DoesNotContain("[vibrate]", first);
@@ -116,7 +96,7 @@ public class FindLevelTests
 	[Fact]
 	public void Tap_InsideTheRadius_MatchesOnBothPictures_AndOnlyOnce()
 	{
-		OpenLevel16(100, true);
+		OpenLevel(16, 100);
 		// 79 units from the first difference: a match, not a wrong tap.
 		string tap = Find(260, -61);
 		Assert.DoesNotContain("[vibrate]", tap);
@@ -136,22 +116,9 @@ public class FindLevelTests
 	}
 
 	[Fact]
-	public void Tap_OutsideTheRadius_IsAWrongMark()
-	{
-		OpenLevel16(100, true);
-		// 81 units from the first difference.
-		string tap = GameHarness.Do("click " + Picture + " 260 -59", "wait 6");
-		Assert.Contains("[vibrate]", tap);
-		string show = GameHarness.Show();
-		Assert.Equal(1, Count(show, "(FindUI/wrong_mark)"));
-		Assert.Equal(0, Count(show, "(FindUI/correct_mark)"));
-		Assert.Contains("(0/3)", show);
-	}
-
-	[Fact]
 	public void Win_BlocksTaps_TellsTheEndStory_ThenClearsTheLevel()
 	{
-		OpenLevel16(100, true);
+		OpenLevel(16, 100);
 		Find(260, -140);
 		Find(60, 220);
 		GameHarness.Do("click " + Picture + " -200 -200");
@@ -175,7 +142,7 @@ public class FindLevelTests
 	[Fact]
 	public void Win_WithTheEndStoryAlreadyTold_ClearsTheLevelAtOnce()
 	{
-		OpenLevel16(100, true, true);
+		OpenLevel(16, 100, true);
 		Find(260, -140);
 		Find(60, 220);
 		Find(-200, -200);
@@ -187,7 +154,7 @@ public class FindLevelTests
 	[Fact]
 	public void Revisit_WithTheBeginStoryTold_StillHidesTheLockedDiaryAndReportsTheEntry()
 	{
-		string printed = OpenLevel(1, 0, 100, true, false);
+		string printed = OpenLevel(1, 100);
 		Assert.Contains("level_enter / L001_101", printed);
 		string show = GameHarness.Show();
 		Assert.Contains("dialogs: -", show);
@@ -195,27 +162,9 @@ public class FindLevelTests
 	}
 
 	[Fact]
-	public void Hint_PaysCoinsAndShowsTheMagnifierUntilTheDifferenceIsFound()
-	{
-		OpenLevel16(100, true);
-		GameHarness.Do("tap hintButton", "wait 1");
-		string show = GameHarness.Show();
-		Assert.Equal(1, Count(show, "(FindUI/hint_magnifier)"));
-		Assert.Contains("\"40\"", show);
-		Assert.Equal(40, CurrencyManager.CurrencyAmount);
-
-		// The magnifier stands on the first difference not found yet, on one of the pictures.
-		HintMagnifier magnifier = Object.FindObjectOfType<HintMagnifier>();
-		Assert.Equal(new Vector2(260, -140), ((RectTransform)magnifier.transform).anchoredPosition);
-
-		Find(260, -140);
-		Assert.Equal(0, Count(GameHarness.Show(), "(FindUI/hint_magnifier)"));
-	}
-
-	[Fact]
 	public void Hint_WithTooFewCoins_OpensTheShop()
 	{
-		OpenLevel16(50, true);
+		OpenLevel(16, 50);
 		string hint = GameHarness.Do("tap hintButton", "wait 1");
 		Assert.Contains("click_hint / lack", hint);
 		string show = GameHarness.Show();

@@ -201,6 +201,24 @@ public class GameDataTests : IDisposable
 	}
 
 	[Fact]
+	public void ADiaryIsFinishedPastItsLastLevelAndAFindLevelShowsTheDiaryBeforeIt()
+	{
+		StartAt(19, 20);
+		Assert.Equal(new[] { "May 3" }, GameData.GetAllFinishDiary().Select(d => d.Date));
+		Assert.Equal("May 7", GameData.GetDiaryDateTimeByLevel(20));
+		// The chapter's letters leave out its find level (16); the found ones are those of the levels
+		// before the current one.
+		Assert.Equal("RACEDISHNIGHTWOODHORSEEATNURSECOATCLOUD", new string(GameData.GetChapterAllAnswerWord(20).ToArray()));
+		Assert.Equal("RACEDISHNIGHTWOODHORSEEATNURSECOAT", new string(GameData.GetChapterCurrentAnswerWord(20).ToArray()));
+
+		StartAt(15, 16);
+		Assert.Equal(GameData.GetShowWord(15), GameData.GetShowWord(16));
+
+		StartAt(220, 220);
+		Assert.Equal(21, GameData.GetAllFinishDiary().Count);
+	}
+
+	[Fact]
 	public void ASupplyLetterIsNeverAnExcludedOne()
 	{
 		Assert.Equal("Z", GameData.GetSupplyLetter(Letters.Substring(0, 25)));

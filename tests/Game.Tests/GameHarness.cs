@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Core.Event;
@@ -14,22 +16,41 @@ public static class GameHarness
 {
 	public static string DataDir;
 
-	// A first launch on an empty data folder, run until the splash has left.
-	public static string Launch()
+	// A first launch on an empty data folder, run for the given seconds (by default until the
+	// splash has left).
+	public static string Launch(double seconds = 3)
 	{
 		DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(DataDir);
-		return Restart();
+		return Restart(seconds);
 	}
 
 	// Starts the game again on the same data folder, as a later launch.
-	public static string Restart()
+	public static string Restart(double seconds = 3)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Player.Reset();
 		FreshStatics();
 		Player.Start("Splash");
-		return Do("wait 3");
+		return Do("wait " + seconds.ToString(CultureInfo.InvariantCulture));
+	}
+
+	// A later launch on a new data folder standing on level with the levels before it passed (or
+	// maxPassed of them), coins in the wallet, the tutorials done or pending, and further saved
+	// settings (key, value); returns what the launch printed.
+	public static string StartAt(int level, int coins = 100, bool guidesDone = true, int maxPassed = -1, params (string Key, int Value)[] prefs)
+	{
+		Launch();
+		PlayerPrefs.SetInt("usr_cur_level", level);
+		PlayerPrefs.SetInt("usr_max_passed_level", maxPassed < 0 ? level - 1 : maxPassed);
+		PlayerPrefs.SetInt("usr_coins", coins);
+		PlayerPrefs.SetInt("is_all_guides_completed", guidesDone ? 1 : 0);
+		foreach ((string key, int value) in prefs)
+		{
+			PlayerPrefs.SetInt(key, value);
+		}
+		PlayerPrefs.Save();
+		return Restart();
 	}
 
 	// Runs the commands in order; returns all they printed.
@@ -53,6 +74,9 @@ public static class GameHarness
 	{
 		if (firstValues == null)
 		{
+			// UserStrategy's static constructor, run here, counts a launch that the end of this
+			// method counts again.
+			int launches = CPlayerPrefs.GetInt("us_launch_count", 0);
 			firstValues = new Dictionary<FieldInfo, object>();
 			foreach (Type t in typeof(GameData).Assembly.GetTypes())
 			{
@@ -69,6 +93,7 @@ public static class GameHarness
 					}
 				}
 			}
+			CPlayerPrefs.SetInt("us_launch_count", launches);
 		}
 		foreach (KeyValuePair<FieldInfo, object> kv in firstValues)
 		{
@@ -90,5 +115,11 @@ public static class GameHarness
 	public static string Show()
 	{
 		return Player.Show();
+	}
+
+	// The line of Show that lists the open dialogs.
+	public static string Dialogs()
+	{
+		return Show().Split('\n').First(l => l.StartsWith("dialogs:"));
 	}
 }

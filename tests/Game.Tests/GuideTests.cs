@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,58 +6,46 @@ using Xunit;
 /// J21, the tutorials of the word levels, through the game as play/ starts it: each shown once and
 /// remembered across restarts; the guided taps of level 2; the idle answer hand.
 /// </summary>
-public class GuideTests : IDisposable
+public class GuideTests
 {
-	public void Dispose()
-	{
-		Player.Reset();
-	}
-
-	static string Dialogs()
-	{
-		string show = GameHarness.Show();
-		int i = show.IndexOf("dialogs:");
-		return show.Substring(i, show.IndexOf('\n', i) - i);
-	}
-
 	[Fact]
 	public void BombGuideOnLevelFiveEndsWithTheBombTapAndIsNotShownAfterARestart()
 	{
-		LevelWonTests.StartAt(4, 5);
+		GameHarness.StartAt(5, guidesDone: false);
 		LevelWonTests.OpenLevel();
-		Assert.Equal("dialogs: GuideTutorialDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: GuideTutorialDialog(Clone)", GameHarness.Dialogs());
 		Assert.Contains("Bomb can help you to remove the unuseful letters.", GameHarness.Show());
 
 		GameHarness.Do("tap bombButton", "wait 1");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 
 		GameHarness.Restart();
 		LevelWonTests.OpenLevel();
 		Assert.Contains("\"Level 5\"", GameHarness.Show());
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 	}
 
 	[Fact]
 	public void BlowUpSayingFollowsOnlyTheFirstWrongGuessOfLevelFour()
 	{
-		LevelWonTests.StartAt(3, 4);
+		GameHarness.StartAt(4, guidesDone: false);
 		LevelWonTests.OpenLevel();
 		LevelWonTests.TypeWord("RAT");
 		GameHarness.Do("wait 5");
-		Assert.Equal("dialogs: GuideSayingDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: GuideSayingDialog(Clone)", GameHarness.Dialogs());
 		Assert.Contains("Great! You find unuseful letter, blow-up!", GameHarness.Show());
 
 		GameHarness.Do("tap myButton", "wait 1");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 		LevelWonTests.TypeWord("SET");
 		GameHarness.Do("wait 5");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 	}
 
 	[Fact]
 	public void GuidedTapsOfLevelTwoTakeOnlyTheNextAnswerLetter()
 	{
-		LevelWonTests.StartAt(1, 2);
+		GameHarness.StartAt(2, guidesDone: false);
 		LevelWonTests.OpenLevel();
 		PreviewZone preview = UnityEngine.Object.FindObjectOfType<PreviewZone>();
 
@@ -74,7 +61,7 @@ public class GuideTests : IDisposable
 	[Fact]
 	public void IdleHandPointsAtTheNextAnswerTileWhenALetterRepeatsOnTheBoard()
 	{
-		LevelWonTests.StartAt(5, 6);
+		GameHarness.StartAt(6, guidesDone: false);
 		// Level 6 is GOAT; a board with a second O.
 		GameData.LevelProgressInfo.Letters = "GOATOFMD";
 		GameData.SaveProgress(GameData.LevelProgressInfo);

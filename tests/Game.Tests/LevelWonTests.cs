@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -7,55 +6,14 @@ using Xunit;
 /// interstitial between levels), run through the game as play/ starts it; then UserStrategy's level
 /// gates and interstitial rule.
 /// </summary>
-public class LevelWonTests : IDisposable
+public class LevelWonTests
 {
-	public void Dispose()
-	{
-		Player.Reset();
-	}
-
 	/// <summary>
-	/// A later launch standing on level current with maxPassed levels passed.
-	/// </summary>
-	internal static void StartAt(int maxPassed, int current, string intKey = null, int intValue = 0)
-	{
-		GameHarness.Launch();
-		PlayerPrefs.SetInt("usr_max_passed_level", maxPassed);
-		PlayerPrefs.SetInt("usr_cur_level", current);
-		PlayerPrefs.SetInt("is_all_guides_completed", 0);
-		if (intKey != null)
-		{
-			PlayerPrefs.SetInt(intKey, intValue);
-		}
-		PlayerPrefs.Save();
-		GameHarness.Restart();
-	}
-
-	/// <summary>
-	/// Home's Play, or, when this process counts the launch as a first one, the opening story whose
-	/// third tap opens the level; returns what was printed.
+	/// Home's Play into the current level; returns what was printed.
 	/// </summary>
 	internal static string OpenLevel()
 	{
-		string s = "";
-		for (int i = 0; i < 10; i++)
-		{
-			string show = GameHarness.Show();
-			if (show.Contains("scene: Home"))
-			{
-				s += GameHarness.Do("tap Play");
-			}
-			else if (show.Contains("scene: StoryBg"))
-			{
-				s += GameHarness.Do("tap nextButton");
-			}
-			else if (show.Contains("scene: Main") || show.Contains("scene: FindGame"))
-			{
-				break;
-			}
-			s += GameHarness.Do("wait 4");
-		}
-		return s;
+		return GameHarness.Do("tap Play", "wait 4");
 	}
 
 	internal static string TypeWord(string word)
@@ -68,22 +26,15 @@ public class LevelWonTests : IDisposable
 		return s;
 	}
 
-	static string Dialogs()
-	{
-		string show = GameHarness.Show();
-		int i = show.IndexOf("dialogs:");
-		return show.Substring(i, show.IndexOf('\n', i) - i);
-	}
-
 	[Fact]
 	public void FirstClearShowsTheDiaryThenTheLevelClearOfThatLevelPaysAndNextOpensTheNextLevel()
 	{
-		StartAt(2, 3);
+		GameHarness.StartAt(3, guidesDone: false);
 		OpenLevel();
 		int coins = CurrencyManager.CurrencyAmount;
 		TypeWord("RED");
 		GameHarness.Do("wait 2");
-		Assert.Equal("dialogs: WordAnimDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: WordAnimDialog(Clone)", GameHarness.Dialogs());
 
 		GameHarness.Do("wait 5");
 		LevelClearDialog clear = UnityEngine.Object.FindObjectOfType<LevelClearDialog>();
@@ -96,28 +47,32 @@ public class LevelWonTests : IDisposable
 		string next = GameHarness.Do("tap NEXT", "wait 3");
 		Assert.Contains("level_enter / L004_104", next);
 		Assert.Contains("\"Level 4\"", GameHarness.Show());
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 	}
 
 	[Fact]
 	public void ReplayedChapterEndTellsTheWifeSayingThenTheLevelClear()
 	{
-		StartAt(12, 10);
+		GameHarness.StartAt(10, 100, false, 12);
 		OpenLevel();
 		TypeWord("MOUSE");
 		GameHarness.Do("wait 5");
-		Assert.Equal("dialogs: WifeSayingDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: WifeSayingDialog(Clone)", GameHarness.Dialogs());
 		Assert.Contains("Dear diary, he is late again.", GameHarness.Show());
 
-		GameHarness.Do("tap nextButton", "wait 2");
-		Assert.Equal("dialogs: LevelClearDialog(Clone)", Dialogs());
+		// The level-clear dialog waits for the blinds to close.
+		GameHarness.Do("tap nextButton");
+		Assert.DoesNotContain("LevelClearDialog", GameHarness.Dialogs());
+		GameHarness.Do("wait 1");
+		Assert.Equal("dialogs: LevelClearDialog(Clone)", GameHarness.Dialogs());
 		Assert.Contains("\n  \"10\"", GameHarness.Show());
+		Assert.Contains("[nextLevelButton \"NEXT\"]", GameHarness.Show());
 	}
 
 	[Fact]
 	public void WatchedChapterClearAdPaysItsBonusOnTopOfTheFirstPassReward()
 	{
-		StartAt(9, 10);
+		GameHarness.StartAt(10, guidesDone: false);
 		OpenLevel();
 		int coins = CurrencyManager.CurrencyAmount;
 		TypeWord("MOUSE");
@@ -133,7 +88,7 @@ public class LevelWonTests : IDisposable
 	[Fact]
 	public void LevelClearInTheLastChapterOpensWithoutAnError()
 	{
-		StartAt(211, 212, "is_shown_wife", 1);
+		GameHarness.StartAt(212, 100, false, -1, ("is_shown_wife", 1));
 		OpenLevel();
 		string s = TypeWord("RUSH") + GameHarness.Do("wait 5");
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<LevelClearDialog>());
@@ -143,7 +98,7 @@ public class LevelWonTests : IDisposable
 	[Fact]
 	public void NextShowsTheDueInterstitialThenTheFindLevel()
 	{
-		StartAt(14, 15);
+		GameHarness.StartAt(15, guidesDone: false);
 		OpenLevel();
 		TypeWord("HORSE");
 		GameHarness.Do("wait 10");
@@ -156,7 +111,7 @@ public class LevelWonTests : IDisposable
 	[Fact]
 	public void AnAdFreeUserGetsNoInterstitial()
 	{
-		StartAt(14, 15);
+		GameHarness.StartAt(15, guidesDone: false);
 		Android.UnityPlayerActivity.RemoveAdsUnlocked = true;
 		OpenLevel();
 		TypeWord("HORSE");
@@ -169,7 +124,7 @@ public class LevelWonTests : IDisposable
 	[Fact]
 	public void InterstitialRuleFollowsTheIntervalAndTheLevelBands()
 	{
-		StartAt(20, 18);
+		GameHarness.StartAt(18, 100, false, 20);
 		int now = TimeUtil.GetCurentUnixTimeStamp();
 		PlayerPrefs.SetInt("last_show_interstial_time", now - 30);
 		Assert.False(UserStrategy.ShouldShowInterstialAd(18));
@@ -190,7 +145,7 @@ public class LevelWonTests : IDisposable
 	[Fact]
 	public void LevelGatesOfButtonsAdsGuidesAndChapterEnds()
 	{
-		StartAt(1, 2);
+		GameHarness.StartAt(2, guidesDone: false);
 		Assert.False(UserStrategy.ShouldShowBombBtn(4));
 		Assert.True(UserStrategy.ShouldShowBombBtn(5));
 		Assert.False(UserStrategy.ShouldShowHintBtn(8));

@@ -11,63 +11,10 @@ using Xunit;
 /// <summary>
 /// The shop, free coins, lucky spin, settings, pause, rate us, gift code, feedback and how-to-play
 /// dialogs run through the game as play/ starts it; then the rules they rest on: ConfigManager,
-/// GiftCodeManager's reply codes, PaymentController's answers, the coin packs and the rate-us rule.
+/// GiftCodeManager's reply codes, PaymentController's answers and the rate-us rule.
 /// </summary>
-public class ShopAndDialogsTests : IDisposable
+public class ShopAndDialogsTests
 {
-	/// <summary>
-	/// Leaves no game running and no listener of it behind for the next test.
-	/// </summary>
-	public void Dispose()
-	{
-		Player.Reset();
-		ForgetStatics();
-		Reg.PlatformAPI = new AndroidAPI();
-		Reg.PlatformAPI.Initialize();
-	}
-
-	/// <summary>
-	/// A later launch on a new data folder, standing on level (guides done) with coins, started as
-	/// play/ starts it. A real restart is a new process: the game's static caches (options, coins,
-	/// launches, the event bus and the dialog stack) start over.
-	/// </summary>
-	static void StartAt(int level, int coins = 100)
-	{
-		GameHarness.Launch();
-		PlayerPrefs.SetInt("us_launch_count", 1);
-		PlayerPrefs.SetInt("is_all_guides_completed", 1);
-		PlayerPrefs.SetInt("usr_cur_level", level);
-		PlayerPrefs.SetInt("usr_max_passed_level", level - 1);
-		PlayerPrefs.SetInt("usr_coins", coins);
-		PlayerPrefs.Save();
-		RestartProcess();
-	}
-
-	static void RestartProcess()
-	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameHarness.DataDir);
-		Player.Reset();
-		ForgetStatics();
-		UserStrategy.Launch();
-		Player.Start("Splash");
-		GameHarness.Do("wait 3");
-	}
-
-	static void ForgetStatics()
-	{
-		var statics = BindingFlags.NonPublic | BindingFlags.Static;
-		typeof(CurrencyManager).GetProperty("CurrencyAmount").SetValue(null, CPlayerPrefs.GetInt("usr_coins", 100));
-		typeof(GameOptions).GetField("instance", statics).SetValue(null, null);
-		Reg.EventBus = new EventDispatcher(null);
-		((List<DialogBase>)typeof(DialogManager).GetField("dialogQueue", statics).GetValue(null)).Clear();
-		typeof(DialogManager).GetField("topIndex", statics).SetValue(null, 0);
-	}
-
-	static string Dialogs()
-	{
-		return GameHarness.Show().Split('\n').First(l => l.StartsWith("dialogs:"));
-	}
-
 	static object Field(object o, string name)
 	{
 		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
@@ -76,7 +23,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void J13_ShopListsSixPacksAndARefusedPurchaseCanBeRetried()
 	{
-		StartAt(12);
+		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap addCoinsButton", "wait 1");
 		string shop = GameHarness.Show();
 		foreach (string price in new[] { "$0.99", "$2.99", "$4.99", "$9.99", "$19.99", "$49.99" })
@@ -84,13 +31,17 @@ public class ShopAndDialogsTests : IDisposable
 			Assert.Contains("\"" + price + "\"", shop);
 		}
 		Assert.Contains("\"18000\"", shop);
+		// The packs by price, each with its coins, the larger ones with their extra.
+		Assert.Contains(string.Join("\n    ", "[buyButton \"$0.99\"]", "\"240\"", "[buyButton \"$2.99\"]", "\"720\"",
+			"[buyButton \"$4.99\"]", "\"1320\"", "\"10% EXTRA\"", "[buyButton \"$9.99\"]", "\"2880\"", "\"20% EXTRA\"",
+			"[buyButton \"$19.99\"]", "\"6240\"", "\"30% EXTRA\"", "[buyButton \"$49.99\"]", "\"18000\"", "\"50% EXTRA\""), shop);
 
 		string buy = GameHarness.Do("tap $0.99", "wait 1");
 		Assert.Contains("store: buy coin_1 -> not paid", buy);
-		Assert.StartsWith("dialogs: PaymentFailedDialog", Dialogs());
+		Assert.StartsWith("dialogs: PaymentFailedDialog", GameHarness.Dialogs());
 		Assert.Contains("store: buy coin_1 -> not paid", GameHarness.Do("tap retryButton", "wait 1"));
 		GameHarness.Do("tap closeButton", "wait 1");
-		Assert.Equal("dialogs: ShopDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: ShopDialog(Clone)", GameHarness.Dialogs());
 		Assert.Equal(100, CurrencyManager.CurrencyAmount);
 
 		Assert.Contains("store: buy no_ads -> not paid", GameHarness.Do("tap removeAdButton", "wait 1", "tap closeButton", "wait 1"));
@@ -101,11 +52,11 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void J14_AWatchedVideoPaysTheClaimedCoinsEvenWhenLeftByTheBackKey()
 	{
-		StartAt(12);
+		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap freeCoinsButton", "wait 1");
-		Assert.Equal("dialogs: FreeCoinsDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: FreeCoinsDialog(Clone)", GameHarness.Dialogs());
 		GameHarness.Do("tap affirmButton", "wait 5");
-		Assert.Equal("dialogs: FreeCoinsClamDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: FreeCoinsClamDialog(Clone)", GameHarness.Dialogs());
 		int reward = int.Parse(Regex.Match(GameHarness.Show(), "\"\\+(\\d+)\"").Groups[1].Value);
 		Assert.InRange(reward, 50, 62);
 		GameHarness.Do("tap clamButton", "wait 3");
@@ -113,7 +64,7 @@ public class ShopAndDialogsTests : IDisposable
 
 		// The reminder shows once: the second tap plays the video at once.
 		GameHarness.Do("tap freeCoinsButton", "wait 5");
-		Assert.Equal("dialogs: FreeCoinsClamDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: FreeCoinsClamDialog(Clone)", GameHarness.Dialogs());
 		int second = FreeCoinRewardUtil.Instance.GetRewardNum();
 		GameHarness.Do("back", "wait 3");
 		Assert.Equal(100 + reward + second, CurrencyManager.CurrencyAmount);
@@ -122,7 +73,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void FreeCoinRewardCountDecaysByWholeIntervalsOnceTheFreeVideoHasLoaded()
 	{
-		StartAt(12);
+		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3");
 		FreeCoinRewardUtil util = FreeCoinRewardUtil.Instance;
 		var fields = BindingFlags.NonPublic | BindingFlags.Instance;
@@ -136,7 +87,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void J15_AHintWinStillLeadsToTheSecondSpinAndOut()
 	{
-		StartAt(12);
+		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3");
 		DialogManager.ShowDialog(DialogType.SpinRewardDialog, new SpinRewardDialogContext("level_clear"));
 		var spin = UnityEngine.Object.FindObjectOfType<SpinRewardDialog>();
@@ -151,13 +102,13 @@ public class ShopAndDialogsTests : IDisposable
 
 		Assert.Contains("ad 1 finished", GameHarness.Do("tap spinButton", "wait 16"));
 		GameHarness.Do("tap spinOK", "tap claimBtn", "wait 3");
-		Assert.DoesNotContain("SpinRewardDialog", Dialogs());
+		Assert.DoesNotContain("SpinRewardDialog", GameHarness.Dialogs());
 	}
 
 	[Fact]
 	public void J16_SettingsSwitchesPersistAcrossARestartAndItsButtonsAct()
 	{
-		StartAt(1);
+		GameHarness.StartAt(1);
 		GameHarness.Do("tap Settings", "wait 1");
 		string taps = GameHarness.Do("tap musicButton", "tap soundButton", "tap hapticButton", "tap notificationButton", "tap shareButton", "tap contactButton");
 		Assert.Contains("notifications off", taps);
@@ -165,7 +116,7 @@ public class ShopAndDialogsTests : IDisposable
 		Assert.Contains("contact: feedback mail opened", taps);
 		GameHarness.Do("quit");
 
-		RestartProcess();
+		GameHarness.Restart();
 		GameHarness.Do("tap Settings", "wait 1");
 		string shown = GameHarness.Show();
 		Assert.Contains("Music: off", shown);
@@ -174,24 +125,24 @@ public class ShopAndDialogsTests : IDisposable
 		Assert.Contains("Notification: off", shown);
 
 		GameHarness.Do("tap giftCodeButton", "wait 1");
-		Assert.StartsWith("dialogs: GiftCodeDialog", Dialogs());
+		Assert.StartsWith("dialogs: GiftCodeDialog", GameHarness.Dialogs());
 		GameHarness.Do("tap closeBtn", "wait 2");
 		GameHarness.Do("tap howToPlayButton", "wait 1");
-		Assert.Equal("dialogs: HowToPlayDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: HowToPlayDialog(Clone)", GameHarness.Dialogs());
 	}
 
 	[Fact]
 	public void J17_PauseSwitchesSoundResumesAndGoesHome()
 	{
-		StartAt(12);
+		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap pauseButton", "wait 1", "tap musicButton", "tap audioButton");
 		Assert.Contains("Music: off", GameHarness.Show());
 		Assert.Contains("Sound: off", GameHarness.Show());
 		Assert.False(GameOptions.Instance.IsBgMusicOn);
 		GameHarness.Do("tap continueButton", "wait 1");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 		GameHarness.Do("tap pauseButton", "wait 1", "tap levelListButton", "wait 3");
-		Assert.Equal("dialogs: LevelListDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: LevelListDialog(Clone)", GameHarness.Dialogs());
 		GameHarness.Do("tap closeButton", "wait 3", "tap pauseButton", "wait 1", "tap homeButton", "wait 3");
 		Assert.StartsWith("scene: Home", GameHarness.Show());
 	}
@@ -199,7 +150,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void J18_FiveStarsGoToTheStoreFewerToFeedback()
 	{
-		StartAt(1);
+		GameHarness.StartAt(1);
 		GameHarness.Do("tap Settings", "wait 1", "tap rateUsButton", "wait 1", "tap star3", "wait 1");
 		Assert.Contains("contact: feedback mail opened", GameHarness.Do("tap SubmitButton", "wait 1"));
 		GameHarness.Do("tap rateUsButton", "wait 1", "tap star5", "wait 1");
@@ -211,7 +162,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void J19_GiftCodesGoodUsedExpiredUnknownAndEmpty()
 	{
-		StartAt(1);
+		GameHarness.StartAt(1);
 		GameHarness.Do("tap Settings", "wait 1", "tap giftCodeButton", "wait 1");
 		Assert.Contains("toast: Please enter correct gift code.", GameHarness.Do("tap checkBtn", "wait 1"));
 		GameHarness.Do("type codeInputField WELCOME100", "tap checkBtn", "wait 5");
@@ -226,7 +177,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void J20_LikeDislikeAndTheFormsKeepNameAndEmail()
 	{
-		StartAt(12);
+		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap feedbackButton", "wait 1");
 		Assert.Contains("feedback / 112 / like", GameHarness.Do("tap likeButton", "wait 2"));
 		GameHarness.Do("tap feedbackButton", "wait 1", "tap dislikeButton", "wait 1", "type nameInputField Ann", "type wordInputField Too hard");
@@ -243,7 +194,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void J24_HowToPlayPagesAnimateAndStopWhenClosed()
 	{
-		StartAt(12);
+		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap howToPlayButton", "wait 1");
 		var dialog = UnityEngine.Object.FindObjectOfType<HowToPlayDialog>();
 		GameHarness.Do("tap page2", "wait 2");
@@ -253,7 +204,7 @@ public class ShopAndDialogsTests : IDisposable
 		Assert.True(third.active);
 		Assert.False(((Tween)Field(dialog, "tweenerTwo")).active);
 		GameHarness.Do("tap closeButton", "wait 2");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 		Assert.False(third.active);
 	}
 
@@ -297,7 +248,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void GiftCodeManagerMapsEachReplyCodeAndPaysOnlyOk()
 	{
-		StartAt(1);
+		GameHarness.StartAt(1);
 		var replies = new List<GiftCodeResponse>();
 		EventListener listener = e => replies.Add(e.GetValue<GiftCodeResponse>());
 		Reg.EventBus.AddEventListener("gift_code_completed", listener);
@@ -324,7 +275,7 @@ public class ShopAndDialogsTests : IDisposable
 	[Fact]
 	public void PaymentControllerPaysOnlyAPaidAnswerOnce()
 	{
-		StartAt(1);
+		GameHarness.StartAt(1);
 		var events = new List<string>();
 		EventListener listener = e => events.Add(e.Type + ":" + e.GetValue<string>());
 		Reg.EventBus.AddEventListener("payment_succeed", listener);
@@ -334,7 +285,7 @@ public class ShopAndDialogsTests : IDisposable
 		PaymentController.Instance.GotoPayment(pack);
 		GameHarness.Do("wait 1");
 		Assert.Equal(100, CurrencyManager.CurrencyAmount);
-		Assert.StartsWith("dialogs: PaymentFailedDialog", Dialogs());
+		Assert.StartsWith("dialogs: PaymentFailedDialog", GameHarness.Dialogs());
 
 		Android.UnityPlayerActivity.AnswerPaid = true;
 		Assert.Contains("store: buy coin_3 -> paid", GameHarness.Do("tap retryButton", "wait 1"));
@@ -348,25 +299,12 @@ public class ShopAndDialogsTests : IDisposable
 	}
 
 	[Fact]
-	public void SkuManagerHasSixCoinPacksByPrice()
-	{
-		Reg.PlatformAPI = new DefaultAPI();
-		var packs = IAP.SkuManager.GetAllSkuInfos();
-		Assert.Equal(new[] { "coin_1", "coin_3", "coin_5", "coin_10", "coin_20", "coin_50" }, packs.Select(p => p.Sku));
-		Assert.Equal(new[] { 240, 720, 1320, 2880, 6240, 18000 }, packs.Select(p => p.Amount));
-		Assert.Equal(new[] { 0.99f, 2.99f, 4.99f, 9.99f, 19.99f, 49.99f }, packs.Select(p => p.Price));
-		Assert.Equal(new[] { false, false, true, true, true, true }, packs.Select(p => p.HasExtra));
-		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, packs.Select(p => p.Index));
-		Assert.All(packs, p => Assert.Equal(IAP.SkuType.Price, p.Type));
-	}
-
-	[Fact]
 	public void RateUsIsAskedOnlyAtItsLevelsUntilRated()
 	{
-		StartAt(1);
+		GameHarness.StartAt(1);
 		Assert.Equal(new[] { 22, 51, 101, 201 }, Enumerable.Range(1, 250).Where(UserStrategy.IsShowRateUs));
 		UserStrategy.RecordRated();
-		RestartProcess();
+		GameHarness.Restart();
 		Assert.DoesNotContain(Enumerable.Range(1, 250), UserStrategy.IsShowRateUs);
 	}
 }

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -11,78 +9,17 @@ using Xunit;
 /// run through the game as play/ starts it; then the rules they rest on: DialogManager's stack and
 /// toast, UserStrategy's first launch, DateTimeUtil and CacheUtil's error paths.
 /// </summary>
-public class StartAndNavigationTests : IDisposable
+public class StartAndNavigationTests
 {
-	public void Dispose()
-	{
-		Player.Reset();
-		Reg.EventBus = new Core.Event.EventDispatcher(null);
-	}
-
-	/// <summary>
-	/// Starts the game as play/ does on GameHarness.DataDir (a new empty one for a new user) and runs
-	/// it for 3 s. A real launch is a new process: a new event bus (the old scene's listeners are gone),
-	/// and UserStrategy counts the launch in its static constructor; in one test process that runs
-	/// once, so later launches are counted as it does.
-	/// </summary>
-	static string LaunchGame(bool newUser)
-	{
-		StartProcess(newUser);
-		Player.Start("Splash");
-		return GameHarness.Do("wait 3");
-	}
-
-	static void StartProcess(bool newUser)
-	{
-		if (newUser)
-		{
-			GameHarness.DataDir = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(GameHarness.DataDir);
-		}
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameHarness.DataDir);
-		Player.Reset();
-		Reg.EventBus = new Core.Event.EventDispatcher(null);
-		int counted = PlayerPrefs.GetInt("us_launch_count", 0);
-		RuntimeHelpers.RunClassConstructor(typeof(UserStrategy).TypeHandle);
-		if (PlayerPrefs.GetInt("us_launch_count", 0) == counted)
-		{
-			UserStrategy.Launch();
-		}
-	}
-
-	/// <summary>
-	/// A later launch of a user standing on level current with maxPassed passed, guides done.
-	/// </summary>
-	static string LaunchAt(int current, int maxPassed)
-	{
-		GameHarness.DataDir = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(GameHarness.DataDir);
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameHarness.DataDir);
-		Player.Reset();
-		PlayerPrefs.SetInt("us_launch_count", 1);
-		PlayerPrefs.SetInt("is_all_guides_completed", 1);
-		PlayerPrefs.SetInt("usr_cur_level", current);
-		PlayerPrefs.SetInt("usr_max_passed_level", maxPassed);
-		PlayerPrefs.Save();
-		return LaunchGame(false);
-	}
-
 	static string Scene()
 	{
 		return SceneManager.GetActiveScene().name;
 	}
 
-	static string Dialogs()
-	{
-		return GameHarness.Show().Split('\n').First(l => l.StartsWith("dialogs:"));
-	}
-
 	[Fact]
 	public void J1_TheLogoBouncesThenAFirstLaunchStaysOnTheStoryAndALaterOneOpensHome()
 	{
-		StartProcess(true);
-		Player.Start("Splash");
-		GameHarness.Do("wait 0.5");
+		GameHarness.Launch(0.5);
 		float early = GameObject.Find("logo").transform.localScale.x;
 		GameHarness.Do("wait 1");
 		Assert.Equal("Splash", Scene());
@@ -95,7 +32,7 @@ public class StartAndNavigationTests : IDisposable
 		Assert.Equal("StoryBg", Scene());
 		Assert.Equal(1, GameData.CurrentLevelOrder);
 
-		LaunchGame(false);
+		GameHarness.Restart();
 		Assert.Equal("Home", Scene());
 		GameHarness.Do("wait 2");
 		Assert.Equal("Home", Scene());
@@ -104,7 +41,7 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void J2_TheStoryMovesOnOnlyOnTapsAfterTheTextAndEndsInTheLevelScene()
 	{
-		LaunchGame(true);
+		GameHarness.Launch();
 		GameHarness.Do("tap nextButton", "wait 1");
 		string one = GameHarness.Show();
 		Assert.Contains("\"When will you divorce?\"", one);
@@ -128,14 +65,14 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void J3_HomePlaysTheLevelsSceneOpensSettingsAndShowsTheDiaryAfterLevel11()
 	{
-		LaunchAt(1, 0);
+		GameHarness.StartAt(1);
 		Assert.DoesNotContain("diarybutton", GameHarness.Show());
 		GameHarness.Do("tap Settings", "wait 1");
-		Assert.Equal("dialogs: SettingsDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: SettingsDialog(Clone)", GameHarness.Dialogs());
 		GameHarness.Do("back", "wait 1", "tap Play", "wait 2");
 		Assert.Equal("FindGame", Scene());
 
-		LaunchAt(12, 11);
+		GameHarness.StartAt(12);
 		Assert.Contains("[diarybutton \"Diary\"]", GameHarness.Show());
 		GameHarness.Do("tap Play", "wait 2");
 		Assert.Equal("Main", Scene());
@@ -144,18 +81,18 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void J22_BackClosesTheTopDialogRestoringTheOneBelowElseGoesBack()
 	{
-		LaunchAt(3, 2);
+		GameHarness.StartAt(3);
 		GameHarness.Do("back", "wait 1");
-		Assert.Equal("dialogs: QuitGameDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: QuitGameDialog(Clone)", GameHarness.Dialogs());
 		GameHarness.Do("back", "wait 1");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 
 		GameHarness.Do("tap Settings", "wait 1", "tap giftCodeButton", "wait 1");
-		Assert.Equal("dialogs: GiftCodeDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: GiftCodeDialog(Clone)", GameHarness.Dialogs());
 		GameHarness.Do("back", "wait 1");
-		Assert.Equal("dialogs: SettingsDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: SettingsDialog(Clone)", GameHarness.Dialogs());
 		GameHarness.Do("back", "wait 1");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 		Assert.Equal("Home", Scene());
 
 		GameHarness.Do("tap Play", "wait 2", "back", "wait 2");
@@ -165,16 +102,16 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void BackOnADialogThatIgnoresItKeepsItTrackedAndNeverOpensASecond()
 	{
-		LaunchAt(1, 0);
+		GameHarness.StartAt(1);
 		GameHarness.Do("tap Play", "wait 2", "back", "wait 1");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 		GameHarness.Do("back", "wait 1");
-		Assert.Equal("dialogs: PauseDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: PauseDialog(Clone)", GameHarness.Dialogs());
 		GameHarness.Do("back", "wait 1", "back", "wait 1");
-		Assert.Equal("dialogs: PauseDialog(Clone)", Dialogs());
+		Assert.Equal("dialogs: PauseDialog(Clone)", GameHarness.Dialogs());
 		Assert.True(DialogManager.IsDialogShowing());
 		GameHarness.Do("tap continueButton", "wait 1");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 		Assert.False(DialogManager.IsDialogShowing());
 		Assert.Equal("FindGame", Scene());
 	}
@@ -182,9 +119,9 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void J23_QuitEndsTheProgramAndTheOtherButtonsOnlyClose()
 	{
-		LaunchAt(3, 2);
+		GameHarness.StartAt(3);
 		GameHarness.Do("back", "wait 1", "tap playOnButton", "wait 1", "back", "wait 1", "tap closeButton", "wait 1");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 		Assert.False(Player.IsQuit);
 
 		string quit = GameHarness.Do("back", "wait 1", "tap yesButton");
@@ -195,7 +132,7 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void J26_OneToastAtATimeAndScenesChangeThroughTheBlindTransition()
 	{
-		LaunchAt(3, 2);
+		GameHarness.StartAt(3);
 		GameHarness.Do("tap Play", "wait 0.2");
 		Assert.NotNull(GameObject.Find("BlindTransition(Clone)"));
 		Assert.Equal("Home", Scene());
@@ -204,18 +141,18 @@ public class StartAndNavigationTests : IDisposable
 		Assert.Null(GameObject.Find("BlindTransition(Clone)"));
 
 		GameHarness.Do("tap D", "tap R", "tap E", "wait 0.5");
-		Assert.Equal("dialogs: Toast(Clone)", Dialogs());
+		Assert.Equal("dialogs: Toast(Clone)", GameHarness.Dialogs());
 		Assert.Contains("\"Not a legal word\"", GameHarness.Show());
 		GameHarness.Do("wait 1", "tap E", "tap D", "tap R", "wait 0.5");
-		Assert.Equal("dialogs: Toast(Clone)", Dialogs());
+		Assert.Equal("dialogs: Toast(Clone)", GameHarness.Dialogs());
 		GameHarness.Do("wait 2");
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 	}
 
 	[Fact]
 	public void J27_LevelEndPauseAndQuitReachThePlatform()
 	{
-		LaunchAt(3, 2);
+		GameHarness.StartAt(3);
 		string won = GameHarness.Do("tap Play", "wait 2", "tap R", "tap E", "tap D", "wait 6");
 		Assert.Contains("real-time event: level_finish / L003_103 / 0@0@0", won);
 		Assert.Contains("firebase event: level_finish {\"level_name\":\"L003_103\"", won);
@@ -226,12 +163,12 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void ToastOpenedFromAToastsDismissIsShownAndAnUpdateReplacesTheText()
 	{
-		LaunchAt(3, 2);
+		GameHarness.StartAt(3);
 		bool secondDismissed = false;
 		DialogManager.ShowToast("first", () => DialogManager.ShowToast("second", () => secondDismissed = true));
 		DialogManager.ShowToast("first again");
 		GameHarness.Do("wait 0.5");
-		Assert.Equal("dialogs: Toast(Clone)", Dialogs());
+		Assert.Equal("dialogs: Toast(Clone)", GameHarness.Dialogs());
 		Assert.Contains("\"first again\"", GameHarness.Show());
 		Assert.DoesNotContain("\"first\"", GameHarness.Show());
 
@@ -240,13 +177,13 @@ public class StartAndNavigationTests : IDisposable
 		Assert.Contains("\"second\"", GameHarness.Show());
 		GameHarness.Do("wait 2");
 		Assert.True(secondDismissed);
-		Assert.Equal("dialogs: -", Dialogs());
+		Assert.Equal("dialogs: -", GameHarness.Dialogs());
 	}
 
 	[Fact]
 	public void BackOnADialogThatIsNotClosableIsConsumedAndKeepsItTracked()
 	{
-		LaunchAt(3, 2);
+		GameHarness.StartAt(3);
 		GameHarness.Do("tap Play", "wait 2");
 		LoadingDialog.StartLoading();
 		GameHarness.Do("wait 0.5", "back", "wait 1");
@@ -262,12 +199,12 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void OnlyTheFirstLaunchIsFirstAndItsTimeIsKept()
 	{
-		LaunchGame(true);
+		GameHarness.Launch();
 		Assert.True(UserStrategy.IsFirstLaunch());
 		long first = UserStrategy.GetFirstLaunchTime().Ticks;
-		LaunchGame(false);
+		GameHarness.Restart();
 		Assert.False(UserStrategy.IsFirstLaunch());
-		LaunchGame(false);
+		GameHarness.Restart();
 		Assert.False(UserStrategy.IsFirstLaunch());
 		Assert.Equal(3, PlayerPrefs.GetInt("us_launch_count", 0));
 		Assert.Equal(first, UserStrategy.GetFirstLaunchTime().Ticks);
@@ -295,7 +232,7 @@ public class StartAndNavigationTests : IDisposable
 	[Fact]
 	public void CacheGivesTheDefaultForAMissingOrBrokenFileAndSavesIntoANewFolder()
 	{
-		LaunchAt(3, 2);
+		GameHarness.StartAt(3);
 		Assert.Null(CacheUtil.Load<LevelProgressInfo>("none.dat"));
 		File.WriteAllText(Path.Combine(Application.persistentDataPath, "broken.dat"), "not a saved object");
 		Assert.Null(CacheUtil.Load<LevelProgressInfo>("broken.dat"));

@@ -12,15 +12,7 @@ public class WordLevelTests
 	// opened from Home.
 	static string OpenLevel(int level, string letters, int coins, int freeBombs = 0, int freeHints = 0)
 	{
-		GameHarness.Launch();
-		PlayerPrefs.SetInt("usr_max_passed_level", level - 1);
-		PlayerPrefs.SetInt("usr_cur_level", level);
-		PlayerPrefs.SetInt("usr_coins", coins);
-		PlayerPrefs.SetInt("done_bomb_guide", 1);
-		PlayerPrefs.SetInt("user_free_bomb_count", freeBombs);
-		PlayerPrefs.SetInt("user_free_hint_count", freeHints);
-		PlayerPrefs.Save();
-		GameHarness.Restart();
+		GameHarness.StartAt(level, coins, false, -1, ("done_bomb_guide", 1), ("user_free_bomb_count", freeBombs), ("user_free_hint_count", freeHints));
 		if (letters != null)
 		{
 			LevelProgressInfo info = LevelProgressInfo.Generate(level);
