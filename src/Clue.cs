@@ -14,10 +14,6 @@ public class Clue
 
 	public Sprite GetSprite()
 	{
-		if (string.IsNullOrEmpty(SpriteName))
-		{
-			return null;
-		}
 		return Resources.Load<Sprite>("FindClues/" + SpriteName);
 	}
 }

@@ -6,15 +6,12 @@ public static class FirebaseAnalyticsUtil
 {
 	public static bool IsRecordUserBehavior
 	{
-		get { return Reg.isRecordUserBehavior || (Reg.PlatformAPI != null && Reg.PlatformAPI.IsUserBehaviorLogEnable()); }
+		get { return Reg.isRecordUserBehavior || Reg.PlatformAPI.IsUserBehaviorLogEnable(); }
 	}
 
 	public static void SendEvent(string eventName, string paramsJson)
 	{
-		if (Reg.PlatformAPI != null)
-		{
-			Reg.PlatformAPI.ReportEventByFireBase(eventName, paramsJson);
-		}
+		Reg.PlatformAPI.ReportEventByFireBase(eventName, paramsJson);
 	}
 
 	public static void recordUserBehavior(string eventName, string paramsJson = "")

@@ -1,35 +1,27 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
 
 /// <summary>
-/// The find game's hint flight: a marker (a HintAnim, prefab "Prefabs/FloatHint") flies from the
-/// hint button to the magnifier shown over the difference.
+/// The hint flight: a marker (a HintAnim, prefab "Prefabs/FloatHint") flies from a tool button to
+/// the hinted spot: the find game's magnifier or the word game's answer slot.
 /// </summary>
 public static class FloatHint
 {
 	/// <summary>
-	/// onComplete runs when the marker arrives, or at once when the prefab is missing.
+	/// onComplete runs when the marker arrives over the magnifier.
 	/// </summary>
 	public static void Show(Canvas canvas, Vector3 fromPosition, AnswerPosition target, Action onComplete)
 	{
-		HintAnim prefab = Resources.Load<HintAnim>("Prefabs/FloatHint");
-		if (prefab == null || target == null || target.AnswerTransform == null)
-		{
-			if (onComplete != null)
-			{
-				onComplete();
-			}
-			return;
-		}
+		Fly(canvas.transform, fromPosition, target.AnswerTransform.position, () => onComplete());
+	}
 
-		HintAnim anim = UnityEngine.Object.Instantiate(prefab, canvas.transform, false) as HintAnim;
-		anim.gameObject.SetActive(true);
-		anim.StartWith(fromPosition, target.AnswerTransform.position, () =>
-		{
-			if (onComplete != null)
-			{
-				onComplete();
-			}
-		});
+	/// <summary>
+	/// Puts a marker under parent and flies it; callback runs when it arrives.
+	/// </summary>
+	public static void Fly(Transform parent, Vector3 fromPosition, Vector3 toPosition, TweenCallback callback)
+	{
+		HintAnim anim = UnityEngine.Object.Instantiate(Resources.Load<HintAnim>("Prefabs/FloatHint"), parent, false);
+		anim.StartWith(fromPosition, toPosition, callback);
 	}
 }

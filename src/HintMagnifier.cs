@@ -15,9 +15,7 @@ public class HintMagnifier : MonoBehaviour
 	/// </summary>
 	public static HintMagnifier Zoom(Transform parent, Vector2 position)
 	{
-		HintMagnifier prefab = Resources.Load<HintMagnifier>("Prefabs/HintMagnifier");
-		HintMagnifier magnifier = Instantiate(prefab, parent, false) as HintMagnifier;
-		magnifier.gameObject.SetActive(true);
+		HintMagnifier magnifier = Instantiate(Resources.Load<HintMagnifier>("Prefabs/HintMagnifier"), parent, false);
 		magnifier.PlayZoom(position);
 		return magnifier;
 	}

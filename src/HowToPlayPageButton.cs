@@ -12,11 +12,7 @@ public class HowToPlayPageButton : MonoBehaviour
 
 	private void Start()
 	{
-		Button button = GetComponent<Button>();
-		if (button != null)
-		{
-			button.onClick.AddListener(OnClicked);
-		}
+		GetComponent<Button>().onClick.AddListener(OnClicked);
 	}
 
 	private void OnClicked()

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
@@ -18,11 +17,9 @@ public class PreviewZone : MonoBehaviour
 	private RectTransform container;
 	[SerializeField]
 	private PreviewItem itemPrefab;
-	[SerializeField]
-	private HintAnim hintAnimPrefab;
 
 	private LevelProgressInfo progressInfo;
-	private List<LetterInfo> inputLetters = new List<LetterInfo>();
+	private AnswerInfo inputLetters = new AnswerInfo();
 	private bool enableBackSpace = true;
 	private Vector2 preferredItemSize;
 	private Sequence tweener;
@@ -123,10 +120,7 @@ public class PreviewZone : MonoBehaviour
 	/// </summary>
 	public void OnBackspace(int index)
 	{
-		if (index < inputLetters.Count)
-		{
-			inputLetters.RemoveRange(index, inputLetters.Count - index);
-		}
+		inputLetters.BackSpace(index);
 		RefreshItems();
 		UpdateCursor();
 	}
@@ -144,7 +138,7 @@ public class PreviewZone : MonoBehaviour
 			char letter = i < inputLetters.Count ? inputLetters[i].Letter : progressInfo.Answer[i];
 			item.SetData(LetterInfo.Create(letter, i, ColorState.GREEN));
 			item.SetClickable(false);
-			StopCursor(item);
+			item.Cursor.StopAnim();
 
 			Sequence s = DOTween.Sequence();
 			s.AppendInterval(i * 0.08f);
@@ -169,11 +163,12 @@ public class PreviewZone : MonoBehaviour
 	/// </summary>
 	public void PlayWrongAnim(TweenCallback callback)
 	{
-		UserAnswerState answerState = FindAnswerState();
-		for (int i = 0; i < items.Length && i < inputLetters.Count; i++)
+		// GameView has stored the graded word in the progress before this is called.
+		string word = inputLetters.Answer;
+		UserAnswerState answerState = progressInfo.UserAnswerStates.FindLast(x => word.Equals(x.Word));
+		for (int i = 0; i < inputLetters.Count; i++)
 		{
-			ColorState state = answerState != null ? answerState.GetColorState(i) : ColorState.None;
-			items[i].SetData(LetterInfo.Create(inputLetters[i].Letter, i, state));
+			items[i].SetData(LetterInfo.Create(inputLetters[i].Letter, i, answerState.GetColorState(i)));
 			items[i].SetClickable(false);
 		}
 		PlayShake(0.8f, callback);
@@ -197,18 +192,7 @@ public class PreviewZone : MonoBehaviour
 	/// </summary>
 	public void RevealHint(LetterInfo hint, Vector3 fromPosition, TweenCallback callback)
 	{
-		if (hintAnimPrefab == null || hint.Index < 0 || hint.Index >= items.Length)
-		{
-			if (callback != null)
-			{
-				callback();
-			}
-			return;
-		}
-
-		HintAnim anim = Instantiate(hintAnimPrefab, transform, false) as HintAnim;
-		anim.gameObject.SetActive(true);
-		anim.StartWith(fromPosition, items[hint.Index].MyTransform.position, callback);
+		FloatHint.Fly(transform, fromPosition, items[hint.Index].MyTransform.position, callback);
 	}
 
 	/// <summary>
@@ -227,29 +211,20 @@ public class PreviewZone : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The cursor blinks under the next empty slot; other slots keep their resting look.
+	/// The cursor blinks under the next empty slot and is hidden under filled ones; later slots
+	/// keep the look PreviewItem.SetData gave them (faint under a hint).
 	/// </summary>
 	public void UpdateCursor()
 	{
 		for (int i = 0; i < items.Length; i++)
 		{
-			Cursor cursor = items[i].Cursor;
-			if (cursor == null)
-			{
-				continue;
-			}
-
 			if (i == inputLetters.Count)
 			{
-				cursor.StartAnim();
+				items[i].Cursor.StartAnim();
 			}
 			else if (i < inputLetters.Count)
 			{
-				cursor.StopAnim();
-			}
-			else
-			{
-				cursor.SetAlpha(GetHint(i) != null ? 0.4f : 0f);
+				items[i].Cursor.StopAnim();
 			}
 		}
 	}
@@ -299,31 +274,7 @@ public class PreviewZone : MonoBehaviour
 
 	private LetterInfo GetHint(int index)
 	{
-		if (progressInfo == null || progressInfo.Hints == null)
-		{
-			return null;
-		}
 		return progressInfo.Hints.Find(x => x.Index == index);
-	}
-
-	private UserAnswerState FindAnswerState()
-	{
-		if (progressInfo == null || progressInfo.UserAnswerStates == null)
-		{
-			return null;
-		}
-		var sb = new System.Text.StringBuilder();
-		inputLetters.ForEach(x => sb.Append(x.Letter));
-		string word = sb.ToString().ToUpper();
-		return progressInfo.UserAnswerStates.FindLast(x => word.Equals(x.Word));
-	}
-
-	private void StopCursor(PreviewItem item)
-	{
-		if (item.Cursor != null)
-		{
-			item.Cursor.StopAnim();
-		}
 	}
 
 	private void ClearItems()

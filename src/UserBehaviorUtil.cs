@@ -42,6 +42,6 @@ public static class UserBehaviorUtil
 		{
 			json.Add(FireBaseParamsName.PARAMS_INFO, info);
 		}
-		FirebaseAnalyticsUtil.recordUserBehavior(FireBaseEventName.EVENT_USER_BEHAVIOR, json.ToString());
+		FirebaseAnalyticsUtil.SendEvent(FireBaseEventName.EVENT_USER_BEHAVIOR, json.ToString());
 	}
 }

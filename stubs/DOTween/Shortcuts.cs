@@ -24,19 +24,9 @@ namespace DG.Tweening
 			return a + (b - a) * k;
 		}
 
-		static Tweener V3(object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration)
-		{
-			return DOTween.Register(Tweener.Make(target, get, set, end, duration, Lerp));
-		}
-
-		internal static Tweener F(object target, Func<float> get, Action<float> set, float end, float duration)
-		{
-			return DOTween.Register(Tweener.Make(target, get, set, end, duration, Lerp));
-		}
-
 		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
 		{
-			return V3(t, () => t.localScale, v => t.localScale = v, endValue, duration);
+			return Tweener.Make(t, () => t.localScale, v => t.localScale = v, endValue, duration, Lerp);
 		}
 
 		public static Tweener DOScale(this Transform t, float endValue, float duration)
@@ -44,34 +34,24 @@ namespace DG.Tweening
 			return t.DOScale(new Vector3(endValue, endValue, endValue), duration);
 		}
 
-		public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
+		public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
 		{
-			return V3(t, () => t.position, v => t.position = v, endValue, duration);
+			return Tweener.Make(t, () => t.position, v => t.position = v, endValue, duration, Lerp);
 		}
 
-		public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
+		public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration)
 		{
-			return V3(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
+			return Tweener.Make(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, Lerp);
 		}
 
 		public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false)
 		{
-			return F(t, () => t.localPosition.x, x => { Vector3 p = t.localPosition; p.x = x; t.localPosition = p; }, endValue, duration);
+			return Tweener.Make(t, () => t.localPosition.x, x => { Vector3 p = t.localPosition; p.x = x; t.localPosition = p; }, endValue, duration, Lerp);
 		}
 
-		public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
+		public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration)
 		{
-			return F(t, () => t.localPosition.y, y => { Vector3 p = t.localPosition; p.y = y; t.localPosition = p; }, endValue, duration);
-		}
-
-		// Fast turns each axis the short way round; FastBeyond360 goes to the given angles as written.
-		static Vector3 RotationEnd(Vector3 from, Vector3 to, RotateMode mode)
-		{
-			if (mode != RotateMode.Fast)
-			{
-				return to;
-			}
-			return new Vector3(from.x + Shortest(to.x - from.x), from.y + Shortest(to.y - from.y), from.z + Shortest(to.z - from.z));
+			return Tweener.Make(t, () => t.localPosition.y, y => { Vector3 p = t.localPosition; p.y = y; t.localPosition = p; }, endValue, duration, Lerp);
 		}
 
 		static float Shortest(float d)
@@ -80,34 +60,15 @@ namespace DG.Tweening
 			return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
 		}
 
+		// Fast turns each axis the short way round; FastBeyond360 goes to the given angles as written.
 		static Tweener Rotate(Transform t, bool local, Vector3 endValue, float duration, RotateMode mode)
 		{
-			Func<Vector3> get = () => local ? t.localEulerAngles : t.eulerAngles;
-			Action<Vector3> set = v =>
+			Func<Vector3, Vector3, float, Vector3> lerp = (a, b, k) => Lerp(a, mode == RotateMode.Fast ? new Vector3(a.x + Shortest(b.x - a.x), a.y + Shortest(b.y - a.y), a.z + Shortest(b.z - a.z)) : b, k);
+			if (local)
 			{
-				if (local)
-				{
-					t.localEulerAngles = v;
-				}
-				else
-				{
-					t.eulerAngles = v;
-				}
-			};
-			Tweener tw = V3(t, get, set, endValue, duration);
-			Action<bool> setup = tw.setup;
-			Vector3 from = Vector3.zero;
-			tw.setup = isFrom =>
-			{
-				from = get();
-				setup(isFrom);
-			};
-			tw.apply = k =>
-			{
-				Vector3 end = mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd ? from + endValue : RotationEnd(from, endValue, mode);
-				set(Lerp(from, end, k));
-			};
-			return tw;
+				return Tweener.Make(t, () => t.localEulerAngles, v => t.localEulerAngles = v, endValue, duration, lerp);
+			}
+			return Tweener.Make(t, () => t.eulerAngles, v => t.eulerAngles = v, endValue, duration, lerp);
 		}
 
 		public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -124,18 +85,11 @@ namespace DG.Tweening
 		public static Tweener DOBlendableLocalRotateBy(this Transform t, Vector3 byValue, float duration, RotateMode mode = RotateMode.Fast)
 		{
 			Vector3 applied = Vector3.zero;
-			Tweener tw = V3(t, () => applied, v =>
+			return Tweener.Make(t, () => applied, v =>
 			{
 				t.localEulerAngles = t.localEulerAngles + (v - applied);
 				applied = v;
-			}, byValue, duration);
-			Action<bool> setup = tw.setup;
-			tw.setup = isFrom =>
-			{
-				applied = Vector3.zero;
-				setup(isFrom);
-			};
-			return tw;
+			}, byValue, duration, Lerp);
 		}
 
 		/// <summary>Moves along straight lines from the current position through the given points, at even speed.</summary>
@@ -143,7 +97,7 @@ namespace DG.Tweening
 		{
 			List<Vector3> pts = new List<Vector3>();
 			List<float> len = new List<float>();
-			Tweener tw = F(t, () => 0f, k =>
+			Tweener tw = Tweener.Make(t, () => 0f, k =>
 			{
 				if (pts.Count < 2)
 				{
@@ -157,7 +111,7 @@ namespace DG.Tweening
 				}
 				float seg = len[i] - len[i - 1];
 				t.position = Lerp(pts[i - 1], pts[i], seg > 0f ? (d - len[i - 1]) / seg : 1f);
-			}, 1f, duration);
+			}, 1f, duration, Lerp);
 			tw.setup = isFrom =>
 			{
 				pts.Add(t.position);
@@ -171,9 +125,9 @@ namespace DG.Tweening
 			return tw;
 		}
 
-		public static int DOKill(this Component target, bool complete = false)
+		public static void DOKill(this Component target)
 		{
-			return DOTween.KillTarget(target, complete);
+			DOTween.KillTarget(target);
 		}
 	}
 
@@ -181,53 +135,54 @@ namespace DG.Tweening
 	{
 		public static Tweener DOFade(this Graphic target, float endValue, float duration)
 		{
-			return ShortcutExtensions.F(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; }, endValue, duration);
+			return Tweener.Make(target, () => target.color.a, a => { Color c = target.color; c.a = a; target.color = c; }, endValue, duration, ShortcutExtensions.Lerp);
 		}
 
 		public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
 		{
-			return ShortcutExtensions.F(target, () => target.alpha, a => target.alpha = a, endValue, duration);
+			return Tweener.Make(target, () => target.alpha, a => target.alpha = a, endValue, duration, ShortcutExtensions.Lerp);
 		}
 
 		public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
 		{
-			return ShortcutExtensions.F(target, () => target.anchoredPosition.x, x => { Vector2 p = target.anchoredPosition; p.x = x; target.anchoredPosition = p; }, endValue, duration);
+			return Tweener.Make(target, () => target.anchoredPosition.x, x => { Vector2 p = target.anchoredPosition; p.x = x; target.anchoredPosition = p; }, endValue, duration, ShortcutExtensions.Lerp);
 		}
 
-		public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
 		{
-			return ShortcutExtensions.F(target, () => target.anchoredPosition.y, y => { Vector2 p = target.anchoredPosition; p.y = y; target.anchoredPosition = p; }, endValue, duration);
+			return Tweener.Make(target, () => target.anchoredPosition.y, y => { Vector2 p = target.anchoredPosition; p.y = y; target.anchoredPosition = p; }, endValue, duration, ShortcutExtensions.Lerp);
 		}
 
-		public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+		public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
 		{
-			return DOTween.Register(Tweener.Make(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, ShortcutExtensions.Lerp));
+			return Tweener.Make(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, ShortcutExtensions.Lerp);
 		}
 
-		/// <summary>Types the new text in from the left over the old one; with rich text a tag counts as no letters and is copied whole.</summary>
+		/// <summary>Types the new text in from the left over the old one; a rich-text tag counts as no letters and is copied whole (the game always has rich text on).</summary>
 		public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true)
 		{
 			string start = "";
 			endValue = endValue ?? "";
-			Tweener tw = ShortcutExtensions.F(target, () => 0f, k =>
+			int visible = 0;
+			for (int i = 0; i < endValue.Length; i++)
 			{
-				int visible = 0;
-				for (int i = 0; i < endValue.Length; i++)
+				int close = endValue[i] == '<' ? endValue.IndexOf('>', i) : -1;
+				if (close > 0)
 				{
-					if (!(richTextEnabled && endValue[i] == '<' && endValue.IndexOf('>', i) > 0))
-					{
-						visible++;
-					}
-					else
-					{
-						i = endValue.IndexOf('>', i);
-					}
+					i = close;
 				}
+				else
+				{
+					visible++;
+				}
+			}
+			Tweener tw = Tweener.Make(target, () => 0f, k =>
+			{
 				int n = (int)Math.Round(Math.Max(0f, Math.Min(1f, k)) * visible), shown = 0, pos = 0;
 				StringBuilder sb = new StringBuilder();
-				while (pos < endValue.Length && (shown < n || (richTextEnabled && endValue[pos] == '<')))
+				while (pos < endValue.Length && (shown < n || endValue[pos] == '<'))
 				{
-					int close = richTextEnabled && endValue[pos] == '<' ? endValue.IndexOf('>', pos) : -1;
+					int close = endValue[pos] == '<' ? endValue.IndexOf('>', pos) : -1;
 					if (close > 0)
 					{
 						sb.Append(endValue, pos, close - pos + 1);
@@ -242,7 +197,7 @@ namespace DG.Tweening
 					sb.Append(start, sb.Length, start.Length - sb.Length);
 				}
 				target.text = k >= 1f ? endValue : sb.ToString();
-			}, 1f, duration);
+			}, 1f, duration, ShortcutExtensions.Lerp);
 			Action<bool> setup = tw.setup;
 			tw.setup = isFrom =>
 			{

@@ -9,10 +9,10 @@ namespace DG.Tweening
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	public enum Ease { Unset, Linear, InSine, OutSine, InQuad, OutQuad, InOutQuad, OutCubic, InOutCubic, OutQuart, InExpo, OutExpo, InBack, OutBack, InBounce, OutBounce, OutFlash }
-	public enum LoopType { Restart, Yoyo, Incremental }
-	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-	public enum PathType { Linear, CatmullRom }
+	public enum Ease { Linear, InSine, OutSine, InQuad, OutQuad, InOutQuad, OutCubic, InOutCubic, OutQuart, InExpo, OutExpo, InBack, OutBack, InBounce, OutBounce, OutFlash }
+	public enum LoopType { Restart, Incremental }
+	public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
+	public enum PathType { Linear }
 
 	public static class DOTween
 	{
@@ -27,12 +27,12 @@ namespace DG.Tweening
 
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
 		{
-			return Register(Tweener.Make(null, () => getter(), v => setter(v), endValue, duration, (a, b, k) => a + (b - a) * k));
+			return Tweener.Make(null, () => getter(), v => setter(v), endValue, duration, ShortcutExtensions.Lerp);
 		}
 
 		public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
 		{
-			return Register(Tweener.Make(null, () => getter(), v => setter(v), endValue, duration, (a, b, k) => (int)Math.Round(a + (b - a) * k)));
+			return Tweener.Make(null, () => getter(), v => setter(v), endValue, duration, (a, b, k) => (int)Math.Round(a + (b - a) * k));
 		}
 
 		internal static T Register<T>(T t) where T : Tween
@@ -52,18 +52,15 @@ namespace DG.Tweening
 			tweens.Remove(t);
 		}
 
-		internal static int KillTarget(object target, bool complete)
+		internal static void KillTarget(object target)
 		{
-			int n = 0;
 			foreach (Tween t in tweens.ToArray())
 			{
-				if (t.active && ReferenceEquals(t.target, target))
+				if (ReferenceEquals(t.target, target))
 				{
-					t.DoKill(complete);
-					n++;
+					t.DoKill();
 				}
 			}
-			return n;
 		}
 
 		static void Update()
@@ -113,7 +110,7 @@ namespace DG.Tweening
 		{
 			if (TargetGone)
 			{
-				DoKill(false);
+				DoKill();
 				return;
 			}
 			if (elapsedDelay < delay)
@@ -142,10 +139,6 @@ namespace DG.Tweening
 			bool done = duration <= 0f || t >= FullDuration - DOTween.Eps;
 			int toLoop = done ? (loops < 0 ? completedLoops + 1 : loops) : (int)(t / duration);
 			float toPos = done ? duration : t - toLoop * duration;
-			if (toLoop - completedLoops > 1000)
-			{
-				completedLoops = toLoop - 1;
-			}
 			while (completedLoops < toLoop)
 			{
 				Render(duration, fire);
@@ -176,7 +169,7 @@ namespace DG.Tweening
 				}
 				if (parent == null && active)
 				{
-					DoKill(false);
+					DoKill();
 				}
 				return;
 			}
@@ -203,16 +196,8 @@ namespace DG.Tweening
 		/// <summary>Shows position to within the current loop (time only moves forward within a loop).</summary>
 		internal abstract void Render(float to, bool fire);
 
-		internal void DoKill(bool complete)
+		internal void DoKill()
 		{
-			if (!active)
-			{
-				return;
-			}
-			if (complete)
-			{
-				DoComplete();
-			}
 			active = false;
 			DOTween.Remove(this);
 		}
@@ -252,7 +237,7 @@ namespace DG.Tweening
 				}
 			};
 			tw.apply = k => set(lerp(a, b, k));
-			return tw;
+			return DOTween.Register(tw);
 		}
 
 		internal void SetupFrom()
@@ -355,7 +340,7 @@ namespace DG.Tweening
 						items.Remove(it);
 						if (items.Count == 0)
 						{
-							DoKill(false);
+							DoKill();
 						}
 						continue;
 					}

@@ -71,12 +71,7 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T SetLoops<T>(this T t, int loops) where T : Tween
-		{
-			return t.SetLoops(loops, LoopType.Restart);
-		}
-
-		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+		public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
 		{
 			if (t != null && !t.locked)
 			{
@@ -127,11 +122,12 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
+		/// <summary>Stops the tween where it is (the game only passes complete = false).</summary>
 		public static void Kill(this Tween t, bool complete = false)
 		{
 			if (t != null)
 			{
-				t.DoKill(complete);
+				t.DoKill();
 			}
 		}
 

@@ -1,38 +1,24 @@
 // Stand-in for SimpleJSON (namespace SimpleJSON): JSON.Parse, JSONNode and its kinds (object, array, string, number, bool, null), a missing key reads as a node equal to null, ToString gives JSON text.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 
 namespace SimpleJSON
 {
-	public abstract class JSONNode : IEnumerable<JSONNode>
+	public abstract class JSONNode
 	{
 		public virtual JSONNode this[string key]
 		{
-			get { return new JSONLazy(); }
-			set { }
-		}
-
-		public virtual JSONNode this[int index]
-		{
-			get { return new JSONLazy(); }
-			set { }
+			get { return new JSONNull(); }
 		}
 
 		public virtual string Value
 		{
 			get { return ""; }
-			set { }
 		}
 
-		public virtual int Count
-		{
-			get { return 0; }
-		}
-
-		public virtual double AsDouble
+		internal virtual double AsDouble
 		{
 			get { double d; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0.0; }
 		}
@@ -42,19 +28,9 @@ namespace SimpleJSON
 			get { return (int)AsDouble; }
 		}
 
-		public long AsLong
-		{
-			get { return (long)AsDouble; }
-		}
-
 		public float AsFloat
 		{
 			get { return (float)AsDouble; }
-		}
-
-		public virtual bool AsBool
-		{
-			get { bool b; return bool.TryParse(Value, out b) ? b : AsDouble != 0.0; }
 		}
 
 		public JSONArray AsArray
@@ -62,21 +38,7 @@ namespace SimpleJSON
 			get { return this as JSONArray; }
 		}
 
-		public JSONObject AsObject
-		{
-			get { return this as JSONObject; }
-		}
-
-		public virtual IEnumerator<JSONNode> GetEnumerator()
-		{
-			yield break;
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return GetEnumerator();
-		}
-
+		/// <summary>JSON text of what the game builds: objects of strings and numbers (a null string as null).</summary>
 		public override string ToString()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -84,7 +46,10 @@ namespace SimpleJSON
 			return sb.ToString();
 		}
 
-		internal abstract void Write(StringBuilder sb);
+		internal virtual void Write(StringBuilder sb)
+		{
+			sb.Append("null");
+		}
 
 		internal static void Quote(StringBuilder sb, string s)
 		{
@@ -115,7 +80,7 @@ namespace SimpleJSON
 
 		static bool IsNull(object o)
 		{
-			return o == null || o is JSONLazy || o is JSONNull;
+			return o == null || o is JSONNull;
 		}
 
 		public static bool operator ==(JSONNode a, object b)
@@ -147,31 +112,6 @@ namespace SimpleJSON
 		{
 			return new JSONNumber(n);
 		}
-
-		public static implicit operator JSONNode(long n)
-		{
-			return new JSONNumber(n);
-		}
-
-		public static implicit operator JSONNode(float n)
-		{
-			return new JSONNumber(n);
-		}
-
-		public static implicit operator JSONNode(double n)
-		{
-			return new JSONNumber(n);
-		}
-
-		public static implicit operator JSONNode(bool b)
-		{
-			return new JSONBool(b);
-		}
-
-		public static implicit operator string(JSONNode n)
-		{
-			return IsNull(n) ? null : n.Value;
-		}
 	}
 
 	public class JSONObject : JSONNode
@@ -181,24 +121,7 @@ namespace SimpleJSON
 
 		public override JSONNode this[string key]
 		{
-			get { JSONNode n; return key != null && dict.TryGetValue(key, out n) ? n : new JSONLazy(); }
-			set { Add(key, value); }
-		}
-
-		public override JSONNode this[int index]
-		{
-			get { return index >= 0 && index < keys.Count ? dict[keys[index]] : new JSONLazy(); }
-			set { }
-		}
-
-		public override int Count
-		{
-			get { return keys.Count; }
-		}
-
-		public IEnumerable<string> Keys
-		{
-			get { return keys; }
+			get { JSONNode n; return key != null && dict.TryGetValue(key, out n) ? n : new JSONNull(); }
 		}
 
 		public void Add(string key, JSONNode item)
@@ -209,14 +132,6 @@ namespace SimpleJSON
 				keys.Add(key);
 			}
 			dict[key] = item ?? new JSONNull();
-		}
-
-		public override IEnumerator<JSONNode> GetEnumerator()
-		{
-			foreach (string k in keys)
-			{
-				yield return dict[k];
-			}
 		}
 
 		internal override void Write(StringBuilder sb)
@@ -236,27 +151,16 @@ namespace SimpleJSON
 		}
 	}
 
-	public class JSONArray : JSONNode
+	public class JSONArray : JSONNode, IEnumerable<JSONNode>
 	{
 		readonly List<JSONNode> list = new List<JSONNode>();
 
-		public override JSONNode this[int index]
+		public JSONNode this[int index]
 		{
-			get { return index >= 0 && index < list.Count ? list[index] : new JSONLazy(); }
-			set
-			{
-				if (index >= 0 && index < list.Count)
-				{
-					list[index] = value ?? new JSONNull();
-				}
-				else
-				{
-					Add(value);
-				}
-			}
+			get { return index >= 0 && index < list.Count ? list[index] : new JSONNull(); }
 		}
 
-		public override int Count
+		public int Count
 		{
 			get { return list.Count; }
 		}
@@ -266,29 +170,20 @@ namespace SimpleJSON
 			list.Add(item ?? new JSONNull());
 		}
 
-		public override IEnumerator<JSONNode> GetEnumerator()
+		public IEnumerator<JSONNode> GetEnumerator()
 		{
 			return list.GetEnumerator();
 		}
 
-		internal override void Write(StringBuilder sb)
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
 		{
-			sb.Append('[');
-			for (int i = 0; i < list.Count; i++)
-			{
-				if (i > 0)
-				{
-					sb.Append(',');
-				}
-				list[i].Write(sb);
-			}
-			sb.Append(']');
+			return GetEnumerator();
 		}
 	}
 
 	public class JSONString : JSONNode
 	{
-		string value;
+		readonly string value;
 
 		public JSONString(string value)
 		{
@@ -298,7 +193,6 @@ namespace SimpleJSON
 		public override string Value
 		{
 			get { return value; }
-			set { this.value = value; }
 		}
 
 		internal override void Write(StringBuilder sb)
@@ -309,7 +203,7 @@ namespace SimpleJSON
 
 	public class JSONNumber : JSONNode
 	{
-		double value;
+		readonly double value;
 
 		public JSONNumber(double value)
 		{
@@ -319,10 +213,9 @@ namespace SimpleJSON
 		public override string Value
 		{
 			get { return value.ToString("R", CultureInfo.InvariantCulture); }
-			set { double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.value); }
 		}
 
-		public override double AsDouble
+		internal override double AsDouble
 		{
 			get { return value; }
 		}
@@ -335,7 +228,7 @@ namespace SimpleJSON
 
 	public class JSONBool : JSONNode
 	{
-		bool value;
+		readonly bool value;
 
 		public JSONBool(bool value)
 		{
@@ -345,40 +238,17 @@ namespace SimpleJSON
 		public override string Value
 		{
 			get { return value ? "true" : "false"; }
-			set { bool.TryParse(value, out this.value); }
 		}
 
-		public override bool AsBool
-		{
-			get { return value; }
-		}
-
-		public override double AsDouble
+		internal override double AsDouble
 		{
 			get { return value ? 1.0 : 0.0; }
 		}
-
-		internal override void Write(StringBuilder sb)
-		{
-			sb.Append(Value);
-		}
 	}
 
+	/// <summary>null, and what a missing key or index reads as: empty, and equal to null.</summary>
 	public class JSONNull : JSONNode
 	{
-		internal override void Write(StringBuilder sb)
-		{
-			sb.Append("null");
-		}
-	}
-
-	/// <summary>What a missing key or index reads as: empty, and equal to null.</summary>
-	internal sealed class JSONLazy : JSONNode
-	{
-		internal override void Write(StringBuilder sb)
-		{
-			sb.Append("null");
-		}
 	}
 
 	public static class JSON
@@ -422,54 +292,39 @@ namespace SimpleJSON
 				throw new FormatException("JSON: unexpected end");
 			}
 			char c = s[i];
-			if (c == '{')
+			if (c == '{' || c == '[')
 			{
-				JSONObject o = new JSONObject();
+				JSONNode node = c == '{' ? new JSONObject() : new JSONArray();
+				char close = c == '{' ? '}' : ']';
 				i++;
 				Skip(s, ref i);
-				if (i < s.Length && s[i] == '}')
+				if (i < s.Length && s[i] == close)
 				{
 					i++;
-					return o;
+					return node;
 				}
 				while (true)
 				{
-					Skip(s, ref i);
-					string key = i < s.Length && s[i] == '"' ? ReadString(s, ref i) : ReadWord(s, ref i);
-					Expect(s, ref i, ':');
-					o.Add(key, Read(s, ref i));
-					Skip(s, ref i);
-					if (i < s.Length && s[i] == ',')
+					if (node is JSONObject o)
 					{
-						i++;
-						continue;
+						Skip(s, ref i);
+						string key = i < s.Length && s[i] == '"' ? ReadString(s, ref i) : ReadWord(s, ref i);
+						Expect(s, ref i, ':');
+						o.Add(key, Read(s, ref i));
 					}
-					Expect(s, ref i, '}');
-					return o;
-				}
-			}
-			if (c == '[')
-			{
-				JSONArray a = new JSONArray();
-				i++;
-				Skip(s, ref i);
-				if (i < s.Length && s[i] == ']')
-				{
+					else
+					{
+						((JSONArray)node).Add(Read(s, ref i));
+					}
+					Skip(s, ref i);
+					if (i >= s.Length || s[i] != ',')
+					{
+						break;
+					}
 					i++;
-					return a;
 				}
-				while (true)
-				{
-					a.Add(Read(s, ref i));
-					Skip(s, ref i);
-					if (i < s.Length && s[i] == ',')
-					{
-						i++;
-						continue;
-					}
-					Expect(s, ref i, ']');
-					return a;
-				}
+				Expect(s, ref i, close);
+				return node;
 			}
 			if (c == '"')
 			{

@@ -12,7 +12,6 @@ namespace TinyFrameworks.Timer
 		static bool hooked;
 		float due;
 		bool realtime;
-		bool owned;
 		Action action;
 		MonoBehaviour owner;
 
@@ -22,7 +21,7 @@ namespace TinyFrameworks.Timer
 			Add(seconds, action, owner, false);
 		}
 
-		/// <summary>Calls action after seconds of real time (Time.unscaledTime).</summary>
+		/// <summary>Calls action after seconds of real time (Time.unscaledTime); a null owner never drops it.</summary>
 		public static void ScheduleRealtime(float seconds, Action action, MonoBehaviour owner)
 		{
 			Add(seconds, action, owner, true);
@@ -36,14 +35,14 @@ namespace TinyFrameworks.Timer
 				EngineLoop.Update += Update;
 				EngineLoop.Reset += timers.Clear;
 			}
-			timers.Add(new Timer { due = (realtime ? Time.unscaledTime : Time.time) + seconds, realtime = realtime, action = action, owner = owner, owned = !ReferenceEquals(owner, null) });
+			timers.Add(new Timer { due = (realtime ? Time.unscaledTime : Time.time) + seconds, realtime = realtime, action = action, owner = owner });
 		}
 
 		static void Update()
 		{
 			foreach (Timer t in timers.ToArray())
 			{
-				if (t.owned && t.owner == null)
+				if (!ReferenceEquals(t.owner, null) && t.owner == null)
 				{
 					timers.Remove(t);
 				}

@@ -6,30 +6,22 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16
+		Android = 11
 	}
 
 	public static class Application
 	{
 		public static string version = "1.0.0";
 
-		public static int targetFrameRate { get; set; } = -1;
+		// Nothing is drawn, so no frame rate is kept.
+		public static int targetFrameRate
+		{
+			set { }
+		}
 
 		public static RuntimePlatform platform
 		{
 			get { return RuntimePlatform.Android; }
-		}
-
-		public static bool isPlaying
-		{
-			get { return true; }
 		}
 
 		public static string persistentDataPath

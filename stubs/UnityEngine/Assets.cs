@@ -3,11 +3,6 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			return (T)CreateInstance(typeof(T));
-		}
-
 		public static ScriptableObject CreateInstance(System.Type type)
 		{
 			ScriptableObject so = (ScriptableObject)System.Activator.CreateInstance(type, true);
@@ -21,10 +16,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly string content;
-
-		public TextAsset() : this("")
-		{
-		}
 
 		public TextAsset(string text)
 		{

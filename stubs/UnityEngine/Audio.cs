@@ -11,13 +11,11 @@ namespace UnityEngine
 	{
 		private AudioClip audioClip;
 		public bool loop;
-		public float volume = 1f;
 		public bool mute;
 		private bool playing;
 
 		public AudioClip clip
 		{
-			get { return audioClip; }
 			set { audioClip = value; }
 		}
 
@@ -34,11 +32,6 @@ namespace UnityEngine
 		}
 
 		public void PlayOneShot(AudioClip clip)
-		{
-			Print(clip);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			Print(clip);
 		}

@@ -28,11 +28,6 @@ namespace UnityEngine
 		{
 			return new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, position.z);
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			return new Vector3(position.x + Screen.width / 2f, position.y + Screen.height / 2f, position.z);
-		}
 	}
 
 	public static class RectTransformUtility

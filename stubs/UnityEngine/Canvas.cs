@@ -3,15 +3,13 @@ namespace UnityEngine
 {
 	public class Canvas : Behaviour
 	{
-		private Camera camera;
 		public string sortingLayerName = "Default";
-		public int sortingOrder;
 		public bool overrideSorting;
 
+		// Nothing is drawn, so the camera is not kept.
 		public Camera worldCamera
 		{
-			get { return camera; }
-			set { camera = value; }
+			set { }
 		}
 	}
 
@@ -19,7 +17,6 @@ namespace UnityEngine
 	{
 		public float alpha = 1f;
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 		public bool ignoreParentGroups;
 	}
 }

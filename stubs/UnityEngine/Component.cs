@@ -26,11 +26,6 @@ namespace UnityEngine
 			return go.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return go.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return go.GetComponents<T>();
@@ -41,83 +36,18 @@ namespace UnityEngine
 			return go.GetComponentInChildren<T>();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return go.GetComponentInChildren<T>(includeInactive);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return go.GetComponentInChildren(type);
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return go.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return go.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			return go.GetComponentInParent<T>();
-		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			go.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			go.SendMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			go.BroadcastMessage(methodName, parameter, options);
-		}
-
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
 			go.BroadcastMessage(methodName, null, options);
 		}
 	}
 
+	// Nothing turns a behaviour off, so each one is enabled.
 	public class Behaviour : Component
 	{
-		internal bool enabled_ = true;
-
-		public bool enabled
-		{
-			get { return enabled_; }
-			set
-			{
-				if (enabled_ == value)
-				{
-					return;
-				}
-				enabled_ = value;
-				if (this is MonoBehaviour mb && !ReferenceEquals(go, null) && go.activeInHierarchy && mb.awoken)
-				{
-					if (value)
-					{
-						Engine.Message(mb, "OnEnable");
-					}
-					else
-					{
-						Engine.Message(mb, "OnDisable");
-					}
-				}
-			}
-		}
-
 		public bool isActiveAndEnabled
 		{
-			get { return enabled_ && !ReferenceEquals(go, null) && go.activeInHierarchy; }
+			get { return !ReferenceEquals(go, null) && go.activeInHierarchy; }
 		}
 	}
 
@@ -139,15 +69,12 @@ namespace UnityEngine
 					return;
 				}
 			}
-			if (enabled_)
-			{
-				Engine.Message(this, "OnEnable");
-			}
+			Engine.Message(this, "OnEnable");
 		}
 
 		internal void Deactivate()
 		{
-			if (awoken && enabled_ && !destroyed)
+			if (awoken && !destroyed)
 			{
 				Engine.Message(this, "OnDisable");
 			}
@@ -185,17 +112,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.coroutines)
-			{
-				if (c.owner == this && c.stack.Count > 0 && c.stack[0] == routine)
-				{
-					c.done = true;
-				}
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in Engine.coroutines)
@@ -208,26 +124,10 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		public void Invoke(string methodName, float time)
-		{
-			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = -1f });
-		}
-
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate });
 		}
-
-		public void CancelInvoke()
-		{
-			Engine.invokes.RemoveAll(i => i.owner == this);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		}
-
 	}
 
 	// Finds message methods by name, private and inherited ones included.
@@ -298,24 +198,6 @@ namespace UnityEngine
 
 		public virtual void Reset()
 		{
-		}
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float until;
-
-		public float waitTime { get; set; }
-
-		public WaitForSecondsRealtime(float time)
-		{
-			waitTime = time;
-			until = Time.realtimeSinceStartup + time;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return Time.realtimeSinceStartup < until; }
 		}
 	}
 

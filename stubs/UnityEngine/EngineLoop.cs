@@ -316,13 +316,7 @@ namespace UnityEngine
 		{
 			behaviours.Remove(mb);
 			invokes.RemoveAll(i => i.owner == mb);
-			foreach (Coroutine c in coroutines)
-			{
-				if (c.owner == mb)
-				{
-					c.done = true;
-				}
-			}
+			mb.StopAllCoroutines();
 		}
 
 		internal static void Clear()

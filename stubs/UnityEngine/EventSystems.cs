@@ -5,10 +5,6 @@ namespace UnityEngine.EventSystems
 {
 	public enum MoveDirection
 	{
-		Left,
-		Up,
-		Right,
-		Down,
 		None
 	}
 
@@ -29,11 +25,6 @@ namespace UnityEngine.EventSystems
 	public interface IPointerClickHandler : IEventSystemHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
-	}
-
-	public interface IPointerEnterHandler : IEventSystemHandler
-	{
-		void OnPointerEnter(PointerEventData eventData);
 	}
 
 	public interface IPointerExitHandler : IEventSystemHandler
@@ -65,10 +56,9 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	// Only a holder for EventSystem.current; the player delivers pointer events itself.
+	// The player delivers pointer events itself.
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current { get; set; }
 	}
 
 	public class BaseEventData
@@ -76,33 +66,17 @@ namespace UnityEngine.EventSystems
 		public BaseEventData(EventSystem eventSystem)
 		{
 		}
-
-		public bool used { get; private set; }
-
-		public void Use()
-		{
-			used = true;
-		}
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton
-		{
-			Left = 0,
-			Right = 1,
-			Middle = 2
-		}
-
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
 		}
 
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
 		public bool dragging { get; set; }
-		public InputButton button { get; set; }
 	}
 }

@@ -20,10 +20,6 @@ namespace UnityEngine
 		internal bool dontDestroy;
 		internal bool wasActive;
 		internal bool dying;
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, false)
 		{
 			inScene = Engine.buildingDepth == 0;
@@ -31,14 +27,6 @@ namespace UnityEngine
 			{
 				Engine.roots.Add(this);
 				NotifyActivation();
-			}
-		}
-
-		public GameObject(string name, params Type[] types) : this(name)
-		{
-			foreach (Type t in types)
-			{
-				AddComponent(t);
 			}
 		}
 
@@ -84,23 +72,24 @@ namespace UnityEngine
 		internal void NotifyActivation()
 		{
 			bool now = activeInHierarchy;
-			if (now == wasActive)
+			if (now == wasActive && !now)
 			{
-				if (now)
-				{
-					foreach (Transform c in rect.children.ToArray())
-					{
-						c.gameObject.NotifyActivation();
-					}
-				}
 				return;
 			}
-			wasActive = now;
-			if (now)
+			if (now != wasActive)
 			{
+				wasActive = now;
 				foreach (Component c in components.ToArray())
 				{
-					if (c is MonoBehaviour mb && !mb.destroyed && c.gameObject == this)
+					if (!(c is MonoBehaviour mb))
+					{
+						continue;
+					}
+					if (!now)
+					{
+						mb.Deactivate();
+					}
+					else if (!mb.destroyed && c.gameObject == this)
 					{
 						mb.Activate();
 						if (!activeInHierarchy)
@@ -109,24 +98,10 @@ namespace UnityEngine
 						}
 					}
 				}
-				foreach (Transform c in rect.children.ToArray())
-				{
-					c.gameObject.NotifyActivation();
-				}
 			}
-			else
+			foreach (Transform c in rect.children.ToArray())
 			{
-				foreach (Component c in components.ToArray())
-				{
-					if (c is MonoBehaviour mb)
-					{
-						mb.Deactivate();
-					}
-				}
-				foreach (Transform c in rect.children.ToArray())
-				{
-					c.gameObject.NotifyActivation();
-				}
+				c.gameObject.NotifyActivation();
 			}
 		}
 
@@ -182,27 +157,9 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			var list = new List<Component>();
-			foreach (Component c in components)
-			{
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-				{
-					list.Add(c);
-				}
-			}
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return (T)(object)GetComponentInChildren(typeof(T), false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		}
 
 		public Component GetComponentInChildren(Type type)
@@ -232,13 +189,6 @@ namespace UnityEngine
 				res[i] = (T)(object)all[i];
 			}
 			return res;
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			var all = new List<Component>();
-			Collect(type, includeInactive, all, false);
-			return all.ToArray();
 		}
 
 		void Collect(Type type, bool includeInactive, List<Component> into, bool first)
@@ -272,27 +222,6 @@ namespace UnityEngine
 		bool inSceneRoot()
 		{
 			return rect.root.gameObject.inScene;
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			return (T)(object)GetComponentInParent(typeof(T));
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = rect; t != null; t = t.parentT)
-			{
-				if (t.gameObject.activeInHierarchy || !inSceneRoot())
-				{
-					Component c = t.gameObject.GetComponent(type);
-					if (c != null)
-					{
-						return c;
-					}
-				}
-			}
-			return null;
 		}
 
 		// ---- find ----
@@ -353,19 +282,9 @@ namespace UnityEngine
 		}
 
 		// ---- messages ----
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -374,21 +293,6 @@ namespace UnityEngine
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
 		}
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)

@@ -5,34 +5,25 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
-	}
-
-	public enum TouchPhase
-	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
-		public TouchPhase phase;
 	}
 
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		internal static readonly List<Touch> touches = new List<Touch>();
 		internal static bool mouseDown, mouseUp;
 
-		public static bool multiTouchEnabled { get; set; } = true;
+		// One finger or many, the player gives no touches.
+		public static bool multiTouchEnabled
+		{
+			set { }
+		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{
@@ -51,12 +42,12 @@ namespace UnityEngine
 
 		public static int touchCount
 		{
-			get { return touches.Count; }
+			get { return 0; }
 		}
 
 		public static Touch GetTouch(int index)
 		{
-			return touches[index];
+			throw new System.ArgumentOutOfRangeException(nameof(index));
 		}
 
 		// The pointer's movement in this frame (set by the player's drag), for the mouse axes.
@@ -71,7 +62,6 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			keysDown.Clear();
-			touches.Clear();
 			mouseDown = mouseUp = false;
 			mouseDelta = Vector2.zero;
 		}

@@ -7,10 +7,7 @@ namespace UnityEngine
 	[Serializable]
 	public class RectOffset
 	{
-		public int left;
-		public int right;
 		public int top;
-		public int bottom;
 	}
 }
 
@@ -23,7 +20,6 @@ namespace UnityEngine.UI
 
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
-		public float spacing;
 	}
 
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup

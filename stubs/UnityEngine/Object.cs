@@ -82,30 +82,6 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Clone(original, null, false);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Clone(original, parent, false);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Clone(original, parent, instantiateInWorldSpace);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Cloner.Clone(original, null, false);
-			Transform t = o is GameObject g ? g.transform : ((Component)o).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return o;
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Clone(original, null, false);
@@ -137,11 +113,6 @@ namespace UnityEngine
 		}
 
 		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
 			Engine.DestroyNow(obj);
 		}
@@ -248,10 +219,6 @@ namespace UnityEngine
 				}
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.gameObject = g;
-				if (n is Behaviour nb)
-				{
-					nb.enabled_ = ((Behaviour)c).enabled_;
-				}
 				g.components.Add(n);
 				map[c] = n;
 			}
@@ -402,11 +369,6 @@ namespace UnityEngine
 			{
 				method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { arg });
 			}
-		}
-
-		public void Invoke<T>(T ignored)
-		{
-			Invoke();
 		}
 	}
 }

@@ -249,7 +249,7 @@ namespace UnityEngine
 			var art = new List<string>();
 			foreach (Component c in g.components)
 			{
-				if (c is Button b && b.enabled)
+				if (c is Button b)
 				{
 					Text l = Label(b);
 					if (l != null)
@@ -258,25 +258,25 @@ namespace UnityEngine
 					}
 					lines.Add("[" + g.name + (l != null && l.text != g.name ? " \"" + OneLine(l.text) + "\"" : "") + "]" + (b.IsInteractable() ? "" : " (off)"));
 				}
-				else if (c is Toggle tg && tg.enabled)
+				else if (c is Toggle tg)
 				{
 					lines.Add("<" + g.name + " " + (tg.isOn ? "on" : "off") + ">" + (tg.IsInteractable() ? "" : " (off)"));
 				}
-				else if (c is InputField f && f.enabled)
+				else if (c is InputField f)
 				{
 					lines.Add("{" + g.name + ": \"" + OneLine(f.text) + "\"}");
 				}
-				else if (c is Text t && t.enabled && !string.IsNullOrEmpty(t.text) && !labels.Contains(t))
+				else if (c is Text t && !string.IsNullOrEmpty(t.text) && !labels.Contains(t))
 				{
 					lines.Add("\"" + OneLine(t.text) + "\"");
 				}
-				else if ((c is IPointerClickHandler || c is IDragHandler) && !(c is Selectable) && ((Behaviour)c).enabled)
+				else if ((c is IPointerClickHandler || c is IDragHandler) && !(c is Selectable))
 				{
 					// A picture or panel the player reaches with click or drag, with its size.
 					lines.Add("<" + g.name + ": " + (c is IPointerClickHandler ? "click" : "drag") + " " + Mathf.Round(g.rect.rect.width) + " x " + Mathf.Round(g.rect.rect.height) + ">");
 					area = c is IPointerClickHandler ? g.transform : area;
 				}
-				else if (c is Image im && im.enabled && im.sprite != null && im.sprite.loadedPath != null)
+				else if (c is Image im && im.sprite != null && im.sprite.loadedPath != null)
 				{
 					Vector3 at = area != null ? area.InverseTransformPoint(g.transform.position) : Vector3.zero;
 					art.Add("(" + im.sprite.loadedPath + ")" + (area != null ? " at " + Mathf.Round(at.x) + " " + Mathf.Round(at.y) : ""));
@@ -315,10 +315,6 @@ namespace UnityEngine
 			{
 				foreach (T c in root.GetComponentsInChildren<T>())
 				{
-					if (c is Behaviour bh && !bh.enabled)
-					{
-						continue;
-					}
 					Text l = Label(c);
 					if ((string.Equals(c.gameObject.name, name, StringComparison.OrdinalIgnoreCase) || (l != null && string.Equals(l.text.Trim(), name, StringComparison.OrdinalIgnoreCase))) && ok(c))
 					{
@@ -400,7 +396,7 @@ namespace UnityEngine
 
 		static PointerEventData Pointer(Vector2 pos)
 		{
-			return new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos };
+			return new PointerEventData(null) { position = pos, pressPosition = pos };
 		}
 
 		static void Click(string[] parts)

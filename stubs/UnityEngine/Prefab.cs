@@ -170,21 +170,8 @@ namespace UnityEngine
 				string p = path.Substring(1);
 				int slash = p.IndexOf('/');
 				string first = slash < 0 ? p : p.Substring(0, slash);
-				foreach (GameObject r in sceneRoots)
-				{
-					if (r.name == first)
-					{
-						return slash < 0 ? r : r.transform.Find(p.Substring(slash + 1))?.gameObject;
-					}
-				}
-				foreach (GameObject r in Engine.roots)
-				{
-					if (r.name == first)
-					{
-						return slash < 0 ? r : r.transform.Find(p.Substring(slash + 1))?.gameObject;
-					}
-				}
-				return null;
+				GameObject r = sceneRoots.Find(x => x.name == first) ?? Engine.roots.Find(x => x.name == first);
+				return r == null || slash < 0 ? r : r.transform.Find(p.Substring(slash + 1))?.gameObject;
 			}
 			return path == "" ? root : root.transform.Find(path)?.gameObject;
 		}

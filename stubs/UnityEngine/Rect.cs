@@ -23,16 +23,11 @@ namespace UnityEngine
 		}
 
 		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+		public Vector2 size { get { return new Vector2(width, height); } }
 		public float xMin { get { return Math.Min(x, x + width); } }
 		public float yMin { get { return Math.Min(y, y + height); } }
 		public float xMax { get { return Math.Max(x, x + width); } }
 		public float yMax { get { return Math.Max(y, y + height); } }
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
 
 		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }

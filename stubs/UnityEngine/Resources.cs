@@ -25,11 +25,6 @@ namespace UnityEngine
 			return Load(path, typeof(T)) as T;
 		}
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static Object Load(string path, Type type)
 		{
 			if (typeof(Sprite).IsAssignableFrom(type) || typeof(Texture).IsAssignableFrom(type))

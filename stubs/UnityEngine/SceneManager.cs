@@ -9,15 +9,12 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool allowSceneActivation { get; set; } = true;
-		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		public int priority { get; set; }
+		public bool isDone { get; private set; }
 		public event Action<AsyncOperation> completed;
 
 		internal void Finish()
 		{
 			isDone = true;
-			progress = 1f;
 			completed?.Invoke(this);
 		}
 	}
@@ -25,22 +22,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode
-	{
-		Single = 0,
-		Additive = 1
-	}
-
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool isLoaded { get; internal set; }
-
-		public bool IsValid()
-		{
-			return name != null;
-		}
 	}
 
 	public static class SceneManager
@@ -53,7 +37,6 @@ namespace UnityEngine.SceneManagement
 
 		static readonly List<Load> pending = new List<Load>();
 		static Scene active;
-		static int nextIndex;
 
 		public static Scene GetActiveScene()
 		{
@@ -67,29 +50,17 @@ namespace UnityEngine.SceneManagement
 			return l.op;
 		}
 
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-		{
-			return LoadSceneAsync(sceneName);
-		}
-
-		public static void LoadScene(string sceneName)
-		{
-			LoadSceneAsync(sceneName);
-		}
-
 		// Called at the start of each frame: loads requested on an earlier frame happen now.
 		internal static void Tick()
 		{
 			foreach (Load l in pending.ToArray())
 			{
-				if (!l.op.allowSceneActivation)
+				if (l.op.allowSceneActivation)
 				{
-					l.op.progress = 0.9f;
-					continue;
+					pending.Remove(l);
+					Engine.Guard(() => LoadNow(l.name));
+					l.op.Finish();
 				}
-				pending.Remove(l);
-				Engine.Guard(() => LoadNow(l.name));
-				l.op.Finish();
 			}
 		}
 
@@ -107,7 +78,7 @@ namespace UnityEngine.SceneManagement
 					Engine.DestroyNow(g);
 				}
 			}
-			active = new Scene { name = sceneName, buildIndex = nextIndex++, isLoaded = true };
+			active = new Scene { name = sceneName };
 			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
 			{
 				Builder.BuildScene(doc.RootElement.GetProperty("roots"));
@@ -118,7 +89,6 @@ namespace UnityEngine.SceneManagement
 		{
 			pending.Clear();
 			active = default(Scene);
-			nextIndex = 0;
 		}
 	}
 }

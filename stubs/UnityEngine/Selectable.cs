@@ -8,9 +8,21 @@ namespace UnityEngine.UI
 	[Serializable]
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite { get; set; }
-		public Sprite pressedSprite { get; set; }
-		public Sprite disabledSprite { get; set; }
+		// Nothing is drawn, so the sprites are not kept.
+		public Sprite highlightedSprite
+		{
+			set { }
+		}
+
+		public Sprite pressedSprite
+		{
+			set { }
+		}
+
+		public Sprite disabledSprite
+		{
+			set { }
+		}
 	}
 
 	public class Selectable : UIBehaviour
@@ -29,11 +41,11 @@ namespace UnityEngine.UI
 			{
 				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
 				{
-					if (g.enabled && !g.interactable)
+					if (!g.interactable)
 					{
 						return false;
 					}
-					if (g.enabled && g.ignoreParentGroups)
+					if (g.ignoreParentGroups)
 					{
 						return true;
 					}
@@ -128,12 +140,10 @@ namespace UnityEngine.UI
 
 	public class Scrollbar : Selectable
 	{
-		[SerializeField]
-		private float m_Size = 0.2f;
+		// Nothing is drawn, so the size is not kept.
 		public float size
 		{
-			get { return m_Size; }
-			set { m_Size = Mathf.Clamp01(value); }
+			set { }
 		}
 	}
 
@@ -163,16 +173,6 @@ namespace UnityEngine.UI
 				Rect v = View.rect, c = ContentBounds();
 				return new Vector2(Normalized(v.xMin, c.xMin, c.width - v.width), Normalized(v.yMin, c.yMin, c.height - v.height));
 			}
-		}
-
-		public float horizontalNormalizedPosition
-		{
-			get { return normalizedPosition.x; }
-		}
-
-		public float verticalNormalizedPosition
-		{
-			get { return normalizedPosition.y; }
 		}
 
 		private static float Normalized(float viewMin, float contentMin, float extra)

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public const float FrameSeconds = 1f / 60f;
-		static float scale = 1f;
 
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
@@ -12,17 +11,12 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float timeScale
-		{
-			get { return scale; }
-			set { scale = value < 0f ? 0f : value; }
-		}
 
 		internal static void Advance()
 		{
 			frameCount++;
 			unscaledDeltaTime = FrameSeconds;
-			deltaTime = FrameSeconds * scale;
+			deltaTime = FrameSeconds;
 			unscaledTime += FrameSeconds;
 			realtimeSinceStartup += FrameSeconds;
 			time += deltaTime;
@@ -30,7 +24,6 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
-			scale = 1f;
 			deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
 		}

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentT; }
-			set { SetParent(value, true); }
 		}
 
 		public Transform root
@@ -35,20 +34,6 @@ namespace UnityEngine
 				}
 				return t;
 			}
-		}
-
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			if (index < 0 || index >= children.Count)
-			{
-				throw new UnityException("Transform child out of bounds");
-			}
-			return children[index];
 		}
 
 		public IEnumerator GetEnumerator()
@@ -108,32 +93,6 @@ namespace UnityEngine
 			return b == 0f ? a : a / b;
 		}
 
-		List<Transform> Siblings
-		{
-			get { return parentT != null ? parentT.children : null; }
-		}
-
-		public int GetSiblingIndex()
-		{
-			if (parentT == null)
-			{
-				int i = 0;
-				foreach (GameObject g in Engine.roots)
-				{
-					if (g == gameObject)
-					{
-						return i;
-					}
-					if (g.rect.gameObject.inScene)
-					{
-						i++;
-					}
-				}
-				return 0;
-			}
-			return parentT.children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (parentT == null)
@@ -142,19 +101,13 @@ namespace UnityEngine
 				Engine.roots.Insert(System.Math.Clamp(index, 0, Engine.roots.Count), gameObject);
 				return;
 			}
-			List<Transform> s = Siblings;
-			s.Remove(this);
-			s.Insert(System.Math.Clamp(index, 0, s.Count), this);
+			parentT.children.Remove(this);
+			parentT.children.Insert(System.Math.Clamp(index, 0, parentT.children.Count), this);
 		}
 
 		public void SetAsLastSibling()
 		{
 			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
 		}
 
 		public Transform Find(string path)
@@ -193,20 +146,14 @@ namespace UnityEngine
 			set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return localRot; }
-			set
-			{
-				localRot = value;
-				localEuler = value.eulerAngles;
-			}
-		}
-
 		public Quaternion rotation
 		{
 			get { return parentT == null ? localRot : parentT.rotation * localRot; }
-			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+			set
+			{
+				localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
+				localEuler = localRot.eulerAngles;
+			}
 		}
 
 		public Vector3 localEulerAngles
@@ -258,11 +205,6 @@ namespace UnityEngine
 			localEulerAngles = localEuler + eulers;
 		}
 
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
-		}
-
 		internal virtual void CopyFrom(Transform o)
 		{
 			localPos = o.localPos;
@@ -272,26 +214,12 @@ namespace UnityEngine
 		}
 	}
 
-	// Every object's transform. localPosition follows anchoredPosition from the anchors in the parent's rect.
+	// Every object's transform. localPosition follows anchoredPosition from the anchors, all at the centre of the parent's rect.
 	public sealed class RectTransform : Transform
 	{
 		Vector2 anchored;
-		Vector2 anchorMin_ = new Vector2(0.5f, 0.5f);
-		Vector2 anchorMax_ = new Vector2(0.5f, 0.5f);
 		Vector2 sizeDelta_ = new Vector2(100f, 100f);
 		Vector2 pivot_ = new Vector2(0.5f, 0.5f);
-
-		Rect ParentRect
-		{
-			get
-			{
-				if (parentT is RectTransform pr)
-				{
-					return pr.rect;
-				}
-				return new Rect(-Screen.width / 2f, -Screen.height / 2f, Screen.width, Screen.height);
-			}
-		}
 
 		Vector2 AnchorRef
 		{
@@ -301,9 +229,8 @@ namespace UnityEngine
 				{
 					return Vector2.zero;
 				}
-				Rect p = ParentRect;
-				Vector2 a = anchorMin_ + (anchorMax_ - anchorMin_) * pivot_;
-				return new Vector2(p.x + p.width * a.x, p.y + p.height * a.y);
+				Rect p = ((RectTransform)parentT).rect;
+				return new Vector2(p.x + p.width * 0.5f, p.y + p.height * 0.5f);
 			}
 		}
 
@@ -339,40 +266,15 @@ namespace UnityEngine
 			set { pivot_ = value; }
 		}
 
-		public Vector2 anchorMin
-		{
-			get { return anchorMin_; }
-			set { anchorMin_ = value; }
-		}
-
-		public Vector2 anchorMax
-		{
-			get { return anchorMax_; }
-			set { anchorMax_ = value; }
-		}
-
+		// A root Canvas covers the screen.
 		public Rect rect
 		{
 			get
 			{
-				Vector2 size = sizeDelta_;
-				if (parentT != null || IsCanvasRoot)
-				{
-					Rect p = ParentRect;
-					size = new Vector2(p.width * (anchorMax_.x - anchorMin_.x), p.height * (anchorMax_.y - anchorMin_.y)) + (IsCanvasRoot ? Vector2.zero : sizeDelta_);
-					if (IsCanvasRoot)
-					{
-						size = new Vector2(p.width, p.height);
-					}
-				}
+				bool canvasRoot = parentT == null && gameObject != null && gameObject.components.Exists(c => c.GetType().Name == "Canvas");
+				Vector2 size = canvasRoot ? new Vector2(Screen.width, Screen.height) : sizeDelta_;
 				return new Rect(-pivot_.x * size.x, -pivot_.y * size.y, size.x, size.y);
 			}
-		}
-
-		// A root Canvas covers the screen.
-		bool IsCanvasRoot
-		{
-			get { return parentT == null && gameObject != null && gameObject.components.Exists(c => c.GetType().Name == "Canvas"); }
 		}
 
 		internal override void CopyFrom(Transform o)
@@ -380,17 +282,8 @@ namespace UnityEngine
 			base.CopyFrom(o);
 			RectTransform r = (RectTransform)o;
 			anchored = r.anchored;
-			anchorMin_ = r.anchorMin_;
-			anchorMax_ = r.anchorMax_;
 			sizeDelta_ = r.sizeDelta_;
 			pivot_ = r.pivot_;
-		}
-	}
-
-	public class UnityException : System.Exception
-	{
-		public UnityException(string message) : base(message)
-		{
 		}
 	}
 }

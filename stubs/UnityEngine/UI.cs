@@ -6,7 +6,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		private Material mat;
 
 		public RectTransform rectTransform
@@ -26,7 +25,6 @@ namespace UnityEngine.UI
 				}
 				return mat;
 			}
-			set { mat = value; }
 		}
 	}
 

@@ -6,7 +6,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -15,52 +14,42 @@ namespace UnityEngine.Events
 		// remapped, not touched by RemoveAllListeners, invoked before the runtime listeners.
 		private List<UnityAction> persistent = new List<UnityAction>();
 
+		// Runtime listeners (UnityAction or UnityAction<T0>).
+		private protected List<Delegate> calls = new List<Delegate>();
+
 		// For the description builder: a call as Unity's inspector would wire it.
 		internal void AddPersistent(UnityAction call)
 		{
 			persistent.Add(call);
 		}
 
-		public int GetPersistentEventCount()
+		public void RemoveAllListeners()
 		{
-			return persistent.Count;
+			calls.Clear();
 		}
 
-		protected void InvokePersistent()
+		// The persistent calls, then a copy of the runtime listeners to call.
+		private protected Delegate[] StartInvoke()
 		{
 			foreach (UnityAction call in persistent.ToArray())
 			{
 				call();
 			}
+			return calls.ToArray();
 		}
-
-		public abstract void RemoveAllListeners();
 	}
 
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		private List<UnityAction> calls = new List<UnityAction>();
-
 		public void AddListener(UnityAction call)
 		{
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			calls.Remove(call);
-		}
-
-		public override void RemoveAllListeners()
-		{
-			calls.Clear();
-		}
-
 		public void Invoke()
 		{
-			InvokePersistent();
-			foreach (UnityAction call in calls.ToArray())
+			foreach (UnityAction call in StartInvoke())
 			{
 				call();
 			}
@@ -70,27 +59,14 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		private List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-
 		public void AddListener(UnityAction<T0> call)
 		{
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			calls.Remove(call);
-		}
-
-		public override void RemoveAllListeners()
-		{
-			calls.Clear();
-		}
-
 		public void Invoke(T0 arg0)
 		{
-			InvokePersistent();
-			foreach (UnityAction<T0> call in calls.ToArray())
+			foreach (UnityAction<T0> call in StartInvoke())
 			{
 				call(arg0);
 			}
