@@ -240,7 +240,10 @@ public class FindGameController : SceneBaseController<SceneContext>
 
     void Vibrate()
     {
-        Handheld.Vibrate();
+        if (GameOptions.Instance.IsHapticOn)
+        {
+            Handheld.Vibrate();
+        }
     }
 
     private void SetupBottomBar()

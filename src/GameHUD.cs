@@ -54,6 +54,7 @@ public class GameHUD : MonoBehaviour
         Reg.EventBus.AddEventListener("freecoins_rewarded", OnFreeCoinsRewarded);
         Reg.EventBus.AddEventListener("freecoins_closed", OnFreeCoinsClosed);
         Reg.EventBus.AddEventListener ("get_reward", OnGetReward);
+        Reg.EventBus.AddEventListener("max_passed_level_changed", OnMaxPassedLevelChanged);
     }
 
     public void Dispose()
@@ -78,6 +79,7 @@ public class GameHUD : MonoBehaviour
         Reg.EventBus.RemoveEventListener("freecoins_rewarded", OnFreeCoinsRewarded);
         Reg.EventBus.RemoveEventListener("freecoins_closed", OnFreeCoinsClosed);
         Reg.EventBus.RemoveEventListener ("get_reward", OnGetReward);
+        Reg.EventBus.RemoveEventListener("max_passed_level_changed", OnMaxPassedLevelChanged);
     }
 
     /// <summary>
@@ -321,6 +323,11 @@ public class GameHUD : MonoBehaviour
     {
         UpdateFreeBombUsed();
         UpdateFreeHintUsed();
+    }
+
+    private void OnMaxPassedLevelChanged(AppEvent evt)
+    {
+        collectButton.gameObject.SetActive(GameData.MaxPassedLevel >= 11);
     }
 
     private void OnFreeCoinsLoaded(AppEvent evt)

@@ -424,7 +424,10 @@ public class GameView : MonoBehaviour
             operateZone.OnInputAnswerCleared();
             gameHud.ResetHintShakeAnim();
         });
-        Reg.PlatformAPI.PerformHapticFeedback();
+        if (GameOptions.Instance.IsHapticOn)
+        {
+            Reg.PlatformAPI.PerformHapticFeedback();
+        }
 
         DialogManager.ShowToast("Not a legal word");
         UserBehaviour.Instance.RecordIllegalLevel(currentLevelOrder);

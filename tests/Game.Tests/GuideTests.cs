@@ -15,6 +15,7 @@ public class GuideTests
 		LevelWonTests.OpenLevel();
 		Assert.Equal("dialogs: GuideTutorialDialog(Clone)", GameHarness.Dialogs());
 		Assert.Contains("Bomb can help you to remove the unuseful letters.", GameHarness.Show());
+		Assert.Contains("(Guide/hand)", GameHarness.Show());
 
 		GameHarness.Do("tap bombButton", "wait 1");
 		Assert.Equal("dialogs: -", GameHarness.Dialogs());
@@ -49,6 +50,7 @@ public class GuideTests
 		LevelWonTests.OpenLevel();
 		PreviewZone preview = UnityEngine.Object.FindObjectOfType<PreviewZone>();
 
+		Assert.Contains("(Guide/hand)", GameHarness.Show());
 		LevelWonTests.TypeWord("U");
 		Assert.All(preview.items, item => Assert.Null(item.Info));
 		LevelWonTests.TypeWord("SU");
@@ -74,5 +76,22 @@ public class GuideTests
 		Assert.True(hand.gameObject.activeSelf);
 		LetterCell a = UnityEngine.Object.FindObjectOfType<OperateZone>().cells.Single(c => c.Info.Letter == 'A');
 		Assert.Equal(a.transform.position + new Vector3(1, -1), hand.position);
+	}
+
+	[Fact]
+	public void DiaryGuideOnLevelThirteenFollowsTheDiaryButtonShownOncePassedLevelElevenInOneRun()
+	{
+		GameHarness.StartAt(11, guidesDone: false);
+		LevelWonTests.OpenLevel();
+		Assert.DoesNotContain("collectButton", GameHarness.Show());
+		foreach (string word in new[] { "RACE", "DISH" })
+		{
+			LevelWonTests.TypeWord(word);
+			GameHarness.Do("wait 10", "tap NEXT", "wait 4");
+		}
+		Assert.Contains("\"Level 13\"", GameHarness.Show());
+		Assert.Equal("dialogs: GuideTutorialDialog(Clone)", GameHarness.Dialogs());
+		GameHarness.Do("tap collectButton", "wait 1");
+		Assert.Equal("dialogs: CollectDialog(Clone)", GameHarness.Dialogs());
 	}
 }

@@ -129,6 +129,16 @@ public class ShopAndDialogsTests
 		GameHarness.Do("tap closeBtn", "wait 2");
 		GameHarness.Do("tap howToPlayButton", "wait 1");
 		Assert.Equal("dialogs: HowToPlayDialog(Clone)", GameHarness.Dialogs());
+
+		// Haptic off: neither a wrong tap on a find picture nor an illegal word vibrates.
+		GameHarness.Do("tap closeButton", "wait 1", "tap closeButton", "wait 1", "tap Play", "wait 5", "tap skipButton", "wait 2");
+		Assert.DoesNotContain("[vibrate]", GameHarness.Do("click Level_101(Clone) 0 0"));
+		PlayerPrefs.SetInt("usr_cur_level", 3);
+		PlayerPrefs.SetInt("usr_max_passed_level", 2);
+		PlayerPrefs.Save();
+		GameHarness.Restart();
+		LevelWonTests.OpenLevel();
+		Assert.DoesNotContain("haptic", LevelWonTests.TypeWord("RDE"));
 	}
 
 	[Fact]
@@ -197,9 +207,11 @@ public class ShopAndDialogsTests
 		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap howToPlayButton", "wait 1");
 		var dialog = UnityEngine.Object.FindObjectOfType<HowToPlayDialog>();
+		Assert.Contains("[page1]\n    (HowToPlay/letter1)", GameHarness.Show());
 		GameHarness.Do("tap page2", "wait 2");
 		Assert.True(((Tween)Field(dialog, "tweenerTwo")).active);
 		GameHarness.Do("tap page3", "wait 2");
+		Assert.Contains("(HowToPlay/writeLetter1)", GameHarness.Show());
 		var third = (Tween)Field(dialog, "tweenerThree");
 		Assert.True(third.active);
 		Assert.False(((Tween)Field(dialog, "tweenerTwo")).active);
