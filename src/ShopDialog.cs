@@ -161,7 +161,7 @@ public class ShopDialog : DialogBase<DialogContext> {
 
     private void OnRemoveAdClicked() {
         SoundHelper.Button();
-        Reg.PlatformAPI.BuyCoin("no_ads");
+        PaymentController.Instance.GotoPayment(new SkuInfo { Sku = "no_ads", Type = SkuType.RemoveAds });
     }
 
     /// <summary>

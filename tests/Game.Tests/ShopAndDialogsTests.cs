@@ -44,7 +44,9 @@ public class ShopAndDialogsTests
 		Assert.Equal("dialogs: ShopDialog(Clone)", GameHarness.Dialogs());
 		Assert.Equal(100, CurrencyManager.CurrencyAmount);
 
-		Assert.Contains("store: buy no_ads -> not paid", GameHarness.Do("tap removeAdButton", "wait 1", "tap closeButton", "wait 1"));
+		// A retry buys the item that failed: the remove-ads item, not the last pack.
+		Assert.Contains("store: buy no_ads -> not paid", GameHarness.Do("tap removeAdButton", "wait 1"));
+		Assert.Contains("store: buy no_ads -> not paid", GameHarness.Do("tap retryButton", "wait 1", "tap closeButton", "wait 1"));
 		Assert.Contains("ad 6 finished", GameHarness.Do("tap watchButton", "wait 5"));
 		Assert.Equal(160, CurrencyManager.CurrencyAmount);
 	}
