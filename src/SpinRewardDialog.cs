@@ -367,7 +367,7 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
     }
 
     public override bool Closable() {
-        // Generic close is refused. The dialog closes itself from AfterGetReward.
+        // Generic close is refused. The dialog closes from AfterGetReward or by its close button.
         return false;
     }
 }

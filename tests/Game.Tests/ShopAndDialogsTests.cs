@@ -105,6 +105,11 @@ public class ShopAndDialogsTests
 		Assert.Contains("ad 1 finished", GameHarness.Do("tap spinButton", "wait 16"));
 		GameHarness.Do("tap spinOK", "tap claimBtn", "wait 3");
 		Assert.DoesNotContain("SpinRewardDialog", GameHarness.Dialogs());
+
+		// One who wants no second ad leaves after the free spin by the close button.
+		DialogManager.ShowDialog(DialogType.SpinRewardDialog, new SpinRewardDialogContext("level_clear"));
+		GameHarness.Do("wait 12", "tap claimBtn", "wait 1", "tap closeButton", "wait 1");
+		Assert.DoesNotContain("SpinRewardDialog", GameHarness.Dialogs());
 	}
 
 	[Fact]
