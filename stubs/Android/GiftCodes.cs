@@ -1,6 +1,9 @@
-// Stand-in for the gift-code server behind the Java activity's verifyGiftCode: a small table of codes and the reply JSON.
+// Stand-in for the gift-code server behind the Java activity's verifyGiftCode: a small table of codes, the used ones kept in a file, and the reply JSON.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
 
 namespace Android
 {
@@ -23,10 +26,12 @@ namespace Android
 		/// <summary>
 		/// The reply JSON: {"code":0,"msg":"...","data":{"params":{"diamond":N}}} on success; 101 no code,
 		/// 201 unknown code, 302 expired, 303 already used (GiftCodeManager counts 303 as invalid).
-		/// A good code is marked used in usedCodes.
+		/// A good code is marked used in the file "used_gift_codes" in the data folder, one a line, so it
+		/// stays used on a later launch, as the server remembers it.
 		/// </summary>
-		public static string Check(string code, HashSet<string> usedCodes)
+		public static string Check(string code)
 		{
+			string usedFile = Path.Combine(Application.persistentDataPath, "used_gift_codes");
 			code = code == null ? string.Empty : code.Trim();
 			Code entry;
 			if (code.Length == 0)
@@ -41,11 +46,11 @@ namespace Android
 			{
 				return Reply(302, "This gift code has expired.");
 			}
-			if (usedCodes.Contains(code))
+			if (File.Exists(usedFile) && File.ReadAllLines(usedFile).Contains(code, StringComparer.OrdinalIgnoreCase))
 			{
 				return Reply(303, "This gift code has already been used.");
 			}
-			usedCodes.Add(code);
+			File.AppendAllText(usedFile, code + "\n");
 			return "{\"code\":0,\"msg\":\"ok\",\"data\":{\"params\":{\"diamond\":" + entry.Coins + "}}}";
 		}
 

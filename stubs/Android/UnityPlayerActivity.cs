@@ -27,15 +27,12 @@ namespace Android
 			{ "no_ads", "$2.99" },
 		};
 
-		private static readonly HashSet<string> usedCodes = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-
 		static UnityPlayerActivity()
 		{
 			PhoneSide.OnReset(() =>
 			{
 				AnswerPaid = false;
 				RemoveAdsUnlocked = false;
-				usedCodes.Clear();
 			});
 		}
 
@@ -72,7 +69,7 @@ namespace Android
 
 		public static void verifyGiftCode(string code)
 		{
-			string reply = GiftCodes.Check(code, usedCodes);
+			string reply = GiftCodes.Check(code);
 			PhoneSide.Print(string.Format("gift code: {0} -> {1}", code, reply));
 			PhoneSide.After(0.5f, () => PhoneSide.Send("GiftCodeManager", "OnGiftCodeVerificationCallback", reply));
 		}

@@ -179,6 +179,12 @@ public class ShopAndDialogsTests
 		Assert.Contains("toast: This gift code has expired.", GameHarness.Do("type codeInputField OLDGIFT", "tap checkBtn", "wait 2"));
 		Assert.Contains("toast: Invalid gift code.", GameHarness.Do("type codeInputField NOPE", "tap checkBtn", "wait 2"));
 		Assert.Equal(200, CurrencyManager.CurrencyAmount);
+
+		// The server remembers a used code on a later launch.
+		GameHarness.Do("quit");
+		GameHarness.Restart();
+		GameHarness.Do("tap Settings", "wait 1", "tap giftCodeButton", "wait 1");
+		Assert.Contains("toast: This gift code has already been used.", GameHarness.Do("type codeInputField WELCOME100", "tap checkBtn", "wait 2"));
 	}
 
 	[Fact]
