@@ -272,8 +272,9 @@ namespace UnityEngine
 				}
 				else if ((c is IPointerClickHandler || c is IDragHandler) && !(c is Selectable))
 				{
-					// A picture or panel the player reaches with click or drag, with its size.
-					lines.Add("<" + g.name + ": " + (c is IPointerClickHandler ? "click" : "drag") + " " + Mathf.Round(g.rect.rect.width) + " x " + Mathf.Round(g.rect.rect.height) + ">");
+					// A picture or panel the player reaches with click or drag, with its size; a picture
+					// (the find level has two of one name) is named through its parent.
+					lines.Add("<" + (c is IPointerClickHandler && g.transform.parent != null ? g.transform.parent.name + "/" : "") + g.name + ": " + (c is IPointerClickHandler ? "click" : "drag") + " " + Mathf.Round(g.rect.rect.width) + " x " + Mathf.Round(g.rect.rect.height) + ">");
 					area = c is IPointerClickHandler ? g.transform : area;
 				}
 				else if (c is Image im && im.sprite != null && im.sprite.loadedPath != null)
@@ -325,13 +326,14 @@ namespace UnityEngine
 			return null;
 		}
 
+		// By its name, or by its parent's name and its own: "upContainer/Level_101(Clone)".
 		static GameObject FindObject(string name)
 		{
 			foreach (GameObject root in SearchOrder())
 			{
 				foreach (Transform t in root.GetComponentsInChildren<Transform>())
 				{
-					if (string.Equals(t.gameObject.name, name, StringComparison.OrdinalIgnoreCase))
+					if (string.Equals(t.gameObject.name, name, StringComparison.OrdinalIgnoreCase) || (t.parent != null && string.Equals(t.parent.name + "/" + t.gameObject.name, name, StringComparison.OrdinalIgnoreCase)))
 					{
 						return t.gameObject;
 					}

@@ -78,7 +78,12 @@ public class FindLevelTests
 		GameHarness.Do("wait 5");
 		Assert.Contains("(1/3)", GameHarness.Show());
 
-		GameHarness.Do("click Level_101(Clone) 60 220", "wait 6", "click Level_101(Clone) -200 -200", "wait 6");
+		GameHarness.Do("click Level_101(Clone) 60 220", "wait 6");
+		// The lower picture, by the name show gives it: a difference found there is marked on both.
+		Assert.Contains("<downContainer/Level_101(Clone): click 1000 x 700>", GameHarness.Show());
+		GameHarness.Do("click downContainer/Level_101(Clone) -200 -200", "wait 1");
+		Assert.Equal(2, Count(GameHarness.Show(), "(FindUI/correct_mark) at -200 -200"));
+		GameHarness.Do("wait 5");
 		show = GameHarness.Show();
 		Assert.Contains("(3/3)", show);
 		Assert.Contains("(FindClues/footprint)", show);
