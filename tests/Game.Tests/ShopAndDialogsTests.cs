@@ -44,7 +44,9 @@ public class ShopAndDialogsTests
 		Assert.Equal("dialogs: ShopDialog(Clone)", GameHarness.Dialogs());
 		Assert.Equal(100, CurrencyManager.CurrencyAmount);
 
-		Assert.Contains("store: buy no_ads -> not paid", GameHarness.Do("tap removeAdButton", "wait 1", "tap closeButton", "wait 1"));
+		// A retry buys the item that failed: the remove-ads item, not the last pack.
+		Assert.Contains("store: buy no_ads -> not paid", GameHarness.Do("tap removeAdButton", "wait 1"));
+		Assert.Contains("store: buy no_ads -> not paid", GameHarness.Do("tap retryButton", "wait 1", "tap closeButton", "wait 1"));
 		Assert.Contains("ad 6 finished", GameHarness.Do("tap watchButton", "wait 5"));
 		Assert.Equal(160, CurrencyManager.CurrencyAmount);
 	}
@@ -102,6 +104,11 @@ public class ShopAndDialogsTests
 
 		Assert.Contains("ad 1 finished", GameHarness.Do("tap spinButton", "wait 16"));
 		GameHarness.Do("tap spinOK", "tap claimBtn", "wait 3");
+		Assert.DoesNotContain("SpinRewardDialog", GameHarness.Dialogs());
+
+		// One who wants no second ad leaves after the free spin by the close button.
+		DialogManager.ShowDialog(DialogType.SpinRewardDialog, new SpinRewardDialogContext("level_clear"));
+		GameHarness.Do("wait 12", "tap claimBtn", "wait 1", "tap closeButton", "wait 1");
 		Assert.DoesNotContain("SpinRewardDialog", GameHarness.Dialogs());
 	}
 
@@ -182,6 +189,12 @@ public class ShopAndDialogsTests
 		Assert.Contains("toast: This gift code has expired.", GameHarness.Do("type codeInputField OLDGIFT", "tap checkBtn", "wait 2"));
 		Assert.Contains("toast: Invalid gift code.", GameHarness.Do("type codeInputField NOPE", "tap checkBtn", "wait 2"));
 		Assert.Equal(200, CurrencyManager.CurrencyAmount);
+
+		// The server remembers a used code on a later launch.
+		GameHarness.Do("quit");
+		GameHarness.Restart();
+		GameHarness.Do("tap Settings", "wait 1", "tap giftCodeButton", "wait 1");
+		Assert.Contains("toast: This gift code has already been used.", GameHarness.Do("type codeInputField WELCOME100", "tap checkBtn", "wait 2"));
 	}
 
 	[Fact]
