@@ -354,7 +354,8 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
     /// </summary>
     private void WordFlyAnim()
     {
-        List<char> flyList = new List<char>();
+        List<int> flyList = new List<int>();
+        List<WordPrefab> flying = new List<WordPrefab>();
         for (int answerCount = 0; answerCount < answer.Length; answerCount++)
         {
             for (int allAnswerCount = 0; allAnswerCount < allAnswerList.Count; allAnswerCount++)
@@ -364,7 +365,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
                     List<WordPrefab> wordPrefabs = new List<WordPrefab>();
                     for (int wordsPrefabCount = 0; wordsPrefabCount < wordPrefabList.Count; wordsPrefabCount++)
                     {
-                        if (char.ToUpper(answer[answerCount]) == char.ToUpper(wordPrefabList[wordsPrefabCount].word) && wordPrefabList[wordsPrefabCount].isOpenMaskText)
+                        if (char.ToUpper(answer[answerCount]) == char.ToUpper(wordPrefabList[wordsPrefabCount].word) && wordPrefabList[wordsPrefabCount].isOpenMaskText && !flying.Contains(wordPrefabList[wordsPrefabCount]))
                         {
                             wordPrefabs.Add(wordPrefabList[wordsPrefabCount]);
                         }
@@ -388,6 +389,15 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
                             currentIndex++;
                         }
                     }
+                    // Earlier copies of this letter in the answer count as found, so each copy
+                    // takes its own share of the copies the earlier ones left masked.
+                    for (int i = 0; i < answerCount; i++)
+                    {
+                        if (char.ToUpper(answer[answerCount]) == char.ToUpper(answer[i]))
+                        {
+                            currentIndex++;
+                        }
+                    }
 
                     int flyNum = 0;
                     if (allIndex - currentIndex != 0)
@@ -406,10 +416,11 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
 
 
                     int index = answerCount;
-                    // Each distinct letter is scheduled once, even if it repeats in the answer.
-                    if (!flyList.Contains(flyWordItemList[index].word))
+                    // Each answer letter is scheduled once, a repeated one once for each copy.
+                    if (!flyList.Contains(index))
                     {
-                        flyList.Add(flyWordItemList[index].word);
+                        flyList.Add(index);
+                        flying.AddRange(flyWordEnd);
                         Timer.Schedule(1f*count + 0.4f, () =>
                         {
                             flyWordItemList[index].DoOpenAction(flyWordEnd);

@@ -48,6 +48,14 @@ public class LevelWonTests
 		Assert.Contains("level_enter / L004_104", next);
 		Assert.Contains("\"Level 4\"", GameHarness.Show());
 		Assert.Equal("dialogs: -", GameHarness.Dialogs());
+
+		// A letter twice in the answer: HILL's second L uncovers the l of "late".
+		GameHarness.StartAt(5);
+		OpenLevel();
+		TypeWord("HILL");
+		Assert.DoesNotContain("\n  \"l\"", GameHarness.Show());
+		GameHarness.Do("wait 4");
+		Assert.Contains("\n  \"l\"", GameHarness.Show());
 	}
 
 	[Fact]
