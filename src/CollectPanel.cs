@@ -104,6 +104,10 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
                 paper.SetData(singlePaperSize, string.Empty, message, null, false);
                 papers.Add(i, paper.BgImage);
             }
+            else
+            {
+                Destroy(paper.gameObject);
+            }
         }
     }
 
@@ -303,7 +307,7 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
             //有在日記、亮出的字母、但未顯示的字母
             else if (getAnsDic.ContainsKey(c))
             {
-                int newHaveLength = GetHaveLengthWithChars(targetCharsDic[c], allAnsDic[c], getAnsDic[c]);
+                int newHaveLength = GetHaveLengthWithChars(targetCharsDic[c], getAnsDic[c], allAnsDic[c]);
                 haveCharDic.Add(c, newHaveLength);
             }
             else
@@ -349,16 +353,17 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
                 if (str[i] < 'A' || str[i] > 'Z')
                 {
                     outStr += str[i];
+                    continue;
                 }
             }
-            // Lookup also tries the lower-case form (+32), matching the upper-cased keys built in
+            // Lookup takes the upper-case form, matching the upper-cased keys built in
             // ParseShowValue.
-            if (charDic.ContainsKey(str[i]) || charDic.ContainsKey((char)(str[i] + 32)))
+            if (charDic.ContainsKey(char.ToUpper(str[i])))
             {
-                if (charDic[str[i] ] > 0)
+                if (charDic[char.ToUpper(str[i])] > 0)
                 {
                     outStr += str[i];
-                    charDic[str[i] ]--;
+                    charDic[char.ToUpper(str[i])]--;
                 }
                 else
                 {

@@ -23,8 +23,7 @@ public class CorrectAnim : MonoBehaviour {
         timeCounter += Time.deltaTime * speed;
         if (isStart)
         {
-            // The step follows a sine of elapsed time, so it is not linear and can be negative
-            // while the counter passes pi to 2 pi.
+            // The step follows a sine of the time since Play, so it is not linear.
             circleImg.fillAmount += Mathf.Sin(timeCounter);
             if (circleImg.fillAmount >= 1)
             {
@@ -36,6 +35,7 @@ public class CorrectAnim : MonoBehaviour {
     public void Play()
     {
         circleImg.fillAmount = 0;
+        timeCounter = 0;
         isStart = true;
     }
 

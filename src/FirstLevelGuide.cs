@@ -86,9 +86,8 @@ public class FirstLevelGuide : MonoBehaviour
                 if (letterBoxes[i].Info.Letter == progressInfo.Letters[guideStep])
                 {
                     letterBoxes[i].Clickable = true;
-                    // The hand is placed by step index, not by the matched box, so box order must
-                    // follow answer order.
-                    SetHandPosition(guideHand, guideStep);
+                    // The hand is placed on the matched box.
+                    SetHandPosition(guideHand, i);
                     StartClickHand(guideHand);
                 }
             }

@@ -73,12 +73,13 @@ public class LetterTextCell : MonoBehaviour, ILetterCell {
             this.tip = null;
         }
 
-        UpdateBackground();
-        
         if (this.LetterInfo != null) {
             this.letterText.text = this.LetterInfo.Letter.ToString();
             this.letterText.gameObject.SetActive(false);
         }
+
+        // After the text is set, so the colour state decides whether the letter shows.
+        UpdateBackground();
     }
 
     /// <summary>
@@ -93,7 +94,7 @@ public class LetterTextCell : MonoBehaviour, ILetterCell {
         } else {
             // NOTE: 可能播放消除动画时透明度为0
             UnityUtil.SetAlpha(this.bgImage, 1);
-            switch (this.LetterInfo.state) {
+            switch (this.LetterInfo.State) {
             case ColorState.GRAY:
                 this.letterText.gameObject.SetActive(true);
                 this.bgImage.gameObject.SetActive(true);
@@ -148,7 +149,7 @@ public class LetterTextCell : MonoBehaviour, ILetterCell {
             // Lifts the tip above the cell: with a 100 tall tip and a 182 tall cell, y = 100 + 91
             // - 50 = 141.
             this.tip.MyTransform.anchoredPosition = new Vector2(0, tip.MyTransform.sizeDelta.y + MyTransform.sizeDelta.y * 0.5f - 50);
-            this.tip.SetState(this.LetterInfo.state);
+            this.tip.SetState(this.LetterInfo.State);
         }
     }
 

@@ -70,9 +70,9 @@ public class OperateZone : MonoBehaviour
     {
         numLetters = currentProgressInfo.LetterCount;
 
-        // The order is kept between calls unless the letter count changes, so a replayed level
-        // keeps the same order.
-        if (null == lettersIndex || lettersIndex.Count != numLetters)
+        // The order is kept between calls unless the letter count changes or the level keeps its
+        // letter order, so a replayed level keeps the same order.
+        if (null == lettersIndex || lettersIndex.Count != numLetters || currentProgressInfo.KeepLetterOrder)
         {
             lettersIndex = Enumerable.Range(0, numLetters).ToList();
             if (!currentProgressInfo.KeepLetterOrder)

@@ -50,7 +50,7 @@ public class OperatingZone : MonoBehaviour {
     public virtual void Dispose() {
         this.letterBoxes.ForEach(x => {
             x.Dispose();
-            Destroy(x);
+            Destroy(x.gameObject);
         });
     }
 
@@ -72,6 +72,7 @@ public class OperatingZone : MonoBehaviour {
     protected virtual void UpdateLetters() {
         this.numLetters = this.progressInfo.NumLetters;
         this.letterAnchoredPositions.Clear();
+        this.letterPositions.Clear();
         // A previous order is reused only while its length still matches the letter count.
         if (this.lettersIndex == null || this.lettersIndex.Count != this.numLetters) {
             this.lettersIndex = Enumerable.Range(0, this.numLetters).ToList();
@@ -165,7 +166,7 @@ public class OperatingZone : MonoBehaviour {
             int k = this.lettersIndex[i];
             LetterBox bg = this.letterBoxes[i];
             Sequence box = DOTween.Sequence();
-            box.Append(DoAnchoredPath(bg.myRectTransform, this.letterBoxes[i].transform.position, this.letterAnchoredPositions[k], 0.6f));
+            box.Append(DoAnchoredPath(bg.myRectTransform, bg.myRectTransform.anchoredPosition, this.letterAnchoredPositions[k], 0.6f));
             // 绕Z旋转两圈, 增加一些动感
             box.Join(bg.transform.DOBlendableLocalRotateBy(new Vector3(0f, 0f, 720), 0.2f, RotateMode.LocalAxisAdd));
             tweener.Join(box);
@@ -264,14 +265,14 @@ public class OperatingZone : MonoBehaviour {
         int width = letterCountPerRow * this.letterSize.x + (letterCountPerRow - 1) * this.letterSpace;
         // Halves use integer division. 4 letters are 4 * 174 + 3 * 20 = 756 wide, so the first
         // centre is 378 - 87 = 291 left of the centre point.
-        return centerPoint.position.x - width / 2 + this.letterSize.x / 2;
+        return - width / 2 + this.letterSize.x / 2;
     }
 
     private float CalcStartY(int rowCount) {
         int height = rowCount * this.letterSize.y + (rowCount - 1) * this.letterSpace;
         // 2 rows are 2 * 182 + 20 = 384 tall, so the first row sits 192 - 91 = 101 above the
         // centre point.
-        return centerPoint.position.y + height / 2 - this.letterSize.y / 2;
+        return height / 2 - this.letterSize.y / 2;
     }
 
     public void SetUserlessLetters(string uselessLetters) {
@@ -279,7 +280,7 @@ public class OperatingZone : MonoBehaviour {
             // This is a substring test: every box whose letter appears anywhere in the string
             // turns gray.
             if (uselessLetters.Contains(item.LetterInfo.Letter.ToString())) {
-                item.LetterInfo.state = ColorState.GRAY;
+                item.LetterInfo.State = ColorState.GRAY;
                 item.UpdateUI();
             }
         }

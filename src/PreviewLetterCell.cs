@@ -57,7 +57,7 @@ public class PreviewLetterCell : MonoBehaviour, ILetterCell {
             this.Cursor.SetAlpha(0.4f);
             this.letterCell.gameObject.SetActive(false);
         } else {
-            switch (this.LetterInfo.state) {
+            switch (this.LetterInfo.State) {
                 // A hint letter is drawn faded, with 0x66 alpha, over the background.
                 case ColorState.HINT:
                     this.bgImage.enabled = true;
