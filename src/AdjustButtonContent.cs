@@ -41,6 +41,8 @@ public class AdjustButtonContent : MonoBehaviour,IPointerDownHandler,IPointerUpH
 	{
 		if(content != null)
 		{
+			// A tween still running is finished first, so this move starts from its end.
+			content.transform.DOKill(true);
 			content.transform.DOLocalMoveY(content.transform.localPosition.y - contentMoveOffset, 0.1f);
 		}
 		
@@ -50,6 +52,7 @@ public class AdjustButtonContent : MonoBehaviour,IPointerDownHandler,IPointerUpH
 			{
 				if(c != null)
 				{
+					c.transform.DOKill(true);
 					c.transform.DOLocalMoveY(c.transform.localPosition.y - contentMoveOffset, 0.1f);
 				}
 			}
@@ -60,6 +63,8 @@ public class AdjustButtonContent : MonoBehaviour,IPointerDownHandler,IPointerUpH
 	{
 		if(content != null)
 		{
+			// A tween still running is finished first, so this move starts from its end.
+			content.transform.DOKill(true);
 			content.transform.DOLocalMoveY(content.transform.localPosition.y  + contentMoveOffset, 0.1f);
 		}
 		
@@ -69,6 +74,7 @@ public class AdjustButtonContent : MonoBehaviour,IPointerDownHandler,IPointerUpH
 			{
 				if(c != null)
 				{
+					c.transform.DOKill(true);
 					c.transform.DOLocalMoveY(c.transform.localPosition.y + contentMoveOffset, 0.1f);
 				}
 			}

@@ -68,7 +68,7 @@ public class DefaultAPI : IPlatformAPI
 
 	public void ShowToast(string msg)
 	{
-		Debug.Log (string.Format("ShowToast,"+msg));
+		Debug.Log (string.Format("ShowToast,{0}", msg));
 	}
 
 	public void PrintLog(string msg)

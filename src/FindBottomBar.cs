@@ -55,17 +55,25 @@ public class FindBottomBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Call once per level; every call adds a new set of slots under the list.
+    /// Call once per level; every call replaces the slots under the list.
     /// </summary>
     public void SetDifferencesCount(int count)
     {
         differencesCount = count;
+        bingoCount = 0;
         UpdateFoundCount();
         GenDiffListItems();
     }
 
     void GenDiffListItems()
     {
+        if (_bottomItems != null)
+        {
+            foreach (var old in _bottomItems)
+            {
+                Destroy(old.gameObject);
+            }
+        }
         _bottomItems = new BottomListItem[differencesCount];
         for (int i = 0; i < differencesCount; i++)
         {

@@ -36,6 +36,12 @@ public class FindGameArea : MonoBehaviour
     {
         _findGameSession = session;
 
+        // The pictures of a level before this one are dropped first.
+        if (upArea != null)
+        {
+            Destroy(upArea.gameObject);
+            Destroy(downArea.gameObject);
+        }
         upArea = Instantiate(session.RawLevel.PicturePrefab, upContainer);
         downArea = Instantiate(session.RawLevel.PicturePrefab, downContainer);
 

@@ -170,6 +170,8 @@ public class FindGameController : SceneBaseController<SceneContext>
             TransitionBase.DoTransition(TransitionType.Blind, () =>
             {
                 EnterLevel();
+                matchCount = 0;
+                bottomBar.SetDifferencesCount(_findGameSession.Answers.Length);
             });
         }
     }

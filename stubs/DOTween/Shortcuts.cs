@@ -125,9 +125,9 @@ namespace DG.Tweening
 			return tw;
 		}
 
-		public static void DOKill(this Component target)
+		public static void DOKill(this Component target, bool complete = false)
 		{
-			DOTween.KillTarget(target);
+			DOTween.KillTarget(target, complete);
 		}
 	}
 

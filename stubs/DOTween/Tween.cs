@@ -52,12 +52,16 @@ namespace DG.Tweening
 			tweens.Remove(t);
 		}
 
-		internal static void KillTarget(object target)
+		internal static void KillTarget(object target, bool complete)
 		{
 			foreach (Tween t in tweens.ToArray())
 			{
 				if (ReferenceEquals(t.target, target))
 				{
+					if (complete)
+					{
+						t.DoComplete();
+					}
 					t.DoKill();
 				}
 			}
