@@ -61,6 +61,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 	private Sequence watchVideo;
 	private Sequence buttonSeq;
 	private Sequence lightTweener;
+	private Sequence backgroundSequence;
 
 	private bool isCoinAdded;
 
@@ -288,6 +289,11 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 			lightTweener.Kill();
 			lightTweener = null;
 		}
+		if (backgroundSequence != null)
+		{
+			backgroundSequence.Kill();
+			backgroundSequence = null;
+		}
 		if (tweener != null)
 		{
 			tweener.Kill();
@@ -460,15 +466,14 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 		levelRewardAnim.Insert(0.4f, rewardTextScale);
 		levelRewardAnim.Insert(0.4f, middleGroup.DOFade(1, 3f));
 		levelRewardAnim.Insert(0.5f, congratScale);
-		// After 2 s the last unlocked item starts pulsing its alpha 0→1 forever. That tween is not
-		// stored, so WillClose does not kill it.
+		// After 2 s the last unlocked item starts pulsing its alpha 0→1 until WillClose kills it.
 		levelRewardAnim.InsertCallback(2f, () =>
 		{
 			if (lastActiveLevel == null)
 			{
 				return;
 			}
-			Sequence backgroundSequence = DOTween.Sequence();
+			backgroundSequence = DOTween.Sequence();
 			backgroundSequence.Append(lastActiveLevel.Unlock.GetComponent<Image>().DOFade(0, 0.6f).SetEase(Ease.OutQuad));
 			backgroundSequence.Append(lastActiveLevel.Unlock.GetComponent<Image>().DOFade(1, 0.6f).SetEase(Ease.OutQuad));
 			backgroundSequence.SetLoops(-1);
@@ -490,15 +495,11 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 
 			});
 			buttonSeq.AppendInterval(2);
-			// These tweens are appended while buttonSeq is already playing, so they run only after
-			// the 2 s wait that follows the video button's entrance.
-			buttonSeq.AppendCallback(() =>
-			{
-				buttonSeq.Append(nextLevelButton.transform.DOScale(1, 0.3f));
-				buttonSeq.Join(DiaryButton.transform.DOScale(1, 0.3f));
-				buttonSeq.Join(nextLevelCanvasGrp.DOFade(1f, 0.5f));
-				buttonSeq.Join(levelListCanvasGrp.DOFade(1f, 0.5f));
-			});
+			// These tweens run after the 2 s wait that follows the video button's entrance.
+			buttonSeq.Append(nextLevelButton.transform.DOScale(1, 0.3f));
+			buttonSeq.Join(DiaryButton.transform.DOScale(1, 0.3f));
+			buttonSeq.Join(nextLevelCanvasGrp.DOFade(1f, 0.5f));
+			buttonSeq.Join(levelListCanvasGrp.DOFade(1f, 0.5f));
 		}
 		else
 		{
@@ -677,7 +678,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 			// The delay before moving on grows with the reward. At a chapter end diamondCount is
 			// 16, so the next level opens after 16 * 0.35 = 5.6 s and the coin animation can play
 			// first.
-			InvokeRepeating("OnNextButtonClicked", diamondCount * 0.35f, 0);
+			Invoke("OnNextButtonClicked", diamondCount * 0.35f);
 		}
 		else
 		{
@@ -692,7 +693,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 				PlayAddDiamondsAnim(UserStrategy.GetLevelClearRewardCount());
 				// The delay is the reward count times 0.1 s, so a count of 20 waits 2 s before
 				// OnNextButtonClicked runs.
-				InvokeRepeating("OnNextButtonClicked", UserStrategy.GetLevelClearRewardCount() * 0.1f, 0);
+				Invoke("OnNextButtonClicked", UserStrategy.GetLevelClearRewardCount() * 0.1f);
 			}
 		}
 

@@ -90,20 +90,20 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>
             // 1-based position of the current level inside the chapter. A chapter starting at
             // order 41 with current order 47 gives 47 - 40 = 7.
             var pageOrder = GameData.CurrentLevelOrder - (_chapterInfo.StartLevelOrder - 1);
-            // Integer division: position 7 gives page 2.
-            CurPage = pageOrder / 3;       
+            // Integer division: position 7 gives page 2; positions 1 and 2 stay on page 1.
+            CurPage = Mathf.Max(pageOrder / 3, 1);       
         }
     }
 
     /// <summary>
     /// One item per level order from starNum to endNum, skipping orders above the total level
     /// count. Items are built in batches of 200 so one frame never builds the whole chapter. Orders
-    /// 1 to 400 give CeilToInt(399 / 200f) = 2 batches: 1–200, then 201–400.
+    /// 1 to 400 give CeilToInt(400 / 200f) = 2 batches: 1–200, then 201–400.
     /// </summary>
     IEnumerator InstantiateItem()
     {
         var totalLevel = GameData.GetLevelsCount();
-        var count = Mathf.CeilToInt((endNum - starNum) / 200.0f);
+        var count = Mathf.CeilToInt((endNum - starNum + 1) / 200.0f);
         for (var i = 0; i < count; i++)
         {
             for (int j = 0; j < 200; j++)

@@ -124,9 +124,9 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate });
+			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time });
 		}
 	}
 

@@ -37,7 +37,6 @@ namespace UnityEngine
 			internal MonoBehaviour owner;
 			internal string method;
 			internal float at;
-			internal float repeat;
 		}
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -176,25 +175,17 @@ namespace UnityEngine
 				{
 					continue;
 				}
+				invokes.Remove(i);
 				if (i.owner.destroyed)
 				{
-					invokes.Remove(i);
 					continue;
-				}
-				if (i.repeat > 0f)
-				{
-					i.at += i.repeat;
-				}
-				else
-				{
-					invokes.Remove(i);
 				}
 				MethodInfo m = Messages.Find(i.owner.GetType(), i.method, 0);
 				if (m == null)
 				{
 					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 				}
-				else if (i.owner.go.activeInHierarchy || i.repeat <= 0f)
+				else
 				{
 					Call(i.owner, m, null);
 				}

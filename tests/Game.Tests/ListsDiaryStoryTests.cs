@@ -55,6 +55,11 @@ public class ListsDiaryStoryTests
 		Assert.Contains("scene: Main", GameHarness.Show());
 		Assert.Contains("\"Level 7\"", GameHarness.Show());
 		Assert.Equal(7, GameData.CurrentLevelOrder);
+
+		// On the first level of the last chapter the list stays at its top.
+		GameHarness.StartAt(211);
+		OpenLevelList();
+		Assert.Equal(0f, GameObject.Find("LevelListDialog(Clone)").GetComponentInChildren<UnityEngine.UI.ScrollRect>().content.localPosition.y);
 	}
 
 	[Fact]
