@@ -73,6 +73,7 @@ public class GameHUD : MonoBehaviour
         bombButton.onClick.RemoveAllListeners();
         hintButton.onClick.RemoveAllListeners();
         freeCoinsButton.MyButton.onClick.RemoveAllListeners();
+        collectButton.onClick.RemoveAllListeners();
         howToPlayButton.onClick.RemoveAllListeners();
 
         Reg.EventBus.RemoveEventListener("freecoins_loaded", OnFreeCoinsLoaded);
@@ -113,7 +114,8 @@ public class GameHUD : MonoBehaviour
     {
         levelText.text = $"Level {GameData.CurrentLevelOrder}";
         // The timeline is a fade to alpha 0.9 over 1.0 s, a 0.3 s hold, then a fade to 0 over 0.6
-        // s, for 1.9 s in total.
+        // s, for 1.9 s in total. A fade still running from the level before is stopped first.
+        sequence.Kill();
         sequence = DOTween.Sequence();
         sequence.Append(levelText.DOFade(0.9f, 0.9f + 0.1f));
         sequence.AppendInterval(0.3f);

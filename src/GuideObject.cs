@@ -21,7 +21,9 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject {
 	#endregion
 
 	#region Private Properties.
-
+	// The Canvas and GraphicRaycaster components that AttachElement added; DetachElement removes
+	// only these.
+	private static readonly List<Component> addedComponents = new List<Component>();
 	#endregion
 
 	public abstract string GroupKey { get; }
@@ -109,10 +111,9 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject {
 			this.guideRecord.StepId = stepId;
 			GuideManager.SaveGuideRecord(GroupKey, guideRecord, true);
 			DoAction();
-			// The chain is checked against the step after the target, so moving to the
-			// second-to-last step already starts the next tutorial.
-			var nextGuideDataStep = GroupVo.GetNextStep(guideRecord.StepId);
-			if (nextGuideDataStep.IsEnd && GroupVo.HasNext()) {
+			// The chain follows once the step moved to is the end step, as in MoveNext.
+			var guideDataStep = GroupVo.GetStep(guideRecord.StepId);
+			if (guideDataStep.IsEnd && GroupVo.HasNext()) {
 				TriggerNext();
 			}
 		}
@@ -197,13 +198,14 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject {
 		Canvas canvas = target.GetComponent<Canvas>();
 		if (null == canvas) {
 			canvas = target.AddComponent<Canvas>();
-			// An existing Canvas is left as it is, but DetachElement still destroys it.
+			addedComponents.Add(canvas);
+			// An existing Canvas is left as it is, and DetachElement keeps it.
 			canvas.overrideSorting = true;
 			canvas.sortingLayerName = "UIGuide";
 		}
 		GraphicRaycaster graphicRaycaster = target.GetComponent<GraphicRaycaster>();
 		if (null == graphicRaycaster) {
-			target.AddComponent<GraphicRaycaster>();
+			addedComponents.Add(target.AddComponent<GraphicRaycaster>());
 		}
 
 		// Receivers of SetVisible are told false while lifted and true once restored.
@@ -212,12 +214,12 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject {
 
 	public static void DetachElement(GameObject target) {
 		var graphicRaycaster = target.GetComponent<GraphicRaycaster>();
-		if (null != graphicRaycaster) {
+		if (null != graphicRaycaster && addedComponents.Remove(graphicRaycaster)) {
 			GameObject.DestroyImmediate(graphicRaycaster);
 		}
 
 		var canvas = target.GetComponent<Canvas>();
-		if (null != canvas) {
+		if (null != canvas && addedComponents.Remove(canvas)) {
 			GameObject.DestroyImmediate(canvas);
 		}
 

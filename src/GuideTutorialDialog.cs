@@ -13,6 +13,8 @@ public class GuideTutorialDialog : DialogBase<GuideTutorialDialogContext> {
 
 	private Vector3 _maskPosition, _maskScale, _handClickPosition;
 	private Vector3 _handTarget;
+	// The endless hand loop, killed when the dialog closes.
+	private Sequence handSequence;
 	private string prevSortingLayerName;
 	public override DialogType DialogType{ get { return DialogType.GuideTutorialDialog; } }
 
@@ -46,6 +48,7 @@ public class GuideTutorialDialog : DialogBase<GuideTutorialDialogContext> {
 		if (dialogContext.Object != null) {
 			dialogContext.Object.OnDetach();
 		}
+		handSequence.Kill();
 
 		base.WillClose ();
 	}
@@ -96,7 +99,7 @@ public class GuideTutorialDialog : DialogBase<GuideTutorialDialogContext> {
 		// and to the right of each point.
 		_hand.transform.position = _handClickPosition + new Vector3(1,-1,0);
 		target = target + new Vector3(1,-1,0);
-		Sequence sequence = DOTween.Sequence();
+		Sequence sequence = handSequence = DOTween.Sequence();
 		sequence.Append(_hand.transform.DOMove(target, 1.5f));
 		sequence.Join(_hand.transform.DOScale(Vector3.one, 0.4f));
 		sequence.SetLoops(-1);
@@ -108,7 +111,7 @@ public class GuideTutorialDialog : DialogBase<GuideTutorialDialogContext> {
 		// Tap loop: the hand presses to 0.9, then the halo grows from zero and fades while the
 		// hand returns to full size.
 		_halo.transform.localScale = Vector3.zero;
-		Sequence sequence = DOTween.Sequence();
+		Sequence sequence = handSequence = DOTween.Sequence();
 		sequence.Append(_hand.transform.DOScale(Vector3.one * .9f, 0.4f));
 		sequence.Append(_halo.transform.DOScale(Vector3.one * 1f, 0.4f));
 		sequence.Join(_halo.DOFade(0, 0.4f));

@@ -12,7 +12,7 @@ public class PoliceCarDialog : DialogBase<PoliceCarDialogContext>
 	{
 		get
 		{
-			return DialogType.CollectDialog;
+			return DialogType.PoliceCarDialog;
 		}
 	}
 

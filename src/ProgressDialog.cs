@@ -75,6 +75,8 @@ public class ProgressDialog : DialogBase
 		}
 		progressRatioImage.rectTransform.sizeDelta = progressRatioSize * new Vector2(progressRatio, 1);
 		sayingText.text = sayingStr;
+		saying.transform.DOLocalMoveY(sayingPosition.y, 0);
+		progressText.DOFade(1, 0);
 		Timer.Schedule(.2f, () =>
 		{
 			Close();

@@ -158,8 +158,8 @@ public class SettingsDialog : DialogBase<DialogContext>
 		if (GameOptions.Instance.IsHapticOn)
 		{
 			GameOptions.Instance.IsHapticOn = false;
-			// Both branches track the same label, so off and on are not told apart.
-			UserBehaviorUtil.TrackUserBehavior("setting", "is_haptic_on");
+
+			UserBehaviorUtil.TrackUserBehavior("setting", "is_haptic_off");
 		}
 		else
 		{

@@ -187,7 +187,7 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
     private void RemoveSmallCoinsChance() {
         for (int index = 0; index < itemValues.Count; ++index) {
             SpinRewardItemValue item = itemValues[index];
-            if (SpinRewardItemType.CoinPack == item.itemType && item.itemValue == 10) {
+            if (SpinRewardItemType.CoinPack == item.itemType && item.itemValue == 30) {
                 item.chance = 0;
                 itemValues[index] = item;
             }

@@ -23,7 +23,7 @@ public class WifeAppearDialog : DialogBase<DialogContext>
     {
         get
         {
-            return DialogType.QuitGameDialog;
+            return DialogType.WifeAppearDialog;
         }
     }
 

@@ -96,6 +96,8 @@ public class WifeSayingDialog : DialogBase<WifeSayingDialogContext> {
     {
         base.WillClose();
         nextButton.onClick.RemoveAllListeners();
+        // A background tween still running would start the text on the closed dialog.
+        playTweener.Kill();
     }
 
     private void OnCloseClicked()
