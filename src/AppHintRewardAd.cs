@@ -9,11 +9,11 @@ public class AppHintRewardAd
 {
     static AppHintRewardAd()
     {
-        LevelClear = new AppHintRewardAd(1);
-        FreeHint = new AppHintRewardAd(4);
-        ChapterClear = new AppHintRewardAd(3);
-        ShopAd = new AppHintRewardAd(6);
-        LuckySpin = new AppHintRewardAd(100);
+        LevelClear = new AppHintRewardAd(AdViewIDConstants.LevelClear);
+        FreeHint = new AppHintRewardAd(AdViewIDConstants.FreeHint);
+        ChapterClear = new AppHintRewardAd(AdViewIDConstants.ChapterClear);
+        ShopAd = new AppHintRewardAd(AdViewIDConstants.ShopAd);
+        LuckySpin = new AppHintRewardAd(AdViewIDConstants.LuckySpin);
     }
     
     private AppHintRewardAd(int viewId)
