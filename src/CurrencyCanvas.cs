@@ -77,8 +77,8 @@ public class CurrencyCanvas : MonoBehaviour
         // Removes only this instance's entry, matched by instance id.
         if (!IgnorePosition && !CoinPositions.IsNullOrEmpty())
         {
-            int index = GetInstanceID();
-            var oldIndex = CoinPositions.FindIndex(x => x.instanceId== index);
+            int instanceId = GetInstanceID();
+            var oldIndex = CoinPositions.FindIndex(x => x.instanceId== instanceId);
             if (oldIndex >= 0)
             {
                 CoinPositions.RemoveAt(oldIndex);
