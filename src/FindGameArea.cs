@@ -22,12 +22,11 @@ public class FindGameArea : MonoBehaviour
 		// on a screen shorter than that ratio the area shrinks to fit.
 		float screenHeight = 1476f;
 		float screenWidth = 1080f;
-		float addJing = 206f * Screen.width / 1080f;
-	    float uihead = screenWidth;
-        float uiheight = screenHeight + addJing * 2;
-		if ((float)Screen.height / (float)Screen.width < (uiheight) / (uihead))
+		float addMargin = 206f * Screen.width / screenWidth;
+        float uiheight = screenHeight + addMargin * 2;
+		if ((float)Screen.height / Screen.width < (uiheight) / (screenWidth))
 		{
-	        float newScale = (uihead) / (uiheight) * Screen.height / Screen.width;
+	        float newScale = (screenWidth) / (uiheight) * Screen.height / Screen.width;
 			transform.localScale = Vector3.one * newScale;
 		}
 	}
@@ -129,10 +128,10 @@ public class FindGameArea : MonoBehaviour
 	/// </summary>
 	public AnswerPosition ShowHint()
 	{
-        int indexer = 0;
+        int order = 0;
         PictureAnswer hintAnswer = null;
         foreach(var a in _findGameSession.Answers){
-            indexer ++;
+            order ++;
             if(! a.Matched){
                 hintAnswer = a;
                 break;
@@ -142,19 +141,19 @@ public class FindGameArea : MonoBehaviour
             return null;
         }
 
-	    HintMagnifier useHint = null;
+	    HintMagnifier magnifier = null;
 		// Shows the magnifier on either picture with equal chance, after zooming that picture out.
 		if (UnityEngine.Random.Range(0, 2) == 0)
 		{
 			upArea.ZoomOut();
-            useHint = upArea.ShowHint(hintAnswer.Position);
+            magnifier = upArea.ShowHint(hintAnswer.Position);
 		}
 		else
 		{
 			downArea.ZoomOut();
-            useHint = downArea.ShowHint(hintAnswer.Position);
+            magnifier = downArea.ShowHint(hintAnswer.Position);
 		}
-        return new AnswerPosition( useHint.transform, indexer );
+        return new AnswerPosition( magnifier.transform, order );
 	}
 
 	public void HideHint(){
