@@ -188,8 +188,7 @@ public class FindGameController : SceneBaseController<SceneContext>
         // Level 1 steps the guide to the next difference after each match.
         if(currentLevelOrder == 1)
         {
-            int level = matchCount + 1;
-            gameArea.ShowGuide(level);
+            gameArea.ShowGuide(matchCount + 1);
         }
     }
 
