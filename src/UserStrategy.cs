@@ -161,14 +161,14 @@ public class UserStrategy
 	
 	public static int GetChapterRewardMultiple()
 	{
-		int watchAdBonus = 2;
+		int multiple = 2;
 		if(ConfigManager.GetTrigger("levelReward") != null)
 		{
 			SimpleJSON.JSONNode jsonObj = ConfigManager.GetTrigger("levelReward");
-			watchAdBonus = (jsonObj != null) ? jsonObj["chapter_multiple"].AsInt : 3;
+			multiple = (jsonObj != null) ? jsonObj["chapter_multiple"].AsInt : 3;
 		}
 		
-		return watchAdBonus;
+		return multiple;
 		
 	}
 	
