@@ -6,11 +6,11 @@ public class BoostObject {
 	public string name;
 	public string desc;
 	public int days;
-	public BoostObject(int id,string n,string d,int day) 
+	public BoostObject(int id,string boostName,string boostDesc,int day) 
 	{
 		Id=id;
-		name =n;
-		desc =d;
+		name =boostName;
+		desc =boostDesc;
 		days =day;
 	}	
 }
