@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J21, the tutorials of the word levels, through the game as play/ starts it: each shown once and
+/// The tutorials of the word levels, through the game as play/ starts it: each shown once and
 /// remembered across restarts; the guided taps of level 2; the idle answer hand.
 /// </summary>
 public class GuideTests

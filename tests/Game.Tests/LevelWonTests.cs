@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J8 (level won: diary letters, chapter-end saying, level-clear dialog, coins, Next) and J25 (the
-/// interstitial between levels), run through the game as play/ starts it; then UserStrategy's level
+/// The level won (diary letters, chapter-end saying, level-clear dialog, coins, Next) and the
+/// interstitial between levels, run through the game as play/ starts it; then UserStrategy's level
 /// gates and interstitial rule.
 /// </summary>
 public class LevelWonTests

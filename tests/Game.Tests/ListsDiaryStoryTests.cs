@@ -29,7 +29,7 @@ public class ListsDiaryStoryTests
 	}
 
 	[Fact]
-	public void J10_TheListsOpenAReachableLevelAndNotALockedOne()
+	public void TheListsOpenAReachableLevelAndNotALockedOne()
 	{
 		GameHarness.StartAt(25);
 		string list = OpenLevelList();
@@ -98,7 +98,7 @@ public class ListsDiaryStoryTests
 	}
 
 	[Fact]
-	public void J11_TheDiaryShowsAPagePerFinishedDiaryTurnedByArrowsAndSwipes()
+	public void TheDiaryShowsAPagePerFinishedDiaryTurnedByArrowsAndSwipes()
 	{
 		GameHarness.StartAt(25);
 		To("Home");
@@ -143,7 +143,7 @@ public class ListsDiaryStoryTests
 	}
 
 	[Fact]
-	public void J12_AStoryIsToldSpeakerBySpeakerThenThePoliceCarDrivesOff()
+	public void AStoryIsToldSpeakerBySpeakerThenThePoliceCarDrivesOff()
 	{
 		GameHarness.StartAt(16);
 		To("FindGame");

@@ -21,7 +21,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J13_ShopListsSixPacksAndARefusedPurchaseCanBeRetried()
+	public void ShopListsSixPacksAndARefusedPurchaseCanBeRetried()
 	{
 		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap addCoinsButton", "wait 1");
@@ -52,7 +52,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J14_AWatchedVideoPaysTheClaimedCoinsEvenWhenLeftByTheBackKey()
+	public void AWatchedVideoPaysTheClaimedCoinsEvenWhenLeftByTheBackKey()
 	{
 		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap freeCoinsButton", "wait 1");
@@ -87,7 +87,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J15_AHintWinStillLeadsToTheSecondSpinAndOut()
+	public void AHintWinStillLeadsToTheSecondSpinAndOut()
 	{
 		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3");
@@ -113,7 +113,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J16_SettingsSwitchesPersistAcrossARestartAndItsButtonsAct()
+	public void SettingsSwitchesPersistAcrossARestartAndItsButtonsAct()
 	{
 		GameHarness.StartAt(1);
 		GameHarness.Do("tap Settings", "wait 1");
@@ -149,7 +149,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J17_PauseSwitchesSoundResumesAndGoesHome()
+	public void PauseSwitchesSoundResumesAndGoesHome()
 	{
 		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap pauseButton", "wait 1", "tap musicButton", "tap audioButton");
@@ -165,7 +165,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J18_FiveStarsGoToTheStoreFewerToFeedback()
+	public void FiveStarsGoToTheStoreFewerToFeedback()
 	{
 		GameHarness.StartAt(1);
 		GameHarness.Do("tap Settings", "wait 1", "tap rateUsButton", "wait 1", "tap star3", "wait 1");
@@ -177,7 +177,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J19_GiftCodesGoodUsedExpiredUnknownAndEmpty()
+	public void GiftCodesGoodUsedExpiredUnknownAndEmpty()
 	{
 		GameHarness.StartAt(1);
 		GameHarness.Do("tap Settings", "wait 1", "tap giftCodeButton", "wait 1");
@@ -198,7 +198,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J20_LikeDislikeAndTheFormsKeepNameAndEmail()
+	public void LikeDislikeAndTheFormsKeepNameAndEmail()
 	{
 		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap feedbackButton", "wait 1");
@@ -215,7 +215,7 @@ public class ShopAndDialogsTests
 	}
 
 	[Fact]
-	public void J24_HowToPlayPagesAnimateAndStopWhenClosed()
+	public void HowToPlayPagesAnimateAndStopWhenClosed()
 	{
 		GameHarness.StartAt(12);
 		GameHarness.Do("tap Play", "wait 3", "tap howToPlayButton", "wait 1");

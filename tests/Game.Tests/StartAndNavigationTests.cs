@@ -17,7 +17,7 @@ public class StartAndNavigationTests
 	}
 
 	[Fact]
-	public void J1_TheLogoBouncesThenAFirstLaunchStaysOnTheStoryAndALaterOneOpensHome()
+	public void TheLogoBouncesThenAFirstLaunchStaysOnTheStoryAndALaterOneOpensHome()
 	{
 		GameHarness.Launch(0.5);
 		float early = GameObject.Find("logo").transform.localScale.x;
@@ -39,7 +39,7 @@ public class StartAndNavigationTests
 	}
 
 	[Fact]
-	public void J2_TheStoryMovesOnOnlyOnTapsAfterTheTextAndEndsInTheLevelScene()
+	public void TheStoryMovesOnOnlyOnTapsAfterTheTextAndEndsInTheLevelScene()
 	{
 		GameHarness.Launch();
 		GameHarness.Do("tap nextButton", "wait 1");
@@ -63,7 +63,7 @@ public class StartAndNavigationTests
 	}
 
 	[Fact]
-	public void J3_HomePlaysTheLevelsSceneOpensSettingsAndShowsTheDiaryAfterLevel11()
+	public void HomePlaysTheLevelsSceneOpensSettingsAndShowsTheDiaryAfterLevel11()
 	{
 		GameHarness.StartAt(1);
 		Assert.DoesNotContain("diarybutton", GameHarness.Show());
@@ -79,7 +79,7 @@ public class StartAndNavigationTests
 	}
 
 	[Fact]
-	public void J22_BackClosesTheTopDialogRestoringTheOneBelowElseGoesBack()
+	public void BackClosesTheTopDialogRestoringTheOneBelowElseGoesBack()
 	{
 		GameHarness.StartAt(3);
 		GameHarness.Do("back", "wait 1");
@@ -117,7 +117,7 @@ public class StartAndNavigationTests
 	}
 
 	[Fact]
-	public void J23_QuitEndsTheProgramAndTheOtherButtonsOnlyClose()
+	public void QuitEndsTheProgramAndTheOtherButtonsOnlyClose()
 	{
 		GameHarness.StartAt(3);
 		GameHarness.Do("back", "wait 1", "tap playOnButton", "wait 1", "back", "wait 1", "tap closeButton", "wait 1");
@@ -130,7 +130,7 @@ public class StartAndNavigationTests
 	}
 
 	[Fact]
-	public void J26_OneToastAtATimeAndScenesChangeThroughTheBlindTransition()
+	public void OneToastAtATimeAndScenesChangeThroughTheBlindTransition()
 	{
 		GameHarness.StartAt(3);
 		GameHarness.Do("tap Play", "wait 0.2");
@@ -150,7 +150,7 @@ public class StartAndNavigationTests
 	}
 
 	[Fact]
-	public void J27_LevelEndPauseAndQuitReachThePlatform()
+	public void LevelEndPauseAndQuitReachThePlatform()
 	{
 		GameHarness.StartAt(3);
 		string won = GameHarness.Do("tap Play", "wait 2", "tap R", "tap E", "tap D", "wait 6");

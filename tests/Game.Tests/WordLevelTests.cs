@@ -4,7 +4,7 @@ using Core.Event;
 using UnityEngine;
 using Xunit;
 
-// The word level (J4), hint (J5), bomb (J6) and shuffle (J7), then the rules they rest on.
+// The word level, hint, bomb and shuffle, then the rules they rest on.
 public class WordLevelTests
 {
 	// A later launch standing on a word level with the levels before it passed, the level's letters
