@@ -233,9 +233,9 @@ namespace UnityEngine
 			if (obj is GameObject g)
 			{
 				DestroyTree(g);
-				if (g.rect.parentT != null)
+				if (g.rectTransform.parentT != null)
 				{
-					g.rect.parentT.children.Remove(g.rect);
+					g.rectTransform.parentT.children.Remove(g.rectTransform);
 				}
 				roots.Remove(g);
 			}
@@ -281,7 +281,7 @@ namespace UnityEngine
 		static void DestroyParts(GameObject g)
 		{
 			g.dying = true;
-			foreach (Transform ch in g.rect.children.ToArray())
+			foreach (Transform ch in g.rectTransform.children.ToArray())
 			{
 				DestroyParts(ch.gameObject);
 			}

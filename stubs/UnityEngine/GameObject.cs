@@ -14,7 +14,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal RectTransform rect;
+		internal RectTransform rectTransform;
 		internal bool activeSelf_ = true;
 		internal bool inScene;
 		internal bool dontDestroy;
@@ -33,14 +33,14 @@ namespace UnityEngine
 		internal GameObject(string name, bool raw)
 		{
 			this.name = name;
-			rect = new RectTransform();
-			rect.gameObject = this;
-			components.Add(rect);
+			rectTransform = new RectTransform();
+			rectTransform.gameObject = this;
+			components.Add(rectTransform);
 		}
 
 		public Transform transform
 		{
-			get { return rect; }
+			get { return rectTransform; }
 		}
 
 		public GameObject gameObject
@@ -55,7 +55,7 @@ namespace UnityEngine
 
 		public bool activeInHierarchy
 		{
-			get { return !destroyed && !dying && activeSelf_ && (rect.parentT == null ? inScene : rect.parentT.gameObject.activeInHierarchy); }
+			get { return !destroyed && !dying && activeSelf_ && (rectTransform.parentT == null ? inScene : rectTransform.parentT.gameObject.activeInHierarchy); }
 		}
 
 		public void SetActive(bool value)
@@ -99,7 +99,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (Transform c in rect.children.ToArray())
+			foreach (Transform c in rectTransform.children.ToArray())
 			{
 				c.gameObject.NotifyActivation();
 			}
@@ -115,7 +115,7 @@ namespace UnityEngine
 		{
 			if (typeof(Transform).IsAssignableFrom(type))
 			{
-				return rect;
+				return rectTransform;
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
@@ -208,7 +208,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (Transform ch in rect.children)
+			foreach (Transform ch in rectTransform.children)
 			{
 				ch.gameObject.Collect(type, includeInactive, into, first);
 				if (first && into.Count > 0)
@@ -221,7 +221,7 @@ namespace UnityEngine
 		// Templates (prefab assets) are searched as if active, like Unity does on prefab assets.
 		bool inSceneRoot()
 		{
-			return rect.root.gameObject.inScene;
+			return rectTransform.root.gameObject.inScene;
 		}
 
 		// ---- find ----
@@ -270,7 +270,7 @@ namespace UnityEngine
 			{
 				return g;
 			}
-			foreach (Transform ch in g.rect.children)
+			foreach (Transform ch in g.rectTransform.children)
 			{
 				GameObject r = FindIn(ch.gameObject, name);
 				if (r != null)
@@ -306,7 +306,7 @@ namespace UnityEngine
 		bool Broadcast(string methodName, object parameter)
 		{
 			bool got = Deliver(methodName, parameter, false);
-			foreach (Transform ch in rect.children.ToArray())
+			foreach (Transform ch in rectTransform.children.ToArray())
 			{
 				if (ch.gameObject.activeInHierarchy)
 				{

@@ -203,7 +203,7 @@ namespace UnityEngine
 			GameObject g = new GameObject(src.name, true);
 			g.activeSelf_ = src.activeSelf_;
 			map[src] = g;
-			RectTransform st = src.rect, dt = g.rect;
+			RectTransform st = src.rectTransform, dt = g.rectTransform;
 			dt.CopyFrom(st);
 			map[st] = dt;
 			if (parent != null)

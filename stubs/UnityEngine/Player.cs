@@ -274,7 +274,7 @@ namespace UnityEngine
 				{
 					// A picture or panel the player reaches with click or drag, with its size; a picture
 					// (the find level has two of one name) is named through its parent.
-					lines.Add("<" + (c is IPointerClickHandler && g.transform.parent != null ? g.transform.parent.name + "/" : "") + g.name + ": " + (c is IPointerClickHandler ? "click" : "drag") + " " + Mathf.Round(g.rect.rect.width) + " x " + Mathf.Round(g.rect.rect.height) + ">");
+					lines.Add("<" + (c is IPointerClickHandler && g.transform.parent != null ? g.transform.parent.name + "/" : "") + g.name + ": " + (c is IPointerClickHandler ? "click" : "drag") + " " + Mathf.Round(g.rectTransform.rect.width) + " x " + Mathf.Round(g.rectTransform.rect.height) + ">");
 					area = c is IPointerClickHandler ? g.transform : area;
 				}
 				else if (c is Image im && im.sprite != null && im.sprite.loadedPath != null)
@@ -294,7 +294,7 @@ namespace UnityEngine
 			}
 			bool any = lines.Count > 0;
 			// In screen reading order (top to bottom, then left to right); siblings at one spot keep their order.
-			foreach (Transform ch in g.rect.children.OrderBy(c => -Mathf.Round(c.localPosition.y)).ThenBy(c => Mathf.Round(c.localPosition.x)))
+			foreach (Transform ch in g.rectTransform.children.OrderBy(c => -Mathf.Round(c.localPosition.y)).ThenBy(c => Mathf.Round(c.localPosition.x)))
 			{
 				if (ch.gameObject.activeSelf)
 				{

@@ -135,8 +135,8 @@ namespace UnityEngine
 			}
 			if (parent != null)
 			{
-				g.rect.parentT = parent.rect;
-				parent.rect.children.Add(g.rect);
+				g.rectTransform.parentT = parent.rectTransform;
+				parent.rectTransform.children.Add(g.rectTransform);
 			}
 			if (d.TryGetProperty("components", out JsonElement comps))
 			{
@@ -149,7 +149,7 @@ namespace UnityEngine
 						Debug.LogWarning("unknown component type " + tn + " on " + g.name);
 						continue;
 					}
-					Component comp = typeof(Transform).IsAssignableFrom(t) ? g.rect : g.GetComponent(t) ?? g.AddComponent(t);
+					Component comp = typeof(Transform).IsAssignableFrom(t) ? g.rectTransform : g.GetComponent(t) ?? g.AddComponent(t);
 					pending.Add(new Pending { component = comp, entry = c, root = root });
 				}
 			}
@@ -303,15 +303,15 @@ namespace UnityEngine
 				return null;
 			}
 			GameObject g = new GameObject(field, true);
-			g.rect.parentT = owner.rect;
-			owner.rect.children.Add(g.rect);
+			g.rectTransform.parentT = owner.rectTransform;
+			owner.rectTransform.children.Add(g.rectTransform);
 			if (t == typeof(GameObject) || t == typeof(Object))
 			{
 				return g;
 			}
 			if (typeof(Transform).IsAssignableFrom(t))
 			{
-				return g.rect;
+				return g.rectTransform;
 			}
 			Component c = g.AddComponent(t);
 			AutoFill(c, depth + 1);
