@@ -160,8 +160,7 @@ namespace UnityEngine
 			if (original is ScriptableObject so)
 			{
 				ScriptableObject copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-				var m = new Dictionary<object, object>();
-				CopyFields(so, copy, m, typeof(ScriptableObject));
+				CopyFields(so, copy, new Dictionary<object, object>(), typeof(ScriptableObject));
 				copy.name = so.name + "(Clone)";
 				return copy;
 			}
