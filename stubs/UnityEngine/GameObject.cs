@@ -289,7 +289,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			if (!Deliver(methodName, value, true) && options == SendMessageOptions.RequireReceiver)
+			if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
@@ -305,7 +305,7 @@ namespace UnityEngine
 
 		bool Broadcast(string methodName, object parameter)
 		{
-			bool got = Deliver(methodName, parameter, false);
+			bool got = Deliver(methodName, parameter);
 			foreach (Transform ch in rectTransform.children.ToArray())
 			{
 				if (ch.gameObject.activeInHierarchy)
@@ -316,7 +316,7 @@ namespace UnityEngine
 			return got;
 		}
 
-		internal bool Deliver(string methodName, object value, bool hasArgGiven)
+		internal bool Deliver(string methodName, object value)
 		{
 			bool got = false;
 			foreach (Component c in components.ToArray())
