@@ -160,8 +160,7 @@ namespace UnityEngine
 			if (original is ScriptableObject so)
 			{
 				ScriptableObject copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-				var m = new Dictionary<object, object>();
-				CopyFields(so, copy, m, typeof(ScriptableObject));
+				CopyFields(so, copy, new Dictionary<object, object>(), typeof(ScriptableObject));
 				copy.name = so.name + "(Clone)";
 				return copy;
 			}
@@ -203,7 +202,7 @@ namespace UnityEngine
 			GameObject g = new GameObject(src.name, true);
 			g.activeSelf_ = src.activeSelf_;
 			map[src] = g;
-			RectTransform st = src.rect, dt = g.rect;
+			RectTransform st = src.rectTransform, dt = g.rectTransform;
 			dt.CopyFrom(st);
 			map[st] = dt;
 			if (parent != null)
