@@ -59,7 +59,7 @@ public class DialogManager
         DialogBase prefab = Resources.Load<DialogBase>(string.Format("Dialogs/{0}", dialogType));
         if (prefab != null)
         {
-            DialogBase dialogInstance = GameObject.Instantiate(prefab) as DialogBase;
+            DialogBase dialogInstance = GameObject.Instantiate(prefab);
             dialogInstance.Initialize(context);
             ShowDialog(dialogInstance, option);
         }
@@ -78,7 +78,7 @@ public class DialogManager
             Toast prefab = Resources.Load<Toast>(string.Format("Dialogs/{0}", "Toast"));
             if (prefab != null)
             {
-                toastObject = GameObject.Instantiate(prefab) as Toast;
+                toastObject = GameObject.Instantiate(prefab);
                 toastObject.Initialize(null);
                 toastObject.UpdateToast(toast, dismissCallback);
                 // The TOAST option leaves the current dialog untouched, so a toast sits over it

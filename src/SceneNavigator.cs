@@ -60,7 +60,7 @@ public class SceneNavigator : MonoBehaviour {
 		
 		var transition = Resources.Load<TransitionBase>(string.Format("Transitions/{0}", transitionType));
 		if(null != transition){
-			currentTransition = Instantiate(transition) as TransitionBase;
+			currentTransition = Instantiate(transition);
 			DontDestroyOnLoad(currentTransition.gameObject);
 			currentTransition.Initialize();
 			
@@ -111,7 +111,7 @@ public class SceneNavigator : MonoBehaviour {
 	public static void ShowTransation(System.Action callback = null)
 	{
 		var transition = Resources.Load<TransitionBase>(string.Format("Transitions/{0}", TransitionType.Blind));
-		var trans = Instantiate(transition) as TransitionBase;
+		var trans = Instantiate(transition);
 		
 		trans.Initialize();
 		trans.OnEnter();
