@@ -68,7 +68,7 @@ public static class GuideManager {
 	/// <summary>
 	/// 注册引导，此方法由组件自动调用，不要主动调用。
 	/// </summary>
-	public static void Resigter(string groupKey, GuideObject guideObject) {
+	public static void Register(string groupKey, GuideObject guideObject) {
 		// A later registration under the same key replaces the earlier one, for example when a
 		// scene is reloaded.
 		guideDict[groupKey] = guideObject;
@@ -126,18 +126,18 @@ public static class GuideManager {
 		// from the group's first step.
 		string recordJson = CPlayerPrefs.GetString("guide_" + groupKey);
 		var record = JsonUtility.FromJson<GuideRecord>(recordJson);
-		GuideGroupVO grope = GetGroup(groupKey);
+		GuideGroupVO group = GetGroup(groupKey);
 		if (null == record) {
 			record = new GuideRecord {
 				GroupKey = groupKey,
-				StepId = grope.Steps[0].Id
+				StepId = group.Steps[0].Id
 			};
 		} else {
 			// A saved mid-step resumes from its ResetId, which is clamped to the end step, so an
 			// interrupted step restarts from a safe point.
-			GuideStepVO step = grope.GetStep(record.StepId);
-			if (step.ResetId > grope.EndStepId) {
-				record.StepId = grope.EndStepId;
+			GuideStepVO step = group.GetStep(record.StepId);
+			if (step.ResetId > group.EndStepId) {
+				record.StepId = group.EndStepId;
 			} else {
 				record.StepId = step.ResetId;
 			}

@@ -35,7 +35,7 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject {
 	protected virtual void Awake() {
 		GroupVo = GuideManager.GetGroup(GroupKey);
 		guideRecord = GuideManager.GetGuideRecord(GroupKey);
-		GuideManager.Resigter(GroupKey, this);
+		GuideManager.Register(GroupKey, this);
 	}
 
 	protected virtual void OnDestroy() {
