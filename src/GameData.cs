@@ -53,7 +53,7 @@ public static class GameData
         // The word dictionary needs CurrentLevelOrder, and progress needs the supply letters, so
         // the order of these steps matters.
         TryUpdateWordDictionary();
-        GetSupplyLetter();
+        LoadSupplyLetters();
 
         LoadProgress();
         TryUpdateProgress();
@@ -161,7 +161,7 @@ public static class GameData
         return ChapterInfos[ChapterInfos.Count - 1];
     }
 
-    private static void GetSupplyLetter()
+    private static void LoadSupplyLetters()
     {
         SupplyLetters.Clear();
 
@@ -185,7 +185,7 @@ public static class GameData
     public static string GetSupplyLetter(string except)
     {
         var totalChance = 0f;
-        var ssl = new List<SupplyLetter>();
+        var allowedLetters = new List<SupplyLetter>();
         foreach (var l in SupplyLetters)
         {
             if (except.Contains(l.Letter.ToUpper()))
@@ -194,13 +194,13 @@ public static class GameData
             }
 
             totalChance += l.Chance;
-            ssl.Add(l);
+            allowedLetters.Add(l);
         }
 
         var result = string.Empty;
         // When every letter is excluded, the total is 0 and the method returns an empty string.
         var k = Random.Range(0f, totalChance);
-        foreach (var l in ssl)
+        foreach (var l in allowedLetters)
         {
             if (k < l.Chance)
             {
@@ -306,8 +306,7 @@ public static class GameData
 
     public static bool IsShownPlot(int levelOrder, bool isEnter)
     {
-        var tempic = CPlayerPrefs.GetBool("is_first_open_level_" + levelOrder + "_" + isEnter, false);
-        return tempic;
+        return CPlayerPrefs.GetBool("is_first_open_level_" + levelOrder + "_" + isEnter, false);
     }
 
     public static bool IsHusbandArrested(int order)
@@ -390,7 +389,7 @@ public static class GameData
             }
         }
 
-        Dictionary<int, char> OneWord = new Dictionary<int, char>();
+        Dictionary<int, char> revealedChars = new Dictionary<int, char>();
 
         List<char> messageList = new List<char>();
         foreach (char c in targetChars)
@@ -421,7 +420,7 @@ public static class GameData
                     {
                         if (showNum < keyValuePair.Value)
                         {
-                            OneWord.Add(i, targetChars[i]);
+                            revealedChars.Add(i, targetChars[i]);
                             showNum++;
                         }
                         else
@@ -441,11 +440,11 @@ public static class GameData
         // other letters.
         for (int i = 0; i < targetChars.Count; i++)
         {
-            foreach (var YN in OneWord)
+            foreach (var revealed in revealedChars)
             {
-                if (i == YN.Key)
+                if (i == revealed.Key)
                 {
-                    messageList[i] = YN.Value;
+                    messageList[i] = revealed.Value;
                 }
             }
         }
