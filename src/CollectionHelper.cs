@@ -39,7 +39,7 @@ public static class CollectionHelper
 		return list[randIndex];
 	}
 
-	public static T GetRandomKey<K, T>(this IDictionary<K, T> dict, int? seed = null)
+	public static T GetRandomValue<K, T>(this IDictionary<K, T> dict, int? seed = null)
 	{
 		var tmpList = new List<T>();
 		tmpList.AddRange(dict.Values);
