@@ -46,7 +46,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
     private float wordPrefabX,wordPrefabY;
     private bool isNewLine = false;
     private int currentChapter;
-    private int count;
+    private int flightCount;
     private Sequence frameTweener;
     private int clearedLevelOrder, maxPassedBeforeWin;
 
@@ -84,7 +84,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
         viewRectTransform.localScale =Vector3.forward;
         // Waits one second per scheduled letter flight plus a margin, matching the delays set in
         // WordFlyAnim.
-        var time = count + 1.1f;
+        var time = flightCount + 1.1f;
         tweener = DOTween.Sequence();
         tweener.Append(canvasGroup.DOFade(1, 0.15f));
         tweener.Join(viewRectTransform.DOScale(originViewScaleValue, 0.4f).SetEase(Ease.OutBack));
@@ -188,9 +188,9 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
 
     private void ShowWritings(string writings, int chapter)
     {
-        foreach (char str in writings)
+        foreach (char letter in writings)
         {
-            wordList.Add(str);
+            wordList.Add(letter);
         }
 
         allAnswerList = GameData.GetChapterAllAnswerWord(GameData.CurrentLevelOrder);
@@ -211,9 +211,9 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
     {
         for (int currentAnswerCount = 0; currentAnswerCount < currentAnswerList.Count; currentAnswerCount++)
         {
-            int allAnsIndex = 0;
-            int currAnsIndex = 0;
-            int wordIndex = 0;
+            int countInAllAnswers = 0;
+            int countInCurrentAnswers = 0;
+            int countInWritings = 0;
             // Letters are keyed upper-case, so a letter found again in another case is counted
             // once.
             if (!allWord.ContainsKey(char.ToUpper(currentAnswerList[currentAnswerCount])))
@@ -222,14 +222,14 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
                 {
                     if (char.ToUpper(allAnswerList[allAnswerCount]) == char.ToUpper(currentAnswerList[currentAnswerCount]))
                     {
-                        allAnsIndex++;
+                        countInAllAnswers++;
                     }
                 }
                 for (int currentAnsIndex = 0; currentAnsIndex < currentAnswerList.Count; currentAnsIndex++)
                 {
                     if (char.ToUpper(currentAnswerList[currentAnswerCount]) == char.ToUpper(currentAnswerList[currentAnsIndex]))
                     {
-                        currAnsIndex++;
+                        countInCurrentAnswers++;
                     }
 
                 }
@@ -237,16 +237,16 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
                 {
                     if (char.ToUpper(currentAnswerList[currentAnswerCount]) == char.ToUpper(wordList[wordsCount]))
                     {
-                        wordIndex++;
+                        countInWritings++;
                     }
 
                 }
             }
             // Counts stay 0 for a letter already in the dictionary, so Add is skipped and no
             // duplicate key throws.
-            if (allAnsIndex != 0)
+            if (countInAllAnswers != 0)
             {
-                allWord.Add(char.ToUpper(currentAnswerList[currentAnswerCount]), currAnsIndex * wordIndex / allAnsIndex);
+                allWord.Add(char.ToUpper(currentAnswerList[currentAnswerCount]), countInCurrentAnswers * countInWritings / countInAllAnswers);
 
             }
 
@@ -259,17 +259,17 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
     /// </summary>
     private void OpenShowWord()
     {
-        foreach (var allWord in allWord)
+        foreach (var letterCount in allWord)
         {
             int value = 0;
 
             for (int i = 0; i < wordPrefabList.Count; i++)
             {
-                if (allWord.Key == char.ToUpper(wordPrefabList[i].word))
+                if (letterCount.Key == char.ToUpper(wordPrefabList[i].word))
                 {
-                    if (value < allWord.Value)
+                    if (value < letterCount.Value)
                     {
-                        if(char.ToUpper(wordPrefabList[i].word) == allWord.Key)
+                        if(char.ToUpper(wordPrefabList[i].word) == letterCount.Key)
                         {
                             wordPrefabList[i].SetWordText();
                             wordPrefabList[i].isOpenMaskText = false;
@@ -324,7 +324,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
                     wordList[index] = ' ';
                 }
             }
-            WordPrefab tempWordPrefab = (Instantiate(wordPrefab, wordParent)) as WordPrefab;
+            WordPrefab tempWordPrefab = Instantiate(wordPrefab, wordParent);
 
             tempWordPrefab.GetComponent<RectTransform>().pivot = new Vector2(0, 1);
 
@@ -371,22 +371,22 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
                         }
                     }
 
-                    int allIndex = 0;
+                    int countInAllAnswers = 0;
 
                     for (int i = 0; i < allAnswerList.Count; i++)
                     {
                         if (char.ToUpper(answer[answerCount]) == char.ToUpper(allAnswerList[i]))
                         {
-                            allIndex++;
+                            countInAllAnswers++;
                         }
                     }
 
-                    int currentIndex = 0;
+                    int countInCurrentAnswers = 0;
                     for (int i = 0; i < currentAnswerList.Count; i++)
                     {
                         if (char.ToUpper(answer[answerCount]) == char.ToUpper(currentAnswerList[i]))
                         {
-                            currentIndex++;
+                            countInCurrentAnswers++;
                         }
                     }
                     // Earlier copies of this letter in the answer count as found, so each copy
@@ -395,16 +395,16 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
                     {
                         if (char.ToUpper(answer[answerCount]) == char.ToUpper(answer[i]))
                         {
-                            currentIndex++;
+                            countInCurrentAnswers++;
                         }
                     }
 
                     int flyNum = 0;
-                    if (allIndex - currentIndex != 0)
+                    if (countInAllAnswers - countInCurrentAnswers != 0)
                     {
                         // Splits the still-masked copies evenly among the not-yet-found
                         // occurrences. Example: 6 masked, 3 remaining gives 2 per occurrence.
-                        flyNum = wordPrefabs.Count / (allIndex - currentIndex);
+                        flyNum = wordPrefabs.Count / (countInAllAnswers - countInCurrentAnswers);
                     }
                     List<WordPrefab> flyWordEnd = new List<WordPrefab>();
                     for (int flyCount = 0; flyCount < flyNum; flyCount++)
@@ -421,15 +421,15 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
                     {
                         flyList.Add(index);
                         flying.AddRange(flyWordEnd);
-                        Timer.Schedule(1f*count + 0.4f, () =>
+                        Timer.Schedule(1f*flightCount + 0.4f, () =>
                         {
                             flyWordItemList[index].DoOpenAction(flyWordEnd);
                         }, this);
-                        // count advances only when letters actually fly, so empty flights add no
+                        // flightCount advances only when letters actually fly, so empty flights add no
                         // delay to the open sequence.
                         if (flyWordEnd.Count != 0)
                         {
-                            count++;
+                            flightCount++;
                         }
 
                        
