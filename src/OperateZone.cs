@@ -114,7 +114,7 @@ public class OperateZone : MonoBehaviour
         for (int i = 0, n = currentProgressInfo.LetterCount; i < n; i++)
         {
             int index = lettersIndex[i];
-            LetterCell cell = Instantiate(cellPrefab, container, false) as LetterCell;
+            LetterCell cell = Instantiate(cellPrefab, container, false);
             cell.Init();
             cell.SetSize(realCellSize);
             // The info index holds the shuffled slot index, which is matched against answer slots
@@ -145,12 +145,12 @@ public class OperateZone : MonoBehaviour
             cell.CanvasGroup.alpha = 0;
             // Vector3.forward gives scale (0,0,1), so tiles grow from nothing.
             cell.MyTransform.localScale = Vector3.forward;
-            Sequence s2 = DOTween.Sequence();
-            s2.SetDelay(0.25f);
-            s2.Append(cell.MyTransform.DOScale(1f, 0.6f).SetEase(Ease.OutBack));
-            s2.Join(cell.CanvasGroup.DOFade(1, 0.5f));
+            Sequence cellSequence = DOTween.Sequence();
+            cellSequence.SetDelay(0.25f);
+            cellSequence.Append(cell.MyTransform.DOScale(1f, 0.6f).SetEase(Ease.OutBack));
+            cellSequence.Join(cell.CanvasGroup.DOFade(1, 0.5f));
             // Joined sub-sequences make all tiles animate together after a delay of 0.25 s.
-            tweener.Join(s2);
+            tweener.Join(cellSequence);
         }
     }
 
@@ -228,10 +228,10 @@ public class OperateZone : MonoBehaviour
         {
             int index = lettersIndex[i];
             var cell = cells[i];
-            Sequence s1 = DOTween.Sequence();
-            s1.Append(DoAnchoredPath(cell.MyTransform, cell.MyTransform.anchoredPosition, letterAnchoredPositions[index], 0.6f));
-            s1.Join(cell.MyTransform.DOBlendableLocalRotateBy(new Vector3(0, 0, 720), 0.2f, RotateMode.LocalAxisAdd));
-            tweener.Join(s1);
+            Sequence cellSequence = DOTween.Sequence();
+            cellSequence.Append(DoAnchoredPath(cell.MyTransform, cell.MyTransform.anchoredPosition, letterAnchoredPositions[index], 0.6f));
+            cellSequence.Join(cell.MyTransform.DOBlendableLocalRotateBy(new Vector3(0, 0, 720), 0.2f, RotateMode.LocalAxisAdd));
+            tweener.Join(cellSequence);
         }
         // Runs on unscaled time, so the shuffle still plays while the game is paused.
         tweener.SetUpdate(true);

@@ -71,7 +71,7 @@ public class PreviewZone : MonoBehaviour
 		items = new PreviewItem[count];
 		for (int i = 0; i < count; i++)
 		{
-			PreviewItem item = Instantiate(itemPrefab, container, false) as PreviewItem;
+			PreviewItem item = Instantiate(itemPrefab, container, false);
 			// Named by position (Slot1 is the first letter), so a slot can be tapped by name.
 			item.name = "Slot" + (i + 1);
 			item.MyTransform.anchoredPosition = new Vector2(ox + i * (size.x + padding), 0);
