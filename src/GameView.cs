@@ -488,9 +488,9 @@ public class GameView : MonoBehaviour
                                     where c.Count() > 1
                                     select c.Key;
 
-        List<char> uselessLetters = query.ToList();
+        List<char> repeatedLetters = query.ToList();
         List<char> checkedLetter = new List<char>();
-        foreach (char letter in uselessLetters)
+        foreach (char letter in repeatedLetters)
         {
             //这里检测的时候没有考虑到userAnswer ：APPLE    correctAnswer ：GUAVA   得到结果P为灰色
             //结果指针在使用的字母中，仍旧需要判断是否用完了所有可用trialCount(由correctAnswer中的字母数量决定)
@@ -751,12 +751,12 @@ public class GameView : MonoBehaviour
 
         // The letters are removed in the order GetAllUselessLetters returns them, which is the
         // order of the level's letter list.
-        string newUseLetter = uselessLetter.Substring(0, letterLength);
+        string lettersToRemove = uselessLetter.Substring(0, letterLength);
 
         bool hasFreeBomb = CurrencyManager.GetFreeBombCount() > 0;
         if (hasFreeBomb)
         {
-            operateZone.SetUselessLetters(newUseLetter, true);
+            operateZone.SetUselessLetters(lettersToRemove, true);
             CurrencyManager.SubFreeBomb();
             gameHud.UpdateFreeBombUsed();
             currentProgressInfo.UseBombCount++;
@@ -771,7 +771,7 @@ public class GameView : MonoBehaviour
 
             if (CurrencyManager.CurrencyAmount >= costNum) //现金够时
             {
-                operateZone.SetUselessLetters(newUseLetter, true);
+                operateZone.SetUselessLetters(lettersToRemove, true);
                 CurrencyManager.Sub(costNum, true);
                 currentProgressInfo.UseBombCount++;
                 GameData.SaveProgress(currentProgressInfo);
