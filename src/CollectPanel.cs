@@ -211,15 +211,15 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
     {
         // Collected diaries divided by the total diary count gives the scrollbar's fill ratio,
         // e.g. 3 / 12 = 0.25.
-        float MaxSize = (float)collectCount / diaryCount;
-        progress.size = MaxSize;
+        float filledRatio = (float)collectCount / diaryCount;
+        progress.size = filledRatio;
     }
 
 
     private string GetShowValue(int levelId)
     {
         //1.答案Vo
-        string MessageVo = GameData.GetCurrentDiaryVo(levelId).Sentence;
+        string diarySentence = GameData.GetCurrentDiaryVo(levelId).Sentence;
         //2.所有可應該亮出的字母:allAnswers
         List<char> allAnswers = GameData.GetChapterAllAnswerWord(levelId);
         Debug.Log(CharListToString(allAnswers));
@@ -227,7 +227,7 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
         List<char> getAnswers = GameData.GetChapterCurrentAnswerWord(levelId);
         Debug.Log(CharListToString(getAnswers));
 
-        string sentence = ParseShowValue(MessageVo, allAnswers, getAnswers);
+        string sentence = ParseShowValue(diarySentence, allAnswers, getAnswers);
         Debug.Log(sentence);
         return sentence;
     }
@@ -237,11 +237,11 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
         List<char> targetChars = new List<char>();
 
         // Letters are counted in upper case, so "a" and "A" fall into the same count.
-        string upetTargetStr = targetStr.ToUpper();
+        string upperTargetStr = targetStr.ToUpper();
 
-        for (int i = 0; i < upetTargetStr.Length; i++)
+        for (int i = 0; i < upperTargetStr.Length; i++)
         {
-            targetChars.Add(upetTargetStr[i]);
+            targetChars.Add(upperTargetStr[i]);
         }
         Debug.Log(targetStr);
         //文案字母
@@ -395,9 +395,9 @@ public class CollectPanel : MonoBehaviour, IDragHandler, IEndDragHandler
             }
             else
             {
-                int haveMagic = strLength / allAnsLength;
-                getLength += haveMagic;
-                return GetHaveLengthWithChars(strLength - haveMagic, getAnsLength - 1, allAnsLength - 1, getLength);
+                int evenShare = strLength / allAnsLength;
+                getLength += evenShare;
+                return GetHaveLengthWithChars(strLength - evenShare, getAnsLength - 1, allAnsLength - 1, getLength);
             }
         }
         else
