@@ -25,11 +25,11 @@ public class HintAnim:MonoBehaviour
 
     public void StartWith(Vector3 fromPosition,Vector3 toPosition,TweenCallback callback = null)
     {
-        Vector3 middie = (fromPosition + toPosition)*0.5f;
+        Vector3 middle = (fromPosition + toPosition)*0.5f;
 
         // The middle control point sits 1.5 units above the midpoint, which bends the path into an
         // arc. It is smoothed with 20 points.
-        var smoothPoints = PathGenerator.GetSmoothPoints(new Vector3[]{fromPosition,middie + Vector3.up*1.5f,toPosition}, 20);
+        var smoothPoints = PathGenerator.GetSmoothPoints(new Vector3[]{fromPosition,middle + Vector3.up*1.5f,toPosition}, 20);
 
         canvasGroup.alpha = 0f;
         containerTransform.position = fromPosition;
@@ -48,15 +48,15 @@ public class HintAnim:MonoBehaviour
 
         tweener.Append(containerTransform.DOScale(new Vector3(1.25f,1.25f,1f), 0.15f));
 
-        var sequence2 = DOTween.Sequence();
+        var spinSequence = DOTween.Sequence();
 
-        sequence2.Append(containerTransform.DOBlendableLocalRotateBy(Vector3.forward * 135f,0.2f));
-        sequence2.Append(containerTransform.DOBlendableLocalRotateBy(Vector3.forward * 135f,0.2f));
-        sequence2.Append(containerTransform.DOBlendableLocalRotateBy(Vector3.forward * 90f,0.15f));
+        spinSequence.Append(containerTransform.DOBlendableLocalRotateBy(Vector3.forward * 135f,0.2f));
+        spinSequence.Append(containerTransform.DOBlendableLocalRotateBy(Vector3.forward * 135f,0.2f));
+        spinSequence.Append(containerTransform.DOBlendableLocalRotateBy(Vector3.forward * 90f,0.15f));
 
         // Inserted at time 0 so the spin runs alongside the flight: 135+135+90 = 360°, one turn
         // over 0.55 s.
-        tweener.Insert(0f, sequence2);
+        tweener.Insert(0f, spinSequence);
 
         tweener.Append(containerTransform.DOScale(Vector3.one, 0.1f));
         tweener.Join(canvasGroup.DOFade(0.6f,0.1f));

@@ -105,11 +105,11 @@ public class WordAnswerGuide : MonoBehaviour {
 		if (currentState != State.UseAnswer) {
 			currentState = State.UseAnswer;
 			var cells = operatingZone.cells;
-			string anwser = currentLevelVo.Answer;
+			string answer = currentLevelVo.Answer;
 			List<LetterCell> answerCells = new List<LetterCell>();
 			// Takes for each answer letter, in order, the first matching cell not taken yet, so
 			// index i is the cell of the answer's i-th letter even when a letter repeats.
-			foreach (char c in anwser) {
+			foreach (char c in answer) {
 				foreach (var cell in cells) {
 					if (cell.Info.Letter.Equals(c) && !answerCells.Contains(cell)) {
 						answerCells.Add(cell);
@@ -127,7 +127,7 @@ public class WordAnswerGuide : MonoBehaviour {
 				string letter = info.Letter.ToString();
 
 				string itemLetter = item.Info != null ? item.Info.Letter.ToString() : string.Empty;
-				bool isEmpty = string.IsNullOrEmpty(itemLetter.ToString());
+				bool isEmpty = string.IsNullOrEmpty(itemLetter);
 				if (!isEmpty && itemLetter.Equals(letter)) {
 					continue;
 				} else if (!isEmpty && !itemLetter.Equals(letter)) {
