@@ -80,8 +80,7 @@ public class LevelProgressInfo
 
     public bool LettersContainAnswer()
     {
-        bool result = Letters.Contains(Answer);
-       return result;
+       return Letters.Contains(Answer);
 
     }
 

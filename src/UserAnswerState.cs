@@ -20,7 +20,7 @@ public class UserAnswerState
     /// <summary>
     /// Counts characters of Word, not words.
     /// </summary>
-    public int NumOfWords => string.IsNullOrEmpty(Word) ? 0 : Word.Length;
+    public int NumOfLetters => string.IsNullOrEmpty(Word) ? 0 : Word.Length;
 
     public void PutCharState(int index, ColorState colorState)
     {
@@ -34,7 +34,7 @@ public class UserAnswerState
     public ColorState GetColorState(int index)
     {
         var colState = ColorState.None;
-        if (index < NumOfWords && CharStateDict.ContainsKey(index))
+        if (index < NumOfLetters && CharStateDict.ContainsKey(index))
         {
             colState = CharStateDict[index];
         }
