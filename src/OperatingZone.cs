@@ -91,7 +91,7 @@ public class OperatingZone : MonoBehaviour {
         // Rows after the first use the first row's count, except the last, which is centred on its
         // own count. 13 letters give rows of 5, 5 and 3.
         int numRow = CalcRowCount(this.numLetters);
-        int numLetterPerRowOfFirst = CalLetterNumInFristRow(this.numLetters);
+        int numLetterPerRowOfFirst = CalLetterNumInFirstRow(this.numLetters);
         int numLetterPerRowOfLast = CalLetterNumInLastRow(this.numLetters);
         float x0 = CalcStartX(numLetterPerRowOfFirst);
         float y0 = CalcStartY(numRow);
@@ -117,37 +117,37 @@ public class OperatingZone : MonoBehaviour {
         for (int i = 0; i < this.numLetters; i++) {
             int index = this.lettersIndex[i];
 
-            LetterBox bg = Instantiate(this.letterBoxPrefab);
-            bg.Initialize();
+            LetterBox letterBox = Instantiate(this.letterBoxPrefab);
+            letterBox.Initialize();
             if (isNeedLock) {
-                bg.SetClickable(false);
+                letterBox.SetClickable(false);
             }
-            bg.SetSize(this.letterSize);
+            letterBox.SetSize(this.letterSize);
             // The box holds letter i but is placed at slot lettersIndex[i].
-            bg.SetLetter(LetterInfo.Create(this.progressInfo.Letters[i], i, ColorState.None));
+            letterBox.SetLetter(LetterInfo.Create(this.progressInfo.Letters[i], i, ColorState.None));
 
-            bg.myRectTransform.SetParent(centerPoint, false);
-            bg.myRectTransform.anchoredPosition = this.letterAnchoredPositions[index];
+            letterBox.myRectTransform.SetParent(centerPoint, false);
+            letterBox.myRectTransform.anchoredPosition = this.letterAnchoredPositions[index];
 
             // Read after parenting and anchoring, so it is the box's final world position.
-            this.letterPositions.Add(bg.transform.position);
-            this.letterBoxes.Add(bg);
+            this.letterPositions.Add(letterBox.transform.position);
+            this.letterBoxes.Add(letterBox);
         }
     }
 
     // 布局时的非渐显动画
     private void ShowBoxes() {
         tweener = DOTween.Sequence();
-        foreach (LetterBox bg in this.letterBoxes) {
+        foreach (LetterBox letterBox in this.letterBoxes) {
             // Vector3.forward zeroes the x and y scale but keeps z at 1. Every box grows and fades
             // in at the same time.
-            bg.CanvasGroup.alpha = 0;
-            bg.myRectTransform.localScale = Vector3.forward;
-            Sequence box = DOTween.Sequence();
+            letterBox.CanvasGroup.alpha = 0;
+            letterBox.myRectTransform.localScale = Vector3.forward;
+            Sequence boxSequence = DOTween.Sequence();
             // 使用整体渐显而不是单个渐显
-            box.Append(bg.myRectTransform.DOScale(1, 0.5f));
-            box.Join(bg.CanvasGroup.DOFade(1, 0.4f));
-            tweener.Join(box);
+            boxSequence.Append(letterBox.myRectTransform.DOScale(1, 0.5f));
+            boxSequence.Join(letterBox.CanvasGroup.DOFade(1, 0.4f));
+            tweener.Join(boxSequence);
         }
     }
 
@@ -164,12 +164,12 @@ public class OperatingZone : MonoBehaviour {
         for (int i = 0; i < this.numLetters; i++) {
             // letterBoxes[i] always holds letter i; only its slot k changes.
             int k = this.lettersIndex[i];
-            LetterBox bg = this.letterBoxes[i];
-            Sequence box = DOTween.Sequence();
-            box.Append(DoAnchoredPath(bg.myRectTransform, bg.myRectTransform.anchoredPosition, this.letterAnchoredPositions[k], 0.6f));
+            LetterBox letterBox = this.letterBoxes[i];
+            Sequence boxSequence = DOTween.Sequence();
+            boxSequence.Append(DoAnchoredPath(letterBox.myRectTransform, letterBox.myRectTransform.anchoredPosition, this.letterAnchoredPositions[k], 0.6f));
             // 绕Z旋转两圈, 增加一些动感
-            box.Join(bg.transform.DOBlendableLocalRotateBy(new Vector3(0f, 0f, 720), 0.2f, RotateMode.LocalAxisAdd));
-            tweener.Join(box);
+            boxSequence.Join(letterBox.transform.DOBlendableLocalRotateBy(new Vector3(0f, 0f, 720), 0.2f, RotateMode.LocalAxisAdd));
+            tweener.Join(boxSequence);
         }
         // Runs on unscaled time, so it still plays while the time scale is zero.
         tweener.SetUpdate(true);
@@ -196,7 +196,7 @@ public class OperatingZone : MonoBehaviour {
     /// <summary>
     /// Counts above 15 fall back to 5.
     /// </summary>
-    private int CalLetterNumInFristRow(int letterCount) {
+    private int CalLetterNumInFirstRow(int letterCount) {
         if (letterCount <= 5) {
             return letterCount;
         }
@@ -275,7 +275,7 @@ public class OperatingZone : MonoBehaviour {
         return height / 2 - this.letterSize.y / 2;
     }
 
-    public void SetUserlessLetters(string uselessLetters) {
+    public void SetUselessLetters(string uselessLetters) {
         foreach (var item in this.letterBoxes) {
             // This is a substring test: every box whose letter appears anywhere in the string
             // turns gray.
