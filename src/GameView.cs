@@ -234,7 +234,7 @@ public class GameView : MonoBehaviour
 
         if (UserStrategy.ShouldLoadInterstialAd(currentLevelOrder))
         {
-            AppInterstialAd.LoadAd(2);
+            AppInterstialAd.LoadAd(AdViewIDConstants.Interstitial);
         }
     }
 
