@@ -40,7 +40,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
     private List<WordPrefab> wordPrefabList;
     private List<WordPrefab> flyEndWords;
     private List<FlyWordItem> flyWordItemList;
-    private Dictionary<char, int> allWord;
+    private Dictionary<char, int> revealCountByLetter;
     private int horizontalIndex = 0;
     private int verticalIndex = 0;
     private float wordPrefabX,wordPrefabY;
@@ -179,7 +179,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
         wordPrefabList = new List<WordPrefab>();
         flyEndWords = new List<WordPrefab>();
         flyWordItemList = new List<FlyWordItem>();
-        allWord = new Dictionary<char, int>();
+        revealCountByLetter = new Dictionary<char, int>();
         RectTransform wordPrefabTransform = wordPrefab.GetComponent<RectTransform>();
         wordPrefabX = wordPrefabTransform.sizeDelta.x;
         wordPrefabY = wordPrefabTransform.sizeDelta.y;
@@ -216,7 +216,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
             int countInWritings = 0;
             // Letters are keyed upper-case, so a letter found again in another case is counted
             // once.
-            if (!allWord.ContainsKey(char.ToUpper(currentAnswerList[currentAnswerCount])))
+            if (!revealCountByLetter.ContainsKey(char.ToUpper(currentAnswerList[currentAnswerCount])))
             {
                 for (int allAnswerCount = 0; allAnswerCount < allAnswerList.Count; allAnswerCount++)
                 {
@@ -246,7 +246,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
             // duplicate key throws.
             if (countInAllAnswers != 0)
             {
-                allWord.Add(char.ToUpper(currentAnswerList[currentAnswerCount]), countInCurrentAnswers * countInWritings / countInAllAnswers);
+                revealCountByLetter.Add(char.ToUpper(currentAnswerList[currentAnswerCount]), countInCurrentAnswers * countInWritings / countInAllAnswers);
 
             }
 
@@ -259,7 +259,7 @@ public class WordAnimDialog : DialogBase<WordAnimDialogContext>
     /// </summary>
     private void OpenShowWord()
     {
-        foreach (var letterCount in allWord)
+        foreach (var letterCount in revealCountByLetter)
         {
             int value = 0;
 
