@@ -62,13 +62,13 @@ public class FeedbackDialog : DialogBase<FeedbackDialogContext>
         SoundHelper.Button();
 
         var word = wordInputField.text;
-        var session = this.nameInputField.text;
+        var userName = this.nameInputField.text;
         // A blank or whitespace-only name is saved as empty, so the next opening does not prefill
         // it.
-        if (IsInvalid(session)) session = string.Empty;
+        if (IsInvalid(userName)) userName = string.Empty;
 
         // caching user name
-        CPlayerPrefs.SetString("feedback_user_name", session);
+        CPlayerPrefs.SetString("feedback_user_name", userName);
         CPlayerPrefs.Save();
     
         // Feedback is sent only for a non-blank word and a positive level id; the dialog still
@@ -76,7 +76,7 @@ public class FeedbackDialog : DialogBase<FeedbackDialogContext>
         if(!IsInvalid(word)) {
             var levelId = dialogContext.LevelId;
             if (levelId > 0) {
-                FeedbackUtils.Feedback(levelId.ToString(), session, word);
+                FeedbackUtils.Feedback(levelId.ToString(), userName, word);
             }
         }
 

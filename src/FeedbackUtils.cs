@@ -21,7 +21,7 @@ public class FeedbackUtils
 		Reg.PlatformAPI.ReportEvent("edit", level, name.Replace ("\n"," ") + "__" + content.Replace("\n"," "));
 	}
 
-    public static void NewIdeaFeedbackj (string level, string name, string content)
+    public static void NewIdeaFeedback (string level, string name, string content)
     {
 		Reg.PlatformAPI.ReportEvent("idea_edit", level, name.Replace ("\n"," ") + "__" + content.Replace("\n"," "));
     }

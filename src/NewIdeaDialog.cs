@@ -82,7 +82,7 @@ public class NewIdeaDialog : DialogBase<NewIdeaDialogContext>
             // dialog still closes and still shows the thank-you toast.
             if (levelId > 0)
             {
-                FeedbackUtils.NewIdeaFeedbackj(levelId.ToString(), name, word);
+                FeedbackUtils.NewIdeaFeedback(levelId.ToString(), name, word);
             }
         }
 

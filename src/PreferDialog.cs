@@ -51,8 +51,8 @@ public class PreferDialog : DialogBase<PreferDialogContext>
 			FeedbackUtils.Dislike(levelId.ToString());
 		}
 		// This dialog stays open behind the feedback dialog; only like and close call Close.
-		var dialogContext = new FeedbackDialogContext(levelId, "prefer");
-		DialogManager.ShowDialog(DialogType.FeedbackDialog, dialogContext);
+		var feedbackContext = new FeedbackDialogContext(levelId, "prefer");
+		DialogManager.ShowDialog(DialogType.FeedbackDialog, feedbackContext);
 
 		UserBehaviorUtil.TrackUserBehavior("feedback", "dislike");
 	}
