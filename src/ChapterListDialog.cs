@@ -21,7 +21,7 @@ public class ChapterListDialog : DialogBase
 
     private int chapterCount;
 
-    private int starNum = 0;
+    private int startNum = 0;
 
     private int endNum = 0;
 

@@ -12,14 +12,14 @@ public class ChapterListItem : MonoBehaviour
     [SerializeField]
     private Image storyImage;
 
-    private int starNumber;
+    private int startNumber;
     private int endNumber;
     private ChapterInfo _chapterInfo;
 
     public void Init(ChapterInfo chapterInfo)
     {
         _chapterInfo=chapterInfo;
-        starNumber = chapterInfo.StartLevelOrder;
+        startNumber = chapterInfo.StartLevelOrder;
         endNumber = chapterInfo.EndLevelOrder;
         int index = chapterInfo.Index;
         string converPage = chapterInfo.ConverPage;
@@ -27,7 +27,7 @@ public class ChapterListItem : MonoBehaviour
         chapterText.text = $"{index.ToString()}.";
         // Locked while the chapter's first level is beyond the next playable level. For example,
         // with 19 passed, a chapter starting at 21 stays locked.
-        if((GameData.MaxPassedLevel+1) < starNumber)
+        if((GameData.MaxPassedLevel+1) < startNumber)
         {
             storyText.text = "???";
         }
@@ -42,7 +42,7 @@ public class ChapterListItem : MonoBehaviour
         // The cover is hidden through zero alpha when the sprite is missing or the chapter is
         // locked.
         Sprite sprite = Resources.Load<Sprite>("GameStory/" + converPage);
-        if (sprite != null && GameData.MaxPassedLevel + 1 >= starNumber)
+        if (sprite != null && GameData.MaxPassedLevel + 1 >= startNumber)
             this.storyImage.sprite = sprite;
         else
             UnityUtil.SetAlpha(this.storyImage, 0);

@@ -45,7 +45,7 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>
     private int countPerPage = 12;
     private bool isFirstOpen;
 
-    private int starNum;
+    private int startNum;
     private int endNum;
 
     private MoveDirection direction = MoveDirection.None;
@@ -76,7 +76,7 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>
         var lastChapter = GameData.GetLastChapter();
         perPageCount = GameData.CurrentLevelOrder >= lastChapter.StartLevelId ? 12 : 11;
 
-        starNum = _chapterInfo.StartLevelOrder;
+        startNum = _chapterInfo.StartLevelOrder;
         endNum = _chapterInfo.EndLevelOrder;
 
         StartCoroutine(InstantiateItem());
@@ -96,19 +96,19 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>
     }
 
     /// <summary>
-    /// One item per level order from starNum to endNum, skipping orders above the total level
+    /// One item per level order from startNum to endNum, skipping orders above the total level
     /// count. Items are built in batches of 200 so one frame never builds the whole chapter. Orders
     /// 1 to 400 give CeilToInt(400 / 200f) = 2 batches: 1–200, then 201–400.
     /// </summary>
     IEnumerator InstantiateItem()
     {
         var totalLevel = GameData.GetLevelsCount();
-        var count = Mathf.CeilToInt((endNum - starNum + 1) / 200.0f);
+        var count = Mathf.CeilToInt((endNum - startNum + 1) / 200.0f);
         for (var i = 0; i < count; i++)
         {
             for (int j = 0; j < 200; j++)
             {
-                var level = starNum + i * 200 + j;
+                var level = startNum + i * 200 + j;
                 if (level <= totalLevel && level <= endNum)
                 {
                     LevelListItem item = Instantiate(levelListItem, myScrollRect.content);

@@ -9,11 +9,11 @@ public class LevelListPage : MonoBehaviour
     [SerializeField]
     private ScrollRect scrollRect;
 
-    private bool isFirstOpen = false;
+    private bool isBuilt = false;
 
     private int levelIndex = 0;
     private int lastChapterStartOrder = 0;
-    private int starNum = 0;
+    private int startNum = 0;
     private int endNum = 0;
     private int countPerPage = 12;
 
@@ -24,7 +24,7 @@ public class LevelListPage : MonoBehaviour
     {
         // A middle page of the last chapter (start past 12, end before that chapter's start) holds
         // 11 items instead of 12.
-        if (endNum < lastChapterStartOrder && starNum > 12)
+        if (endNum < lastChapterStartOrder && startNum > 12)
         {
             countPerPage = 11;
         }
@@ -33,10 +33,10 @@ public class LevelListPage : MonoBehaviour
             countPerPage = 12;
         }
 
-        if (isFirstOpen) return;
+        if (isBuilt) return;
 
-        // Example: star 1, page index 2, 12 per page gives orders 25 to 36.
-        int start = starNum + levelIndex * countPerPage;
+        // Example: start 1, page index 2, 12 per page gives orders 25 to 36.
+        int start = startNum + levelIndex * countPerPage;
         int levelCount = GameData.GetLevelsCount();
 
         for (int i = 0; i < countPerPage; i++)
@@ -56,7 +56,7 @@ public class LevelListPage : MonoBehaviour
                 item.MyButton.onClick.AddListener(() => OnItemClicked(item));
             }
         }
-        isFirstOpen = true;
+        isBuilt = true;
     }
 
     private void OnItemClicked(LevelListItem item)
@@ -81,11 +81,11 @@ public class LevelListPage : MonoBehaviour
         }
     }
 
-    public void SetLevelIndex(int index, int order, int star, int end)
+    public void SetLevelIndex(int index, int order, int start, int end)
     {
         levelIndex = index;
         lastChapterStartOrder = order;
-        starNum = star;
+        startNum = start;
         endNum = end;
     }
 }
