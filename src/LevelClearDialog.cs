@@ -110,32 +110,32 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 		int level = 0;
 		for (int i = 0; i < thisPageLevelCount; i++)
 		{
-			LockItem tmpLockItem = GameObject.Instantiate(lockItem, levelUnlock.transform) as LockItem;
+			LockItem levelLockItem = GameObject.Instantiate(lockItem, levelUnlock.transform);
 			// Levels before the current one in this chapter show as unlocked. For a chapter
 			// starting at 21 and current level 24, items 0, 1 and 2 are unlocked, and the last one
 			// set becomes lastActiveLevel.
 			if (currentLevelOrder - curChapter.StartLevelOrder > level)
 			{
-				tmpLockItem.Unlock.SetActive(true);
-				lastActiveLevel = tmpLockItem;
+				levelLockItem.Unlock.SetActive(true);
+				lastActiveLevel = levelLockItem;
 			}
 			else
 			{
-				tmpLockItem.Unlock.SetActive(false);
+				levelLockItem.Unlock.SetActive(false);
 			}
-			lockList.Add(tmpLockItem);
+			lockList.Add(levelLockItem);
 			// The first level of a chapter has no earlier level, so its own item is lit and made
 			// the pulsing target.
 			if (currentLevelOrder == curChapter.StartLevelOrder && level == 0)
 			{
-				tmpLockItem.Unlock.SetActive(true);
-				lastActiveLevel = tmpLockItem;
+				levelLockItem.Unlock.SetActive(true);
+				lastActiveLevel = levelLockItem;
 			}
 			// The chapter's final level also lights its own last item.
 			if (currentLevelOrder == curChapter.EndLevelOrder && level == thisPageLevelCount - 1)
 			{
-				tmpLockItem.Unlock.SetActive(true);
-				lastActiveLevel = tmpLockItem;
+				levelLockItem.Unlock.SetActive(true);
+				lastActiveLevel = levelLockItem;
 			}
 			level++;
 		}
@@ -386,8 +386,8 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 
 		CanvasGroup nextLevelCanvasGrp = nextLevelButton.GetComponent<CanvasGroup>();
 		nextLevelCanvasGrp.alpha = 0;
-		CanvasGroup levelListCanvasGrp = DiaryButton.GetComponent<CanvasGroup>();
-		levelListCanvasGrp.alpha = 0;
+		CanvasGroup diaryCanvasGrp = DiaryButton.GetComponent<CanvasGroup>();
+		diaryCanvasGrp.alpha = 0;
 
 		// Level Icon Tweening
 		Sequence congratScale = DOTween.Sequence();
@@ -398,7 +398,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 		// Next button activate anim
 		Sequence nextLevelSequence = DOTween.Sequence();
 		nextLevelSequence.Append(nextLevelCanvasGrp.DOFade(1f, 0.25f));
-		nextLevelSequence.Join(levelListCanvasGrp.DOFade(1f, 0.25f));
+		nextLevelSequence.Join(diaryCanvasGrp.DOFade(1f, 0.25f));
 		nextLevelSequence.Append(congratRectTransform.DOScale(0.8f, 0.15f));
 		nextLevelSequence.Append(congratRectTransform.DOScale(1.2f, 0.15f));
 		nextLevelSequence.Append(congratRectTransform.DOScale(1f, 0.15f));
@@ -499,7 +499,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 			buttonSeq.Append(nextLevelButton.transform.DOScale(1, 0.3f));
 			buttonSeq.Join(DiaryButton.transform.DOScale(1, 0.3f));
 			buttonSeq.Join(nextLevelCanvasGrp.DOFade(1f, 0.5f));
-			buttonSeq.Join(levelListCanvasGrp.DOFade(1f, 0.5f));
+			buttonSeq.Join(diaryCanvasGrp.DOFade(1f, 0.5f));
 		}
 		else
 		{
@@ -507,7 +507,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 			buttonSeq.Append(nextLevelButton.transform.DOScale(1, 0.5f));
 			buttonSeq.Join(DiaryButton.transform.DOScale(1, 0.5f));
 			buttonSeq.Join(nextLevelCanvasGrp.DOFade(1f, 0.5f));
-			buttonSeq.Join(levelListCanvasGrp.DOFade(1f, 0.5f));
+			buttonSeq.Join(diaryCanvasGrp.DOFade(1f, 0.5f));
 		}
 
 	}
@@ -722,9 +722,9 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 	{
 		if (UserStrategy.ShouldShowInterstialAd(currentLevelOrder))
 		{
-			if (AppInterstialAd.isAdLoadedWhenShow(2))
+			if (AppInterstialAd.isAdLoadedWhenShow(AdViewIDConstants.Interstitial))
 			{
-				AppInterstialAd.ShowAd(2);
+				AppInterstialAd.ShowAd(AdViewIDConstants.Interstitial);
 				CPlayerPrefs.RecordInterstialShowTime();
 				Reg.PlatformAPI.ReportEvent("level_clear", "inters", isChapterEnd.ToString());
 				UserBehaviorUtil.TrackUserBehavior("level_clear", "intertitial_show", levelName);
@@ -733,7 +733,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 			{
 				// When the interstitial is due but not ready, a load is started for a later
 				// chance.
-				AppInterstialAd.LoadAd(2);
+				AppInterstialAd.LoadAd(AdViewIDConstants.Interstitial);
 			}
 		}
 	}
