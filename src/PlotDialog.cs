@@ -130,7 +130,7 @@ public class PlotDialog : DialogBase<PlotDialogContext>
         }
     }
 
-    private void PeopleInit(int count)
+    private void PeopleInit(int talkIndex)
     {
         // Both portraits are hidden only for the first turn. Later, the previous speaker stays
         // visible, dimmed.
@@ -141,8 +141,8 @@ public class PlotDialog : DialogBase<PlotDialogContext>
             isFirstEnter = true;
         }
 
-        // count must be below Contents.Count. Index 0 is read on open.
-        currentContent = currentStoryVo.Contents[count];
+        // talkIndex must be below Contents.Count. Index 0 is read on open.
+        currentContent = currentStoryVo.Contents[talkIndex];
         PeopleImageScaleChange();
         SayingChange();
     }
@@ -247,13 +247,12 @@ public class PlotDialog : DialogBase<PlotDialogContext>
     /// <summary>
     /// Scales so the longer side becomes 159 units. A 318x200 sprite gives 0.5.
     /// </summary>
-    private float ItemRatio(Image peopleImage)
+    private float ItemRatio(Image itemImage)
     {
-        var width = peopleImage.rectTransform.sizeDelta.x;
-        var height = peopleImage.rectTransform.sizeDelta.y;
+        var width = itemImage.rectTransform.sizeDelta.x;
+        var height = itemImage.rectTransform.sizeDelta.y;
         var max = Mathf.Max(width, height);
-        var n = 159 / max;
-        return n;
+        return 159 / max;
     }
 
 

@@ -24,8 +24,7 @@ public class PoliceCarDialog : DialogBase<PoliceCarDialogContext>
 		// its layout position.
 		carOriginalPos = policeCar.localPosition;
 
-		Image component = rollingBg.GetComponent<Image>();
-		rollingBgMat = component.material;
+		rollingBgMat = rollingBg.material;
 		rollingBgMat.mainTextureOffset = Vector2.zero;
 		spriteUV = rollingBgMat.mainTextureOffset;
 

@@ -17,7 +17,7 @@ public class WifeAppearDialog : DialogBase<DialogContext>
     [SerializeField]
     private Image continueImg;
     private Sequence playTweener;
-    private Sequence playTweener2;
+    private Sequence wifeFadeTweener;
 
     public override DialogType DialogType
     {
@@ -43,10 +43,10 @@ public class WifeAppearDialog : DialogBase<DialogContext>
             text.StartEffect("Finally, my lazy, lying, cheating, oblivious husband go to prison for my murder.",
             () =>
             {
-                playTweener2 = DOTween.Sequence();
-                playTweener2.AppendInterval(0.3f);
-                playTweener2.Append(wife.DOFade(1, 1));
-                playTweener2.OnComplete(() =>
+                wifeFadeTweener = DOTween.Sequence();
+                wifeFadeTweener.AppendInterval(0.3f);
+                wifeFadeTweener.Append(wife.DOFade(1, 1));
+                wifeFadeTweener.OnComplete(() =>
                 {
                     continueImg.DOFade(1, 0.3f);
                     // The close listener is added only once the fade ends, so clicks during the
@@ -87,10 +87,10 @@ public class WifeAppearDialog : DialogBase<DialogContext>
             playTweener.Kill();
             playTweener = null;
         }
-        if(playTweener2 != null)
+        if(wifeFadeTweener != null)
         {
-            playTweener2.Kill();
-            playTweener2 = null;
+            wifeFadeTweener.Kill();
+            wifeFadeTweener = null;
         }
         base.WillClose();
     }
