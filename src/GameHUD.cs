@@ -167,8 +167,7 @@ public class GameHUD : MonoBehaviour
     private void OnPauseClicked()
     {
         SoundHelper.Button();
-        DialogContext tmpContext = new DialogContext("main");
-        DialogManager.ShowDialog(DialogType.PauseDialog, tmpContext, DialogShowOption.STACK);
+        DialogManager.ShowDialog(DialogType.PauseDialog, new DialogContext("main"), DialogShowOption.STACK);
     }
 
     private void OnShuffleClicked()

@@ -166,12 +166,11 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
         SpinRewardItemValue[] array = new SpinRewardItemValue[8];
         // This needs exactly four CoinPack entries and four others, one for each slot list.
         for (int index = 0; index < itemValues.Count; ++index) {
-            int i = index;
-            if (SpinRewardItemType.CoinPack == itemValues[i].itemType) {
-                array[coinsIndex[coinIndex]] = itemValues[i];
+            if (SpinRewardItemType.CoinPack == itemValues[index].itemType) {
+                array[coinsIndex[coinIndex]] = itemValues[index];
                 ++coinIndex;
             } else {
-                array[itemsIndex[itemIndex]] = itemValues[i];
+                array[itemsIndex[itemIndex]] = itemValues[index];
                 ++itemIndex;
             }
         }
