@@ -48,9 +48,9 @@ public class SettingsDialog : DialogBase<DialogContext>
 		gameObject.SetActive(true);
 		canvasGroup.alpha = 0;
 		viewRectTransform.localScale = new Vector3(0.25f, 0.3f, 1.0f);
-		var tweener = DOTween.Sequence();
-		tweener.Append(canvasGroup.DOFade(1, 0.15f));
-		tweener.Append(viewRectTransform.DOScale(originViewScaleValue, 0.5f).SetEase(Ease.OutBack));
+		var restoreSequence = DOTween.Sequence();
+		restoreSequence.Append(canvasGroup.DOFade(1, 0.15f));
+		restoreSequence.Append(viewRectTransform.DOScale(originViewScaleValue, 0.5f).SetEase(Ease.OutBack));
 		base.OnRestore();
 	}
 
