@@ -60,9 +60,9 @@ public class ChapterListDialog : DialogBase
     {
         base.WillClose();
 
-        foreach (var chapterListItem in chapters)
+        foreach (var chapterItem in chapters)
         {
-            chapterListItem.Dispose();
+            chapterItem.Dispose();
         }
         
         closeButton.onClick.RemoveAllListeners();

@@ -533,11 +533,11 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 	{
 		SoundHelper.Button();
 		Close();
-		LevelListDialogContext continueContext = null;
+		LevelListDialogContext levelListContext = null;
 		ChapterInfo curChapter = GameData.GetChapterByLevelOrder(GameData.CurrentLevelOrder);
-		continueContext = new LevelListDialogContext(GameData.CurrentLevelOrder >= GameData.GetLevelsCount(), curChapter, null);
+		levelListContext = new LevelListDialogContext(GameData.CurrentLevelOrder >= GameData.GetLevelsCount(), curChapter, null);
 		SceneNavigator.ShowTransation(null);
-		DialogManager.ShowDialog(DialogType.LevelListDialog, continueContext, DialogShowOption.STACK);
+		DialogManager.ShowDialog(DialogType.LevelListDialog, levelListContext, DialogShowOption.STACK);
 		Reg.PlatformAPI.ReportEvent("level_clear", "click_list", string.Empty);
 		UserBehaviorUtil.TrackUserBehavior("level_clear", "click_list", levelName);
 	}
