@@ -21,7 +21,7 @@ public class ChapterListDialog : DialogBase
 
     private int chapterCount;
 
-    private int starNum = 0;
+    private int startNum = 0;
 
     private int endNum = 0;
 
@@ -60,9 +60,9 @@ public class ChapterListDialog : DialogBase
     {
         base.WillClose();
 
-        foreach (var chapterListItem in chapters)
+        foreach (var chapterItem in chapters)
         {
-            chapterListItem.Dispose();
+            chapterItem.Dispose();
         }
         
         closeButton.onClick.RemoveAllListeners();
